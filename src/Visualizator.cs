@@ -1,0 +1,38 @@
+/*
+ * Draws a sphere gizmo in the Scene view at each listed transform, with that element's own color
+ * and radius.
+ */
+using System;
+using UnityEngine;
+
+[Serializable]
+public class VisualElement
+{
+	public Transform segment;
+
+	public Color color = Color.green;
+
+	public float size = 0.3f;
+
+	public VisualElement()
+	{
+	}
+}
+
+public class Visualizer : MonoBehaviour
+{
+	public VisualElement[] visualElements;
+
+	public Visualizer()
+	{
+	}
+
+	private void OnDrawGizmos()
+	{
+		foreach (VisualElement visualElement in this.visualElements)
+		{
+			Gizmos.color = visualElement.color;
+			Gizmos.DrawSphere(visualElement.segment.position, visualElement.size);
+		}
+	}
+}
