@@ -707,7 +707,7 @@ public class Mission_Controller : MonoBehaviour {
 
 	}
 
-	public void add_Message(int State, int number_Message,int LVL)
+	public void add_Message(int State, int number_Message = 0, int LVL = 0)
 	{
 		ASource_Mission.clip = AClip_Mission;
 		switch(State)

@@ -1,0 +1,86 @@
+// The start: registers the scenes, loads "menu" and runs the engine stand-in's frame loop, taking
+// typed commands on standard input in place of the player's taps and keys.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Host.Reset(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt");
+        Scenes.Register();
+        Host.LoadLevel("menu");
+        Host.Step(5);
+        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | texts | prefs | quit");
+        string line;
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        {
+            try { Run(line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
+            catch (Exception e) { Console.WriteLine("! " + e.Message); }
+        }
+        PrintTexts();
+    }
+
+    private static void Run(string[] words)
+    {
+        if (words.Length == 0) return;
+        switch (words[0])
+        {
+            case "run": Host.Step(int.Parse(words[1])); break;
+            case "texts": PrintTexts(); break;
+            case "prefs":
+                foreach (var p in Host.Prefs.OrderBy(p => p.Key)) Console.WriteLine(p.Key + " = " + p.Value);
+                break;
+            case "press":
+                Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+                Host.Step();
+                break;
+            case "hold": Hold(words); break;
+            default: Call(words); break;
+        }
+    }
+
+    // A key held, or an axis set to the value (default 1), for the given frames.
+    private static void Hold(string[] words)
+    {
+        int frames = int.Parse(words[2]);
+        if (Enum.TryParse(words[1], out KeyCode key))
+        {
+            Host.HoldKey(key, true);
+            Host.Step(frames);
+            Host.HoldKey(key, false);
+            return;
+        }
+        Host.SetAxis(words[1], words.Length > 3 ? float.Parse(words[3], CultureInfo.InvariantCulture) : 1f);
+        Host.Step(frames);
+        Host.SetAxis(words[1], 0f);
+    }
+
+    // A method of the first active script of that type, as a UI button's onClick calls it.
+    private static void Call(string[] words)
+    {
+        string[] parts = words[0].Split('.');
+        MonoBehaviour script = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>())
+            .FirstOrDefault(m => m.GetType().Name == parts[0]);
+        if (script == null) throw new ArgumentException("no active " + parts[0]);
+        MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .First(m => m.Name == parts[1] && m.GetParameters().Length == (words.Length > 1 ? 1 : 0));
+        object[] args = words.Length > 1 ? new[] { Convert.ChangeType(words[1], method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
+        object result = method.Invoke(script, args);
+        if (result is System.Collections.IEnumerator routine) script.StartCoroutine(routine);
+        Host.Step();
+    }
+
+    private static void PrintTexts()
+    {
+        Console.WriteLine("--- " + Application.loadedLevelName);
+        foreach (Text t in Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Text>()))
+            if (t.enabled && t.text != "") Console.WriteLine(t.name + ": " + t.text);
+    }
+}

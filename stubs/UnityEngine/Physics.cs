@@ -1,0 +1,341 @@
+// Stand-in for Unity's physics, plain: colliders have world bounds (axis-aligned boxes), raycasts
+// return the nearest hit, trigger and collision messages are sent when overlaps begin or end,
+// rigidbodies move by their velocity, wheels push, brake and steer their body. No gravity and no
+// contact solving.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16,
+        FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public bool isKinematic;
+        public bool useGravity = true;
+        public Vector3 centerOfMass;
+        public RigidbodyConstraints constraints;
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            velocity += mode == ForceMode.Force ? force / mass * Time.fixedDeltaTime
+                : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime
+                : mode == ForceMode.Impulse ? force / mass : force;
+        }
+
+        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
+
+        public void AddTorque(Vector3 torque)
+        {
+            if (!isKinematic) angularVelocity += torque / mass * Time.fixedDeltaTime;
+        }
+    }
+
+    public class Collider : Component
+    {
+        [SerializeField] private bool _enabled = true;
+        public bool isTrigger;
+
+        public bool enabled { get { return _enabled; } set { _enabled = value; } }
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody r = t.GetComponent<Rigidbody>();
+                    if (r != null) return r;
+                }
+                return null;
+            }
+        }
+
+        // Local box that the collider fills, in its object's space.
+        internal virtual void LocalBox(out Vector3 center, out Vector3 size)
+        {
+            center = Vector3.zero;
+            size = Vector3.one;
+        }
+
+        internal void WorldBox(out Vector3 min, out Vector3 max)
+        {
+            LocalBox(out Vector3 c, out Vector3 s);
+            min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            max = -min;
+            for (int i = 0; i < 8; i++)
+            {
+                var corner = new Vector3((i & 1) == 0 ? -0.5f : 0.5f, (i & 2) == 0 ? -0.5f : 0.5f, (i & 4) == 0 ? -0.5f : 0.5f);
+                Vector3 p = transform.TransformPoint(c + Vector3.Scale(corner, s));
+                min = Vector3.Min(min, p);
+                max = Vector3.Max(max, p);
+            }
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = size;
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = Vector3.one * radius * 2f;
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public float height = 2f;
+        public int direction = 1;
+
+        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        {
+            c = center;
+            s = Vector3.one * radius * 2f;
+            s[direction] = Mathf.Max(height, radius * 2f);
+        }
+    }
+
+    public class MeshCollider : Collider { }
+
+    public class WheelCollider : Collider
+    {
+        public float radius = 0.5f;
+        public float motorTorque;
+        public float brakeTorque;
+        public float steerAngle;
+
+        public float rpm { get; internal set; }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point;
+        public Vector3 normal;
+        public float distance;
+        public Collider collider;
+
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+
+        public Transform transform
+        {
+            get { return collider == null ? null : rigidbody != null ? rigidbody.transform : collider.transform; }
+        }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point;
+        public Vector3 normal;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public ContactPoint[] contacts;
+        public Vector3 relativeVelocity;
+
+        public GameObject gameObject { get { return collider.gameObject; } }
+
+        public Transform transform { get { return collider.transform; } }
+
+        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+    }
+
+    public static class Physics
+    {
+        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        internal static void Reset() { touching.Clear(); }
+
+        private static Collider[] Colliders()
+        {
+            return Engine.Live().Where(g => g.activeInHierarchy)
+                .SelectMany(g => g.components.OfType<Collider>())
+                .Where(c => c.enabled && !(c is WheelCollider)).ToArray();
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+        {
+            return Raycast(origin, direction, out hitInfo, float.PositiveInfinity);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            Vector3 dir = direction.normalized;
+            float best = maxDistance;
+            foreach (Collider c in Colliders())
+            {
+                c.WorldBox(out Vector3 min, out Vector3 max);
+                if (!RayBox(origin, dir, min, max, out float enter, out int axis) || enter > best) continue;
+                best = enter;
+                var normal = new Vector3();
+                normal[axis] = dir[axis] > 0f ? -1f : 1f;
+                hitInfo = new RaycastHit { collider = c, distance = enter, point = origin + dir * enter, normal = normal };
+            }
+            return hitInfo.collider != null;
+        }
+
+        // Slab test; a ray that starts inside the box does not hit it, as in Unity.
+        private static bool RayBox(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float enter, out int axis)
+        {
+            enter = 0f;
+            axis = 0;
+            float exit = float.PositiveInfinity;
+            bool inside = true;
+            for (int i = 0; i < 3; i++)
+            {
+                if (o[i] < min[i] || o[i] > max[i]) inside = false;
+                if (Mathf.Abs(d[i]) < 1e-8f)
+                {
+                    if (o[i] < min[i] || o[i] > max[i]) return false;
+                    continue;
+                }
+                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+                if (t1 > enter) { enter = t1; axis = i; }
+                exit = Mathf.Min(exit, t2);
+                if (enter > exit) return false;
+            }
+            return !inside;
+        }
+
+        internal static void Simulate(float dt)
+        {
+            foreach (Rigidbody body in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+            {
+                if (body.isKinematic) continue;
+                Drive(body, dt);
+                body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
+                body.angularVelocity *= Mathf.Clamp01(1f - body.angularDrag * dt);
+                if ((body.constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) body.angularVelocity = Vector3.zero;
+                Vector3 v = body.velocity;
+                if ((body.constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+                body.transform.position += v * dt;
+                if (body.angularVelocity.sqrMagnitude > 0f)
+                    body.transform.rotation = Quaternion.Euler(body.angularVelocity * Mathf.Rad2Deg * dt) * body.transform.rotation;
+            }
+            Contacts();
+        }
+
+        // The body's wheels: motor torque over radius pushes along the body's forward, brake
+        // torque slows it, the mean steer angle turns it as it moves, rpm follows the speed.
+        private static void Drive(Rigidbody body, float dt)
+        {
+            WheelCollider[] wheels = body.GetComponentsInChildren<WheelCollider>().Where(w => w.attachedRigidbody == body).ToArray();
+            if (wheels.Length == 0) return;
+            Transform t = body.transform;
+            float speed = Vector3.Dot(body.velocity, t.forward);
+            float push = 0f, brake = 0f, steer = 0f;
+            int steered = 0;
+            foreach (WheelCollider w in wheels)
+            {
+                push += w.motorTorque / w.radius;
+                brake += Mathf.Abs(w.brakeTorque) / w.radius;
+                if (w.steerAngle != 0f) { steer += w.steerAngle; steered++; }
+            }
+            speed += push / body.mass * dt;
+            speed = Mathf.MoveTowards(speed, 0f, brake / body.mass * dt);
+            if (steered > 0)
+            {
+                float zs = wheels.Select(w => t.InverseTransformPoint(w.transform.position).z).DefaultIfEmpty(0f).Max()
+                    - wheels.Select(w => t.InverseTransformPoint(w.transform.position).z).DefaultIfEmpty(0f).Min();
+                float wheelBase = zs > 0.1f ? zs : 2.5f;
+                float yaw = speed * dt * Mathf.Tan(steer / steered * Mathf.Deg2Rad) / wheelBase * Mathf.Rad2Deg;
+                t.rotation = Quaternion.AngleAxis(yaw, Vector3.up) * t.rotation;
+            }
+            body.velocity = t.forward * speed + Vector3.up * body.velocity.y;
+            foreach (WheelCollider w in wheels) w.rpm = speed / (2f * Mathf.PI * w.radius) * 60f;
+        }
+
+        private static void Contacts()
+        {
+            Collider[] all = Colliders();
+            var now = new HashSet<(Collider, Collider)>();
+            var boxes = all.ToDictionary(c => c, c => { c.WorldBox(out Vector3 min, out Vector3 max); return (min, max); });
+            for (int i = 0; i < all.Length; i++)
+                for (int j = i + 1; j < all.Length; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
+                    var (amin, amax) = boxes[a];
+                    var (bmin, bmax) = boxes[b];
+                    if (amin.x > bmax.x || bmin.x > amax.x || amin.y > bmax.y || bmin.y > amax.y || amin.z > bmax.z || bmin.z > amax.z) continue;
+                    now.Add((a, b));
+                    if (touching.Contains((a, b))) continue;
+                    if (a.isTrigger || b.isTrigger)
+                    {
+                        Send(a, "OnTriggerEnter", b);
+                        Send(b, "OnTriggerEnter", a);
+                    }
+                    else if ((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))
+                    {
+                        Vector3 point = (Vector3.Max(amin, bmin) + Vector3.Min(amax, bmax)) / 2f;
+                        Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
+                        Vector3 n = ((amin + amax) - (bmin + bmax)).normalized;
+                        Send(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = point, normal = n } } });
+                        Send(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = -n } } });
+                    }
+                }
+            foreach (var pair in touching)
+                if (!now.Contains(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                {
+                    Send(pair.Item1, "OnTriggerExit", pair.Item2);
+                    Send(pair.Item2, "OnTriggerExit", pair.Item1);
+                }
+            touching = now;
+        }
+
+        // To the collider's object, and to its rigidbody's object when that is another one.
+        private static void Send(Collider to, string message, object arg)
+        {
+            if (to.destroyed) return;
+            var targets = new List<GameObject> { to.gameObject };
+            Rigidbody r = to.attachedRigidbody;
+            if (r != null && r.gameObject != to.gameObject) targets.Add(r.gameObject);
+            foreach (GameObject go in targets)
+                if (go.activeInHierarchy)
+                    foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+                        Engine.CallMethod(mb, message, arg, true);
+        }
+    }
+}

@@ -1,0 +1,216 @@
+// Stand-ins for Unity's cameras, renderers, materials, textures, particles, immediate-mode GUI,
+// audio and the Animator. They keep the values the game sets and draw or play nothing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float orthographicSize = 5f;
+        public RenderTexture targetTexture;
+        public Rect rect = new Rect(0f, 0f, 1f, 1f);
+
+        public static Camera main
+        {
+            get
+            {
+                return Engine.Live().Where(g => g.tag == "MainCamera" && g.activeInHierarchy)
+                    .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+            }
+        }
+
+        private float Focal { get { return Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f); } }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float z = Mathf.Abs(p.z) < 1e-6f ? 1e-6f : p.z;
+            return new Vector3(p.x / z * Focal + Screen.width / 2f, p.y / z * Focal + Screen.height / 2f, p.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            var local = new Vector3(position.x - Screen.width / 2f, position.y - Screen.height / 2f, Focal);
+            return new Ray(transform.position, transform.rotation * local);
+        }
+    }
+
+    public class Texture : Object { }
+
+    public class RenderTexture : Texture { }
+
+    public class Sprite : Object { }
+
+    public class Shader : Object { }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public Shader shader;
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material[] materials = { new Material() };
+
+        public Material material
+        {
+            get { return materials.Length > 0 ? materials[0] : null; }
+            set { materials = new[] { value }; }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+    }
+
+    public class SkinnedMeshRenderer : Renderer
+    {
+        private readonly Dictionary<int, float> blendShapes = new Dictionary<int, float>();
+
+        public void SetBlendShapeWeight(int index, float value) { blendShapes[index] = value; }
+
+        public float GetBlendShapeWeight(int index) { return blendShapes.TryGetValue(index, out float v) ? v : 0f; }
+    }
+
+    // The legacy particle emitter: emit switches continuous emission, Emit() one burst.
+    public class ParticleEmitter : Component
+    {
+        public bool emit = true;
+        public int bursts;
+
+        public void Emit() { bursts++; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = true; }
+
+        public void Stop() { isPlaying = false; }
+    }
+
+    public enum EventType { Repaint, Layout }
+
+    public class Event
+    {
+        public EventType type;
+
+        public static Event current;
+    }
+
+    public static class GUIUtility
+    {
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint) { }
+    }
+
+    public static class Graphics
+    {
+        public static void DrawTexture(Rect screenRect, Texture texture) { }
+
+        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color;
+
+        public static void DrawSphere(Vector3 center, float radius) { }
+    }
+
+    public class AudioClip : Object { }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool playOnAwake = true;
+
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = clip != null; }
+
+        public void Stop() { isPlaying = false; }
+    }
+
+    public class AudioListener : Behaviour
+    {
+        public static bool pause;
+    }
+
+    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+
+    // Keeps parameters, the state last played and the IK goals; fires no animation events.
+    public class Animator : Behaviour
+    {
+        public bool applyRootMotion;
+        public string state = "";
+        public Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public Dictionary<AvatarIKGoal, (Vector3 position, Quaternion rotation, float positionWeight, float rotationWeight)> ik =
+            new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
+
+        public void Play(string stateName) { state = stateName; }
+
+        public void Play(string stateName, int layer) { state = stateName; }
+
+        public bool IsInTransition(int layerIndex) { return false; }
+
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+
+        public void SetTrigger(string name) { parameters[name] = true; }
+
+        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
+
+        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
+
+        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
+
+        private (Vector3 position, Quaternion rotation, float positionWeight, float rotationWeight) Goal(AvatarIKGoal goal)
+        {
+            return ik.TryGetValue(goal, out var g) ? g : (Vector3.zero, Quaternion.identity, 0f, 0f);
+        }
+
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
+        {
+            var g = Goal(goal);
+            g.position = goalPosition;
+            ik[goal] = g;
+        }
+
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation)
+        {
+            var g = Goal(goal);
+            g.rotation = goalRotation;
+            ik[goal] = g;
+        }
+
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value)
+        {
+            var g = Goal(goal);
+            g.positionWeight = value;
+            ik[goal] = g;
+        }
+
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value)
+        {
+            var g = Goal(goal);
+            g.rotationWeight = value;
+            ik[goal] = g;
+        }
+    }
+}

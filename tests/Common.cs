@@ -1,0 +1,38 @@
+// What every test shares: a fresh engine, the example's scenes, and a few look-ups.
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Environment.SetEnvironmentVariable("WWW_SERVER", null);
+        Host.Reset();
+        Scenes.Register();
+    }
+
+    protected static T Find<T>() where T : Component
+    {
+        return Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).First(c => c != null);
+    }
+
+    // Runs frames until the condition holds, for at most the given real seconds.
+    protected static bool StepUntil(Func<bool> condition, double seconds = 10)
+    {
+        var clock = Stopwatch.StartNew();
+        while (!condition())
+        {
+            if (clock.Elapsed.TotalSeconds > seconds) return false;
+            Host.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return true;
+    }
+}
