@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class Placeholders
 {
     private static readonly Type[] Made = { typeof(Text), typeof(Image), typeof(Button), typeof(Slider), typeof(Toggle),
-        typeof(Outline), typeof(RectTransform), typeof(Transform), typeof(GameObject), typeof(AudioSource), typeof(Animator) };
+        typeof(Outline), typeof(RectTransform), typeof(Transform), typeof(GameObject), typeof(AudioSource), typeof(Animator), typeof(ParticleEmitter), typeof(ParticleSystem) };
 
     // Fills the unset fields of every script on the object and its children.
     public static void Fill(GameObject root)

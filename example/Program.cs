@@ -17,7 +17,7 @@ public static class Program
         Scenes.Register();
         Host.LoadLevel("menu");
         Host.Step(5);
-        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | texts | prefs | quit");
+        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | texts | prefs | quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -42,6 +42,10 @@ public static class Program
                 Host.Step();
                 break;
             case "hold": Hold(words); break;
+            case "where":
+                GameObject go = GameObject.Find(words[1]);
+                Console.WriteLine(go == null ? words[1] + " not found" : words[1] + " at " + go.transform.position + (go.transform.parent ? " in " + go.transform.parent.name : ""));
+                break;
             default: Call(words); break;
         }
     }

@@ -4,11 +4,12 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
         Host.Scene("menu", Menu);
+        Host.Scene("testlevel", Level);
     }
 
     // An inactive object with the given scripts; Activate wakes it once its fields are set.

@@ -39,7 +39,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, E, L, O, P, Escape, Mouse0, UpArrow, DownArrow, LeftArrow, RightArrow, Space }
+    public enum KeyCode { None, E, L, O, P, Escape, Mouse0, UpArrow, DownArrow, LeftArrow, RightArrow }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -62,9 +62,13 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
 
+        // A value the host set, else the default input manager's arrow keys.
         public static float GetAxis(string axisName)
         {
-            return axes.TryGetValue(axisName, out float v) ? v : 0f;
+            if (axes.TryGetValue(axisName, out float v) && v != 0f) return v;
+            if (axisName == "Vertical") return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
+            if (axisName == "Horizontal") return (GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+            return 0f;
         }
 
         public static Touch[] touches { get { return touchList.ToArray(); } }

@@ -1,0 +1,147 @@
+// The "testlevel" scene: the HUD on the main camera, the player, the radar, the Wasted panel and
+// one car the player can get into. Parts of the level added by other builders hook in through
+// the partial methods at the end.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public static GameObject MainCamera, Player, Car;
+
+    public static void Level()
+    {
+        new GameObject("_GameManager");
+        new GameObject("RESPAWN").transform.position = new Vector3(0f, 0f, -40f);
+        var police = new GameObject("Point_resp_Police");
+        for (int i = 0; i < 2; i++) new GameObject("Point_" + i).transform.SetParent(police.transform, false);
+        police.transform.GetChild(1).localPosition = new Vector3(60f, 0f, 60f);
+        Host.Prefab("Prefabs/Radar/Arrow", "Arrow", typeof(SpriteRenderer));
+
+        Player = BuildPlayer();
+        GameObject radar = BuildRadar();
+        MainCamera = BuildCamera(radar.GetComponent<Radar>());
+        Car = BuildCar("Car_player", new Vector3(0f, 0f, 8f));
+        AddVehicles();
+        AddRooms();
+        AddMissions();
+        AddStory();
+        Activate(radar);
+        Activate(Player);
+        Activate(MainCamera);
+        Activate(Car);
+    }
+
+    private static GameObject BuildPlayer()
+    {
+        GameObject player = Inactive("Local_Player");
+        player.tag = "Player";
+        player.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+        var capsule = player.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 1f, 0f);
+        capsule.radius = 0.4f;
+        GameObject animation = Child(player, "Animation", typeof(Animator), typeof(IK_Manager), typeof(Fighting));
+        var controller = player.AddComponent<GTA_Controller>();
+        player.AddComponent<HP_player>();
+        player.AddComponent<ToRagdollTest>();
+        player.AddComponent<RadarTarget>().MainTarget = true;
+        controller.body_renderer = Child(player, "body", typeof(SkinnedMeshRenderer));
+        controller.weapon_bon = Child(player, "weapon_bone").transform;
+        var ik = animation.GetComponent<IK_Manager>();
+        ik.owner = controller;
+        ik.a = animation.GetComponent<Animator>();
+        return player;
+    }
+
+    private static GameObject BuildRadar()
+    {
+        GameObject radar = Inactive("Radar", typeof(Radar));
+        Child(radar, "helpTransform");
+        Child(radar, "RadarCamera", typeof(Camera));
+        Child(radar, "radarBG");
+        Radar r = radar.GetComponent<Radar>();
+        r.arrowPrefab = (GameObject)Resources.Load("Prefabs/Radar/Arrow");
+        r.arrowMat = new Material();
+        r.arrowsScale = 1f;
+        r.renderSize = 60f;
+        r.radarDistance = 45f;
+        r.enemyArrowColors = new[] { Color.red };
+        return radar;
+    }
+
+    private static GameObject BuildCamera(Radar radar)
+    {
+        GameObject camera = Inactive("Main Camera", typeof(Camera), typeof(AudioListener), typeof(StartGame), typeof(GTA_CameraOrbit),
+            typeof(UI_element), typeof(select_control), typeof(GrayscaleEffect));
+        camera.tag = "MainCamera";
+        camera.GetComponent<StartGame>().Player = Player;
+        var ui = camera.GetComponent<UI_element>();
+        ui.TSTrafficSpawner_scr = Child(camera, "TrafficSpawner", typeof(TSTrafficSpawner)).GetComponent<TSTrafficSpawner>();
+        ui.radar = radar;
+        ui.image_icon_weapon = new GameObject[8];
+        ui.clip_hit = new AudioClip[3];
+        var wasted = Child(camera, "Wasted_Panel", typeof(Wasted));
+        ui.Wasted_Panel = wasted;
+        var select = camera.GetComponent<select_control>();
+        select.radar = radar;
+        select.player = Player;
+        Placeholders.Fill(camera);
+        ui.button_USE.onClick.AddListener(select.button_USE);
+        foreach (Component c in new Component[] { ui.text_HP_Player, ui.image_Warp, ui.button_PickUpDown })
+            c.gameObject.AddComponent<Animator>();
+        wasted.GetComponent<Wasted>().GamePlay = ui.Gameplay_Panel;
+        select.button_control_Vehicle.SetActive(false);
+        ui.Paused_panel.SetActive(false);
+        ui.Bank_Panel.SetActive(false);
+        ui.show_characteristic = Child(camera, "Characteristic", typeof(Characteristic)).GetComponent<Characteristic>();
+        return camera;
+    }
+
+    public static GameObject BuildCar(string name, Vector3 position)
+    {
+        GameObject car = Inactive(name);
+        car.transform.position = position;
+        car.AddComponent<Rigidbody>().mass = 100f;
+        car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+        GameObject door = Child(car, "Door");
+        door.tag = "TrafficCar";
+        var zone = door.AddComponent<BoxCollider>();
+        zone.isTrigger = true;
+        zone.size = new Vector3(4f, 2f, 5f);
+        var control = car.AddComponent<CarControl>();
+        control.Wheel_coll = new WheelCollider[4];
+        control.Wheel_Mesh = new Transform[4];
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject wheel = Child(car, "Wheel_" + i, typeof(WheelCollider));
+            wheel.transform.localPosition = new Vector3(i % 2 == 0 ? -0.9f : 0.9f, 0f, i < 2 ? 1.3f : -1.3f);
+            control.Wheel_coll[i] = wheel.GetComponent<WheelCollider>();
+            control.Wheel_Mesh[i] = Child(wheel, "Mesh").transform;
+        }
+        control.COM = Child(car, "COM").transform;
+        var hp = car.AddComponent<HP_obj>();
+        hp.HP = 100;
+        hp.car_color = new[] { Color.white, Color.red };
+        hp.body_car = Child(car, "Body", typeof(MeshRenderer));
+        car.AddComponent<AudioSource>();
+        return car;
+    }
+
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    // Other parts of the level add their objects here: traffic, police and helicopter; bandits and
+    // rooms; the mission controller and endless missions; the story missions.
+    static partial void AddVehicles();
+
+    static partial void AddRooms();
+
+    static partial void AddMissions();
+
+    static partial void AddStory();
+}
