@@ -20,13 +20,9 @@ namespace UnityEngine
 
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
-        public bool CompareTag(string tag) { return _gameObject.tag == tag; }
-
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 
         public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-
-        public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
 
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 
@@ -72,15 +68,11 @@ namespace UnityEngine
                 if (value) Engine.Enable(this); else Engine.Disable(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine>();
-
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
@@ -110,7 +102,5 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

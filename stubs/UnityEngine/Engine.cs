@@ -406,7 +406,7 @@ namespace UnityEngine
         {
             string name = pendingLevel;
             pendingLevel = null;
-            foreach (GameObject go in Live().Where(g => g.transform.parent == null && !g.dontDestroy && !g.isAsset)) DestroyNow(go);
+            foreach (GameObject go in Live().Where(g => g.transform.parent == null && !g.isAsset)) DestroyNow(go);
             delayed.Clear();
             Application.loadedLevelName = name;
             if (scenes.TryGetValue(name, out Action build)) build();

@@ -44,8 +44,6 @@ namespace UnityEngine
             return go;
         }
 
-        public static void Resource(string path, Object asset) { Engine.resources[path] = asset; }
-
         public static void Step(int frames = 1)
         {
             for (int i = 0; i < frames; i++) Engine.Frame();

@@ -8,8 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     [Flags]
     public enum RigidbodyConstraints
     {
@@ -29,14 +27,9 @@ namespace UnityEngine
         public Vector3 centerOfMass;
         public RigidbodyConstraints constraints;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-        public void AddForce(Vector3 force, ForceMode mode)
+        public void AddForce(Vector3 force)
         {
-            if (isKinematic) return;
-            velocity += mode == ForceMode.Force ? force / mass * Time.fixedDeltaTime
-                : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime
-                : mode == ForceMode.Impulse ? force / mass : force;
+            if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime;
         }
 
         public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
@@ -101,18 +94,6 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = center;
-            s = Vector3.one * radius * 2f;
-        }
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center;
@@ -127,8 +108,6 @@ namespace UnityEngine
             s[direction] = Mathf.Max(height, radius * 2f);
         }
     }
-
-    public class MeshCollider : Collider { }
 
     public class WheelCollider : Collider
     {

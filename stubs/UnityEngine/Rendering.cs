@@ -74,11 +74,9 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        private readonly Dictionary<int, float> blendShapes = new Dictionary<int, float>();
+        public Dictionary<int, float> blendShapes = new Dictionary<int, float>();
 
         public void SetBlendShapeWeight(int index, float value) { blendShapes[index] = value; }
-
-        public float GetBlendShapeWeight(int index) { return blendShapes.TryGetValue(index, out float v) ? v : 0f; }
     }
 
     // The legacy particle emitter: emit switches continuous emission, Emit() one burst.
@@ -157,8 +155,10 @@ namespace UnityEngine
         public bool applyRootMotion;
         public string state = "";
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public Dictionary<AvatarIKGoal, (Vector3 position, Quaternion rotation, float positionWeight, float rotationWeight)> ik =
-            new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
+        public Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
+        public Dictionary<AvatarIKGoal, Quaternion> ikRotations = new Dictionary<AvatarIKGoal, Quaternion>();
+        public Dictionary<AvatarIKGoal, float> ikPositionWeights = new Dictionary<AvatarIKGoal, float>();
+        public Dictionary<AvatarIKGoal, float> ikRotationWeights = new Dictionary<AvatarIKGoal, float>();
 
         public void Play(string stateName) { state = stateName; }
 
@@ -172,45 +172,16 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) { parameters[name] = value; }
 
-        public void SetTrigger(string name) { parameters[name] = true; }
-
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
 
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPositions[goal] = goalPosition; }
 
-        private (Vector3 position, Quaternion rotation, float positionWeight, float rotationWeight) Goal(AvatarIKGoal goal)
-        {
-            return ik.TryGetValue(goal, out var g) ? g : (Vector3.zero, Quaternion.identity, 0f, 0f);
-        }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ikRotations[goal] = goalRotation; }
 
-        public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition)
-        {
-            var g = Goal(goal);
-            g.position = goalPosition;
-            ik[goal] = g;
-        }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ikPositionWeights[goal] = value; }
 
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation)
-        {
-            var g = Goal(goal);
-            g.rotation = goalRotation;
-            ik[goal] = g;
-        }
-
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value)
-        {
-            var g = Goal(goal);
-            g.positionWeight = value;
-            ik[goal] = g;
-        }
-
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value)
-        {
-            var g = Goal(goal);
-            g.rotationWeight = value;
-            ik[goal] = g;
-        }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { ikRotationWeights[goal] = value; }
     }
 }
