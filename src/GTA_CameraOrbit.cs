@@ -3,7 +3,8 @@
  * target; each LateUpdate places it at CalculateCameraPosition: the target's position plus the
  * rotation point, plus the position offset turned by the camera's rotation. On foot the look axes
  * turn it; isCameraOrbit (aiming) uses the closer aim offset. While smoothFollow_Vehicle it swings
- * behind the car. The current offsets ease toward the wanted ones at speed_offsetChange.
+ * behind the car. The current offsets ease toward the wanted ones at speed_offsetChange. While
+ * the player is on foot with input off (a mission's fly-through) it leaves the camera alone.
  */
 using UnityEngine;
 
@@ -36,11 +37,13 @@ public class GTA_CameraOrbit : MonoBehaviour {
 	[HideInInspector] public Vector3 cPosition;
 
 	bool inCar;
+	GTA_Controller player;
 
 	void Start () {
 		if (!target) {
 			target = GetComponent<StartGame>().Player.transform;
 		}
+		player = GetComponent<StartGame>().Player.GetComponent<GTA_Controller>();
 		cameraRotationPoint_current = cameraRotationPoint_normal;
 		cameraPositionOffset_current = camera_PositionOffset_normal;
 	}
@@ -57,6 +60,8 @@ public class GTA_CameraOrbit : MonoBehaviour {
 	}
 
 	void LateUpdate () {
+		if (!inCar && !player.isCanInput)
+			return;
 		if (smoothFollow_Vehicle) {
 			x = Mathf.LerpAngle(x, target.eulerAngles.y, Time.deltaTime * follow_speed);
 			y = Mathf.Lerp(y, car_pitch, Time.deltaTime * follow_speed);

@@ -357,6 +357,7 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.BeginFrame();
+            Start();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-6f)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
@@ -365,12 +366,7 @@ namespace UnityEngine
                 Physics.Simulate(Time.fixedDeltaTime);
                 Time.inFixedStep = false;
             }
-            foreach (MonoBehaviour b in Behaviours())
-            {
-                if (!Runs(b) || b.started) continue;
-                b.started = true;
-                CallMethod(b, "Start", null, true);
-            }
+            Start();
             foreach (MonoBehaviour b in Behaviours())
                 if (Runs(b) && b.started) CallMethod(b, "Update", null, false);
             foreach (MonoBehaviour b in Behaviours())
@@ -382,6 +378,18 @@ namespace UnityEngine
             Event.current = new Event { type = EventType.Repaint };
             Call("OnGUI");
             EndFrame();
+        }
+
+        // Scripts enabled since the last pass start before their first FixedUpdate, physics message
+        // or Update, as in Unity.
+        private static void Start()
+        {
+            foreach (MonoBehaviour b in Behaviours())
+            {
+                if (!Runs(b) || b.started) continue;
+                b.started = true;
+                CallMethod(b, "Start", null, true);
+            }
         }
 
         private static void EndFrame()

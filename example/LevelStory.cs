@@ -1,0 +1,213 @@
+// The story missions of "testlevel": the Mission_manager zone that starts them, Mike's car and the
+// rewards, and the mission prefabs that Mission_manager and Missions_TorveVel load by their
+// Resources paths, built here as the editor's asset folder would hold them.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    public static Mission_manager Story;
+
+    static partial void AddStory()
+    {
+        Transform bone = Player.transform.Find("Animation");
+        Player.GetComponent<GTA_Controller>().a = bone.GetComponent<Animator>();
+        bone.GetComponent<IK_Manager>().useIK = true;
+        foreach (string name in new[] { "Bip01", "Bip01 Pelvis", "Bip01 Spine", "Bip01 Spine1", "Bip01 Spine2" })
+            bone = Child(bone.gameObject, name).transform;
+
+        // The player's buttons sit on the player's control panel, which the missions hide and show.
+        MainCamera.GetComponent<UI_element>().button_control_player.transform.SetParent(MainCamera.GetComponent<select_control>().button_control_player.transform, false);
+
+        GameObject zone = Inactive("Mission_manager", typeof(RadarTarget));
+        zone.transform.position = new Vector3(10f, 0f, 0f);
+        Trigger(zone, 3f);
+        Child(zone, "Marker", typeof(MeshRenderer));
+        Story = zone.AddComponent<Mission_manager>();
+        Story.mission_names = new[] { "Mission_2", "Mission_Reward", "Mission_3", "Mission_Mike_breaking_steal", "Mission_4", "Mission_5" };
+        Story.scr_Mission_Controller = Missions;
+        Missions.scr_Mission_manager = Story;
+        GameObject mike = BuildCar("Car_Mike", new Vector3(16f, 0f, 8f));
+        var boxes = mike.AddComponent<Steal_obj>();
+        boxes.steal_box = new GameObject[6];
+        for (int i = 0; i < 6; i++) (boxes.steal_box[i] = Child(mike, "Box_" + i)).SetActive(false);
+        var control = mike.GetComponent<CarControl>();
+        control.position_driver = Child(mike, "Driver").transform;
+        control.position_passenger = Child(mike, "Passenger").transform;
+        Story.car_Mike = mike.transform;
+        Story.car_Mike_point = Point(zone, "Car_Mike_point", 6f, 8f);
+        Story.Rewards = new GameObject[2];
+        for (int i = 0; i < 2; i++)
+        {
+            GameObject reward = Inactive("Reward_" + i);
+            reward.transform.position = new Vector3(30f + 10f * i, 0f, -20f);
+            Trigger(reward, 2f);
+            Child(reward, "Marker", typeof(RadarTarget));
+            Pointer pay = reward.AddComponent<Pointer>();
+            pay.reaction_tags = new[] { "Player" };
+            pay.object_taker = zone;
+            pay.name_taker = "SaveLoadMoney";
+            pay.mode = Pointer.types_message.m_int;
+            pay.int_message = 500;
+            Story.Rewards[i] = Activate(reward);
+        }
+        StoryPrefabs();
+        StealPrefabs();
+        Activate(mike);
+        Activate(zone);
+    }
+
+    private static void StoryPrefabs()
+    {
+        GameObject m = Mission("Mission_2", typeof(Mission_2));
+        var m2 = m.GetComponent<Mission_2>();
+        m2.won_Money = 500;
+        m2.messager.test_message_text = new[] { "Mike: a dealer owes me. Make him pay.", "Go to the marker", "Beat the dealer",
+            "Dealer: fine, I'll talk...", "Catch the witness", "Get away from here" };
+        m2.poiners = new[] { Mark(m, "point_1", 20f, 20f), Mark(m, "point_2", 40f, 20f), Mark(m, "point_finish", 60f, 20f) };
+        m2.sniper_target = Npc(m, "Dealer", 20f, 26f, 1000, true);
+        m2.sniper = Npc(m, "Sniper", 30f, 40f, 100);
+        GameObject gun = Child(m2.sniper.gameObject, "AK47", typeof(AudioSource), typeof(GTA_WeaponManager));
+        m2.sniper.shooting.scr_GTA_WeaponManager = gun.GetComponent<GTA_WeaponManager>();
+        gun.GetComponent<GTA_WeaponManager>().trail = Child(gun, "Trail", typeof(TrailInstance));
+        m2.witness = Npc(m, "Witness", 40f, 26f, 100, true).gameObject;
+        m2.witness.GetComponent<Bandit>().run_away_points = new[] { new Run_Away_points { points = new[] { Point(m, "Away", 40f, 60f) } } };
+        m2.witness_2 = Child(m, "Witness_2");
+        m2.car_witness = Child(m, "Car_witness", typeof(Animator));
+        m2.Car_mission = Child(m, "Car_mission", typeof(Animator));
+        m2.driver = Child(m2.Car_mission, "Driver", typeof(Animator)).transform;
+        m2.point_dealer_after = Point(m, "Dealer_after", 22f, 24f);
+        m2.camera_manager.cameras = Shots(m, 4, 20f, 24f);
+        Done(m, m2.messager);
+
+        m = Mission("Mission_Reward", typeof(Mission_Reward));
+        var reward = m.GetComponent<Mission_Reward>();
+        reward.won_Money = 300;
+        reward.messager.isLocalize_complete = true;
+        reward.messager.id_message_text = new[] { 45, 46, 47, 48, 49, 50 };
+        reward.positions = new[] { Point(m, "Stand", 12f, -4f) };
+        reward.dealer = Npc(m, "Mike", 12f, -2f, 100);
+        reward.camera_manager.cameras = Shots(m, 2, 12f, -4f);
+        Done(m, reward.messager);
+    }
+
+    // The steal levels 4 to 7 (Missions_TorveVel): the car prefabs with their finish point, the
+    // box sets with their enter point, the bank's waypoints, the bag and the pointer arrow.
+    private static void StealPrefabs()
+    {
+        const string dir = "Prefabs/Missions/Steal/";
+        Host.Prefab(dir + "Pointer", "Pointer", typeof(Look_at));
+        Host.Prefab(dir + "Bag", "Bag");
+        for (int level = 4; level <= 6; level++)
+        {
+            GameObject root = Host.Prefab(dir + "Thief_Car_obj_" + (level - 4), "Thief_Car_obj_" + (level - 4));
+            GameObject car = BuildCar("Car_player_6", new Vector3(-40f, 0f, 20f));
+            car.transform.SetParent(root.transform, true);
+            car.AddComponent<RadarTarget>();
+            var count = car.AddComponent<Thief_Car_Count>();
+            count.Steal_obj = new GameObject[3];
+            for (int i = 0; i < 3; i++) (count.Steal_obj[i] = Child(car, "Load_" + i)).SetActive(false);
+            car.SetActive(true);
+            Career(root, "EnterPoint", level, -40f, -40f);
+            Placeholders.Fill(root);
+        }
+        foreach (string set in new[] { "Steal_Museum", "Steal_Balloons_1", "Steal_Balloons_2" })
+        {
+            GameObject root = Host.Prefab(dir + set, set);
+            Career(root, "EnterPoint", set == "Steal_Museum" ? 5 : 6, -40f, 60f);
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject box = Child(root, "Box_" + i, typeof(Rigidbody));
+                box.tag = "Steal";
+                box.transform.position = new Vector3(-36f, 0f, 64f + 3f * i);
+                box.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+                Child(box, "IK_GOAL_LH");
+                Child(box, "IK_GOAL_RH");
+            }
+        }
+        GameObject bank = Host.Prefab(dir + "Bank_Steal", "Bank_Steal");
+        for (int i = 0; i < 3; i++) Career(bank, "Waypoint_" + i, 7, 50f + 20f * i, 50f).tag = "Waypoint";
+    }
+
+    private static GameObject Mission(string name, System.Type script)
+    {
+        return Host.Prefab("Prefabs/Missions/" + name, name, script);
+    }
+
+    // Blank art for the unset references; the lines' texts, the camera and the NPCs' targets are
+    // left for the scripts to find at run time.
+    private static void Done(GameObject mission, Mission_Message messager)
+    {
+        Placeholders.Fill(mission);
+        messager.text_message = messager.text_talking = null;
+        foreach (Bandit b in mission.GetComponentsInChildren<Bandit>(true)) b.target = null;
+    }
+
+    private static void Trigger(GameObject go, float size)
+    {
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(size, 2f, size);
+    }
+
+    private static Transform Point(GameObject parent, string name, float x, float z)
+    {
+        GameObject go = Child(parent, name);
+        go.transform.position = new Vector3(x, 0f, z);
+        return go.transform;
+    }
+
+    // A marker the player walks into: its Pointer sends the message to the mission's Take_message.
+    private static GameObject Mark(GameObject mission, string message, float x, float z)
+    {
+        GameObject go = Point(mission, "Pointer_" + message, x, z).gameObject;
+        go.AddComponent<RadarTarget>();
+        Trigger(go, 3f);
+        Pointer p = go.AddComponent<Pointer>();
+        p.reaction_tags = new[] { "Player" };
+        p.object_taker = mission;
+        p.name_taker = "Take_message";
+        p.text_message = message;
+        return go;
+    }
+
+    // A career zone of the mission object (Mission_AddTimer reports it to Mission_Controller).
+    private static GameObject Career(GameObject parent, string name, int level, float x, float z)
+    {
+        GameObject go = Point(parent, name, x, z).gameObject;
+        go.AddComponent<RadarTarget>();
+        Trigger(go, 4f);
+        var zone = go.AddComponent<Mission_AddTimer>();
+        zone.CurState = Mission_AddTimer.State.Career;
+        zone.Mission = level;
+        return go;
+    }
+
+    // An NPC of a mission; those the mission takes off the radar carry a RadarTarget.
+    private static Bandit Npc(GameObject parent, string name, float x, float z, int hp, bool marked = false)
+    {
+        GameObject go = Child(parent, name, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(Fighting), typeof(Bandit));
+        if (marked) go.AddComponent<RadarTarget>();
+        go.transform.position = new Vector3(x, 0f, z);
+        go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+        var bandit = go.GetComponent<Bandit>();
+        bandit.HP_enemy = hp;
+        bandit.action = Bandit.Action_States.Standing;
+        return bandit;
+    }
+
+    // Fly-throughs: one waypoint each near the scene, ending under a fade where the player stands.
+    private static Cameras[] Shots(GameObject mission, int n, float x, float z)
+    {
+        var shots = new Cameras[n];
+        for (int i = 0; i < n; i++)
+        {
+            Transform at = Point(mission, "Camera_" + i, x + 4f, z - 4f);
+            at.position += Vector3.up * 3f;
+            Child(at.gameObject, "Marker");
+            Transform stand = Point(mission, "Stand_" + i, x, z - 2f);
+            shots[i] = new Cameras { Name = "Camera_" + i, transforms = new[] { at }, speed_camera = 5f, close_dist = 1f,
+                isBlack_in_Finish = true, player_pos_before = stand, player_pos_after = stand };
+        }
+        return shots;
+    }
+}

@@ -1,0 +1,59 @@
+// The story and steal missions, X7 and X8, through Mission_manager and Missions_TorveVel as the
+// "testlevel" scene and the prefabs built in code join them.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class StoryTests : GameTest
+{
+    private readonly ITestOutputHelper output;
+    public StoryTests(ITestOutputHelper output) { this.output = output; }
+
+    private void Dump()
+    {
+        foreach (string e in UnityEngine.Debug.errors.Distinct()) output.WriteLine(e.Split('\n').Take(4).Aggregate((a, b) => a + "\n" + b));
+    }
+
+    // Loads the level at the given story mission; below 1 the manager starts it at once.
+    private static void Load(int mission)
+    {
+        PlayerPrefs.SetInt("new_Mission", mission);
+        Host.LoadLevel("testlevel");
+        Host.Step(2);
+    }
+
+    private static void Walk(Vector3 to)
+    {
+        Scenes.Player.transform.position = to;
+        Host.Step(2);
+    }
+
+    private static void Walk(GameObject to) { Walk(to.transform.position); }
+
+    [Fact]
+    public void X8_Mission2RunsFromTheZoneToItsWinAndPays()
+    {
+        Load(0);
+        var m = Find<Mission_2>();
+        Assert.Equal(-2, m.step_Mission);
+        Assert.True(Scenes.Story.isMission);
+        Find<Mission_Controller>().Button_Briefing_Stop();
+        Host.Step(2);
+        Assert.Equal(-1, m.step_Mission);
+        Walk(m.poiners[0]);
+        Assert.Equal(0, m.step_Mission);
+        m.sniper_target.SendMessage("ApplyDamage", 600);
+        Assert.True(StepUntil(() => m.step_Mission == 2));
+        foreach (string e in new[] { "Aiming", "Shooting", "End_Aiming", "End_Shooting", "Gansters_Gone" }) { m.SendMessage("Take_message", e); Host.Step(10); }
+        Assert.Equal(3, m.step_Mission);
+        Walk(m.poiners[1]);
+        Assert.Equal(4, m.step_Mission);
+        Assert.True(StepUntil(() => m.step_Mission == 6));
+        Walk(m.poiners[2]);
+        Dump();
+        Assert.False(m);
+        Assert.Equal(500, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(1, PlayerPrefs.GetInt("new_Mission"));
+    }
+}
