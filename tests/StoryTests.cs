@@ -56,4 +56,49 @@ public class StoryTests : GameTest
         Assert.Equal(500, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(1, PlayerPrefs.GetInt("new_Mission"));
     }
+
+    // Level 4: the career zone starts it, the car is entered and driven to its finish point.
+    [Fact]
+    public void X7_StealLevel4RunsFromTheCareerZoneToItsPay()
+    {
+        PlayerPrefs.SetInt("Miss_State", 4);
+        Load(1);
+        var steal = Find<Missions_TorveVel>();
+        Walk(Scenes.Missions.Crazy_Joe_Mission_RT.gameObject);
+        Host.Step(20);
+        Assert.True(steal.isMission);
+        Scenes.Missions.Button_Briefing_Stop();
+        Host.Step(2);
+        GameObject car = GameObject.Find("Car_player_6");
+        Walk(car.transform.position + new Vector3(-1.8f, 0f, 0f));
+        Scenes.MainCamera.GetComponent<UI_element>().button_USE.onClick.Invoke();
+        Host.Step(2);
+        GameObject finish = GameObject.Find("EnterPoint");
+        Assert.True(finish.activeSelf);
+        car.transform.position = finish.transform.position;
+        Host.Step(30);
+        Dump();
+        Assert.False(steal.isMission);
+        Assert.Equal(150, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(5, PlayerPrefs.GetInt("Miss_State"));
+        Assert.Null(Scenes.Player.transform.parent);
+    }
+
+    [Fact]
+    public void X8_MissionRewardRunsItsDialogToThePickup()
+    {
+        Load(1);
+        Walk(Scenes.Story.gameObject);
+        var m = Find<Mission_Reward>();
+        Assert.Equal(0, m.step_Mission);
+        Assert.True(Scenes.Story.Rewards[0].activeSelf);
+        Assert.True(StepUntil(() => m.step_Mission == 2));
+        Walk(Scenes.Story.Rewards[0]);
+        Host.Step(2);
+        Dump();
+        Assert.False(m);
+        Assert.Equal(800, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(2, PlayerPrefs.GetInt("new_Mission"));
+        Assert.True(Scenes.Story.Rewards[1].activeSelf);
+    }
 }
