@@ -22,6 +22,8 @@ public static partial class Scenes
         Missions.radar_targets = new RadarTarget[] { Child(go, "Gym_RT", typeof(RadarTarget)).GetComponent<RadarTarget>() };
         MainCamera_UI().scr_Mission_Controller = Missions;
         Activate(go);
+        Missions.temp_pick_obj = go.GetComponent<Missions_TorveVel>().temp_pick_obj = null;
+        Missions.mission_pick_up_taker = null;
     }
 
     static UI_element MainCamera_UI() { return MainCamera.GetComponent<UI_element>(); }

@@ -101,4 +101,67 @@ public class StoryTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("new_Mission"));
         Assert.True(Scenes.Story.Rewards[1].activeSelf);
     }
+
+    private static void Press(KeyCode key)
+    {
+        Host.PressKey(key);
+        Host.Step(2);
+    }
+
+    private static void Use()
+    {
+        Scenes.MainCamera.GetComponent<UI_element>().button_USE.onClick.Invoke();
+        Host.Step(2);
+    }
+
+    // Starts the steal level from the career zone and skips its briefing.
+    private static Missions_TorveVel Steal(int level)
+    {
+        PlayerPrefs.SetInt("Miss_State", level);
+        Load(1);
+        Walk(Scenes.Missions.Crazy_Joe_Mission_RT.gameObject);
+        Host.Step(20);
+        Scenes.Missions.Button_Briefing_Stop();
+        Host.Step(2);
+        return Find<Missions_TorveVel>();
+    }
+
+    // Stands 0.8 m before the point, facing +z, so the player's forward rays meet what lies there.
+    private static void Face(Vector3 at)
+    {
+        Scenes.Player.transform.rotation = Quaternion.identity;
+        Walk(at - new Vector3(0f, at.y, 0.8f));
+    }
+
+    [Fact]
+    public void X7_StealLevel5CarriesTheBoxesIntoTheCar()
+    {
+        var steal = Steal(5);
+        GameObject car = GameObject.Find("Car_player_6");
+        Walk(car.transform.position + new Vector3(-1.8f, 0f, 0f));
+        Use();
+        GameObject site = GameObject.Find("Steal_Museum(Clone)").transform.Find("EnterPoint").gameObject;
+        Assert.True(site.activeSelf);
+        car.transform.position = site.transform.position;
+        Host.Step(10);
+        Assert.Null(Scenes.Player.transform.parent);
+        foreach (GameObject box in GameObject.FindGameObjectsWithTag("Steal"))
+        {
+            Face(box.transform.position);
+            Press(KeyCode.E);
+            Assert.Same(box, steal.temp_pick_obj);
+            Face(car.transform.position - new Vector3(0f, 0f, 3f));
+            Press(KeyCode.E);
+            Assert.False(box.activeSelf);
+        }
+        Assert.Equal(2, car.GetComponent<Thief_Car_Count>().Count);
+        Host.Step(2);
+        Walk(car.transform.position + new Vector3(-1.8f, 0f, 0f));
+        Use();
+        car.transform.position = car.transform.parent.Find("EnterPoint").position;
+        Host.Step(30);
+        Dump();
+        Assert.Equal(200, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(6, PlayerPrefs.GetInt("Miss_State"));
+    }
 }
