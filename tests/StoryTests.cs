@@ -164,4 +164,43 @@ public class StoryTests : GameTest
         Assert.Equal(200, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(6, PlayerPrefs.GetInt("Miss_State"));
     }
+
+    // Level 7: the bank's waypoints; the police raised at the last one pause the mission, which
+    // resumes with its finish point once the police level is back to zero.
+    [Fact]
+    public void X7_StealLevel7PausesForThePoliceThenPays()
+    {
+        PlayerPrefs.SetInt("buy_gun_5", 1);
+        PlayerPrefs.SetInt("ammunition_GUN_5", 30);
+        var steal = Steal(7);
+        GameObject[] points = GameObject.FindGameObjectsWithTag("Waypoint");
+        Walk(points[0]);
+        Walk(points[1]);
+        Host.Step(2);
+        Assert.InRange(UI_element.cop_level, 3f, 3.5f);
+        Assert.False(points[2].activeSelf);
+        Walk(points[2]);
+        Assert.True(steal.isMission);
+        UI_element.cop_level = 0f;
+        Host.Step(2);
+        Assert.True(points[2].activeSelf);
+        Walk(new Vector3(0f, 0f, 0f));
+        Walk(points[2]);
+        Dump();
+        Assert.False(steal.isMission);
+        Assert.Equal(650, PlayerPrefs.GetInt("pl_m"));
+    }
+
+    // A wrecked steal car fails the level: "Mission fail", no pay, the same level next time.
+    [Fact]
+    public void X7_AWreckedCarFailsTheStealLevel()
+    {
+        var steal = Steal(4);
+        GameObject.Find("Car_player_6").GetComponent<HP_obj>().HP = 0;
+        Host.Step(2);
+        Assert.False(steal.isMission);
+        Assert.Equal("Mission fail", Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.GetComponent<Wasted>().Text_Wasted.text);
+        Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(4, PlayerPrefs.GetInt("Miss_State"));
+    }
 }
