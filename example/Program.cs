@@ -17,7 +17,7 @@ public static class Program
         Scenes.Register();
         Host.LoadLevel("menu");
         Host.Step(5);
-        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | texts | prefs | quit");
+        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | click <Button> | texts | prefs | quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -45,6 +45,10 @@ public static class Program
             case "where":
                 GameObject go = GameObject.Find(words[1]);
                 Console.WriteLine(go == null ? words[1] + " not found" : words[1] + " at " + go.transform.position + (go.transform.parent ? " in " + go.transform.parent.name : ""));
+                break;
+            case "click":
+                GameObject.Find(words[1]).GetComponent<Button>().onClick.Invoke();
+                Host.Step();
                 break;
             default: Call(words); break;
         }
