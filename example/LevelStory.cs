@@ -24,8 +24,8 @@ public static partial class Scenes
         Child(zone, "Marker", typeof(MeshRenderer));
         Story = zone.AddComponent<Mission_manager>();
         Story.mission_names = new[] { "Mission_2", "Mission_Reward", "Mission_3", "Mission_Mike_breaking_steal", "Mission_4", "Mission_5" };
-        Story.scr_Mission_Controller = Missions;
-        Missions.scr_Mission_manager = Story;
+        Story.scr_Mission_Controller = Missions.GetComponent<Mission_Controller>();
+        Story.scr_Mission_Controller.scr_Mission_manager = Story;
         GameObject mike = BuildCar("Car_Mike", new Vector3(16f, 0f, 8f));
         var boxes = mike.AddComponent<Steal_obj>();
         boxes.steal_box = new GameObject[6];
@@ -95,7 +95,6 @@ public static partial class Scenes
     private static void StealPrefabs()
     {
         const string dir = "Prefabs/Missions/Steal/";
-        Host.Prefab(dir + "Pointer", "Pointer", typeof(Look_at));
         Host.Prefab(dir + "Bag", "Bag");
         for (int level = 4; level <= 6; level++)
         {

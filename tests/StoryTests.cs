@@ -64,10 +64,10 @@ public class StoryTests : GameTest
         PlayerPrefs.SetInt("Miss_State", 4);
         Load(1);
         var steal = Find<Missions_TorveVel>();
-        Walk(Scenes.Missions.Crazy_Joe_Mission_RT.gameObject);
+        Walk(Scenes.CareerZone);
         Host.Step(20);
         Assert.True(steal.isMission);
-        Scenes.Missions.Button_Briefing_Stop();
+        Find<Mission_Controller>().Button_Briefing_Stop();
         Host.Step(2);
         GameObject car = GameObject.Find("Car_player_6");
         Walk(car.transform.position + new Vector3(-1.8f, 0f, 0f));
@@ -119,9 +119,9 @@ public class StoryTests : GameTest
     {
         PlayerPrefs.SetInt("Miss_State", level);
         Load(1);
-        Walk(Scenes.Missions.Crazy_Joe_Mission_RT.gameObject);
+        Walk(Scenes.CareerZone);
         Host.Step(20);
-        Scenes.Missions.Button_Briefing_Stop();
+        Find<Mission_Controller>().Button_Briefing_Stop();
         Host.Step(2);
         return Find<Missions_TorveVel>();
     }
