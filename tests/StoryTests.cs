@@ -3,18 +3,9 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class StoryTests : GameTest
 {
-    private readonly ITestOutputHelper output;
-    public StoryTests(ITestOutputHelper output) { this.output = output; }
-
-    private void Dump()
-    {
-        foreach (string e in UnityEngine.Debug.errors.Distinct()) output.WriteLine(e.Split('\n').Take(4).Aggregate((a, b) => a + "\n" + b));
-    }
-
     // Loads the level at the given story mission; below 1 the manager starts it at once.
     private static void Load(int mission)
     {
@@ -51,7 +42,6 @@ public class StoryTests : GameTest
         Assert.Equal(4, m.step_Mission);
         Assert.True(StepUntil(() => m.step_Mission == 6));
         Walk(m.poiners[2]);
-        Dump();
         Assert.False(m);
         Assert.Equal(500, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(1, PlayerPrefs.GetInt("new_Mission"));
@@ -77,7 +67,6 @@ public class StoryTests : GameTest
         Assert.True(finish.activeSelf);
         car.transform.position = finish.transform.position;
         Host.Step(30);
-        Dump();
         Assert.False(steal.isMission);
         Assert.Equal(150, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(5, PlayerPrefs.GetInt("Miss_State"));
@@ -95,7 +84,6 @@ public class StoryTests : GameTest
         Assert.True(StepUntil(() => m.step_Mission == 2));
         Walk(Scenes.Story.Rewards[0]);
         Host.Step(2);
-        Dump();
         Assert.False(m);
         Assert.Equal(800, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(2, PlayerPrefs.GetInt("new_Mission"));
@@ -160,7 +148,6 @@ public class StoryTests : GameTest
         Use();
         car.transform.position = car.transform.parent.Find("EnterPoint").position;
         Host.Step(30);
-        Dump();
         Assert.Equal(200, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(6, PlayerPrefs.GetInt("Miss_State"));
     }
@@ -180,13 +167,12 @@ public class StoryTests : GameTest
         Assert.InRange(UI_element.cop_level, 3f, 3.5f);
         Assert.False(points[2].activeSelf);
         Walk(points[2]);
+        Walk(Vector3.zero);
         Assert.True(steal.isMission);
         UI_element.cop_level = 0f;
         Host.Step(2);
         Assert.True(points[2].activeSelf);
-        Walk(new Vector3(0f, 0f, 0f));
         Walk(points[2]);
-        Dump();
         Assert.False(steal.isMission);
         Assert.Equal(650, PlayerPrefs.GetInt("pl_m"));
     }
