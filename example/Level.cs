@@ -116,6 +116,7 @@ public static partial class Scenes
             GameObject wheel = Child(car, "Wheel_" + i, typeof(WheelCollider));
             wheel.transform.localPosition = new Vector3(i % 2 == 0 ? -0.9f : 0.9f, 0f, i < 2 ? 1.3f : -1.3f);
             control.Wheel_coll[i] = wheel.GetComponent<WheelCollider>();
+            control.Wheel_coll[i].radius = 0.3f;
             control.Wheel_Mesh[i] = Child(wheel, "Mesh").transform;
         }
         control.COM = Child(car, "COM").transform;

@@ -17,7 +17,7 @@ public static class Program
         Scenes.Register();
         Host.LoadLevel("menu");
         Host.Step(5);
-        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | texts | prefs | quit");
+        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | send <Object> <Message> [arg] | get <Script>.<field> [Object] | set <Script>.<field> <value> [Object] | texts | prefs | quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -46,6 +46,11 @@ public static class Program
                 GameObject go = GameObject.Find(words[1]);
                 Console.WriteLine(go == null ? words[1] + " not found" : words[1] + " at " + go.transform.position + (go.transform.parent ? " in " + go.transform.parent.name : ""));
                 break;
+            case "send":
+                GameObject.Find(words[1]).SendMessage(words[2], words.Length > 3 ? (object)float.Parse(words[3], CultureInfo.InvariantCulture) : null);
+                Host.Step();
+                break;
+            case "get": case "set": Field(words); break;
             default: Call(words); break;
         }
     }
@@ -79,6 +84,20 @@ public static class Program
         object result = method.Invoke(script, args);
         if (result is System.Collections.IEnumerator routine) script.StartCoroutine(routine);
         Host.Step();
+    }
+
+    // A field or property of a component (the first active one, or the named object's), printed or set.
+    private static void Field(string[] words)
+    {
+        string[] parts = words[1].Split('.');
+        bool set = words[0] == "set";
+        string name = words.Length > (set ? 3 : 2) ? words[set ? 3 : 2] : null;
+        Component c = Host.Objects.Where(g => name == null ? g.activeInHierarchy : g.name == name).SelectMany(g => g.GetComponents<Component>())
+            .First(m => m.GetType().Name == parts[0]);
+        MemberInfo member = c.GetType().GetMember(parts[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)[0];
+        if (member is FieldInfo f && set) f.SetValue(c, Convert.ChangeType(words[2], f.FieldType, CultureInfo.InvariantCulture));
+        object value = member is FieldInfo fi ? fi.GetValue(c) : ((PropertyInfo)member).GetValue(c);
+        Console.WriteLine(words[1] + " = " + value);
     }
 
     private static void PrintTexts()

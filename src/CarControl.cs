@@ -256,7 +256,8 @@ public class CarControl: MonoBehaviour {
 				Wheel_coll[2].brakeTorque = 0f;
 				Wheel_coll[3].brakeTorque = 0f;
 			}
-			else {
+			// A police car braking by the player on foot keeps its 700 brake torque.
+			else if(!crit_dist) {
 				motorInput = 0f;
 				inputSteer = 0f;
 				Wheel_coll[0].brakeTorque = 100f;
