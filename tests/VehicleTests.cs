@@ -191,8 +191,16 @@ public class VehicleTests : GameTest
         var ai = cop.GetComponent<AI_police>();
         Host.Step(100);
         Assert.True(cop.transform.position.z > -8f);
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        wall.transform.position = cop.transform.position / 2f + Vector3.up;
+        wall.size = new Vector3(3f, 3f, 3f);
         Wanted(2f);
+        Assert.True(StepUntil(() => cop.GetComponent<IISoldie>().enabled));
+        float far = Vector3.Distance(cop.transform.position, Scenes.Player.transform.position);
+        Host.Step(25);
+        Assert.True(Vector3.Distance(cop.transform.position, Scenes.Player.transform.position) < far - 0.5f);
         Assert.True(StepUntil(() => UI_element.HP_player < 100));
+        Assert.False(cop.GetComponent<IISoldie>().enabled);
         Assert.True(cop.GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(1, ai.anim.GetInteger("Attack"));
         cop.SendMessage("ApplyDamage", 100f);
