@@ -30,6 +30,11 @@ public static partial class Scenes
         Activate(Player);
         Activate(MainCamera);
         Activate(Car);
+        // Set while playing, not in the editor: no placeholders.
+        MainCamera.GetComponent<GTA_CameraOrbit>().target = null;
+        MainCamera.GetComponent<select_control>().control_object = null;
+        MainCamera.GetComponent<UI_element>().temp_room = null;
+        Player.GetComponentInChildren<Fighting>().target = null;
     }
 
     private static GameObject BuildPlayer()
@@ -47,6 +52,8 @@ public static partial class Scenes
         player.AddComponent<RadarTarget>().MainTarget = true;
         controller.body_renderer = Child(player, "body", typeof(SkinnedMeshRenderer));
         controller.weapon_bon = Child(player, "weapon_bone").transform;
+        Child(controller.body_renderer, "Hips", typeof(Rigidbody)).GetComponent<Rigidbody>().isKinematic = true;
+        controller.a = animation.GetComponent<Animator>();
         var ik = animation.GetComponent<IK_Manager>();
         ik.owner = controller;
         ik.a = animation.GetComponent<Animator>();
@@ -63,6 +70,7 @@ public static partial class Scenes
         r.arrowPrefab = (GameObject)Resources.Load("Prefabs/Radar/Arrow");
         r.arrowMat = new Material();
         r.arrowsScale = 1f;
+        r.ArrowsTransparency = 1f;
         r.renderSize = 60f;
         r.radarDistance = 45f;
         r.enemyArrowColors = new[] { Color.red };
@@ -80,6 +88,7 @@ public static partial class Scenes
         ui.radar = radar;
         ui.image_icon_weapon = new GameObject[8];
         ui.clip_hit = new AudioClip[3];
+        ui.image_noise_line = Child(Child(camera, "Noise_bar", typeof(Animator)), "image_noise_line", typeof(Image)).GetComponent<Image>();
         var wasted = Child(camera, "Wasted_Panel", typeof(Wasted));
         ui.Wasted_Panel = wasted;
         var select = camera.GetComponent<select_control>();
@@ -87,9 +96,11 @@ public static partial class Scenes
         select.player = Player;
         Placeholders.Fill(camera);
         ui.button_USE.onClick.AddListener(select.button_USE);
+        Child(ui.button_USE.gameObject, "USE", typeof(Text)).GetComponent<Text>().text = "USE";
         foreach (Component c in new Component[] { ui.text_HP_Player, ui.image_Warp, ui.button_PickUpDown })
             c.gameObject.AddComponent<Animator>();
         wasted.GetComponent<Wasted>().GamePlay = ui.Gameplay_Panel;
+        wasted.SetActive(false);
         select.button_control_Vehicle.SetActive(false);
         ui.Paused_panel.SetActive(false);
         ui.Bank_Panel.SetActive(false);

@@ -17,7 +17,7 @@ public static class Program
         Scenes.Register();
         Host.LoadLevel("menu");
         Host.Step(5);
-        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | texts | prefs | quit");
+        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | get <Script>.<field> | texts | prefs | quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -42,6 +42,11 @@ public static class Program
                 Host.Step();
                 break;
             case "hold": Hold(words); break;
+            case "get":
+                string[] field = words[1].Split('.');
+                MonoBehaviour owner = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>()).First(m => m.GetType().Name == field[0]);
+                Console.WriteLine(words[1] + " = " + owner.GetType().GetField(field[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner));
+                break;
             case "where":
                 GameObject go = GameObject.Find(words[1]);
                 Console.WriteLine(go == null ? words[1] + " not found" : words[1] + " at " + go.transform.position + (go.transform.parent ? " in " + go.transform.parent.name : ""));

@@ -47,6 +47,7 @@ public class GTA_Controller : MonoBehaviour {
 	GTA_CameraOrbit scr_GTA_CameraOrbit;
 
 	void Awake () {
+		UI_element.status_player = false;
 		if (!a)
 			a = GetComponentInChildren<Animator>();
 		if (!c)

@@ -164,13 +164,14 @@ namespace UnityEngine
         {
             bool now = go.activeInHierarchy;
             if (now == was) return;
-            Visit(go.transform, now);
+            Visit(go.transform, now, true);
         }
 
-        private static void Visit(Transform t, bool active)
+        // The object switched itself is visited whatever its own flag; its inactive children are not.
+        private static void Visit(Transform t, bool active, bool root = false)
         {
             GameObject go = t.gameObject;
-            if (!go._activeSelf) return;
+            if (!go._activeSelf && !root) return;
             foreach (Component c in go.components.ToArray())
             {
                 if (active) Wake(c);
