@@ -30,6 +30,11 @@ public static partial class Scenes
         Activate(Player);
         Activate(MainCamera);
         Activate(Car);
+        // Set while playing, not in the editor: no placeholders.
+        MainCamera.GetComponent<GTA_CameraOrbit>().target = null;
+        MainCamera.GetComponent<select_control>().control_object = null;
+        MainCamera.GetComponent<UI_element>().temp_room = null;
+        Player.GetComponentInChildren<Fighting>().target = null;
     }
 
     private static GameObject BuildPlayer()
@@ -47,6 +52,7 @@ public static partial class Scenes
         player.AddComponent<RadarTarget>().MainTarget = true;
         controller.body_renderer = Child(player, "body", typeof(SkinnedMeshRenderer));
         controller.weapon_bon = Child(player, "weapon_bone").transform;
+        controller.a = animation.GetComponent<Animator>();
         var ik = animation.GetComponent<IK_Manager>();
         ik.owner = controller;
         ik.a = animation.GetComponent<Animator>();
@@ -90,6 +96,7 @@ public static partial class Scenes
         foreach (Component c in new Component[] { ui.text_HP_Player, ui.image_Warp, ui.button_PickUpDown })
             c.gameObject.AddComponent<Animator>();
         wasted.GetComponent<Wasted>().GamePlay = ui.Gameplay_Panel;
+        wasted.SetActive(false);
         select.button_control_Vehicle.SetActive(false);
         ui.Paused_panel.SetActive(false);
         ui.Bank_Panel.SetActive(false);

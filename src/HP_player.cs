@@ -1,6 +1,7 @@
 /*
  * Once UI_element.HP_player reaches zero, switches the player to ragdoll, makes the rigidbody
- * kinematic and disables GTA_Controller. The dead flag keeps this from repeating.
+ * kinematic and disables GTA_Controller. The dead flag keeps this from repeating. ApplyDamage
+ * (a bandit's shot) takes the damage from UI_element.HP_player.
  */
 using UnityEngine;
 public class HP_player: MonoBehaviour {
@@ -24,5 +25,8 @@ public class HP_player: MonoBehaviour {
 			dead = true;
 
 		}
+	}
+	void ApplyDamage(float damage) {
+		UI_element.HP_player -= (int)damage;
 	}
 }
