@@ -202,7 +202,7 @@ public class VehicleTests : GameTest
         Assert.True(StepUntil(() => UI_element.HP_player < 100));
         Assert.False(cop.GetComponent<IISoldie>().enabled);
         Assert.True(cop.GetComponent<Rigidbody>().isKinematic);
-        Assert.Equal(1, ai.anim.GetInteger("Attack"));
+        Assert.Equal(1, ai.anim.parameters["Attack"]);
         cop.SendMessage("ApplyDamage", 100f);
         Host.Step();
         Assert.True(ai.anim.GetBool("Dead"));
