@@ -12,8 +12,8 @@ public static partial class Scenes
     {
         GameObject trail = Host.Prefab("Prefabs/Weapons/Trail", "Trail", typeof(TrailInstance));
         foreach (string gun in new[] { "Glock18", "AK47" }) Weapon(gun, trail);
-        GameObject loot = Host.Prefab("Prefabs/Loot/Money", "Loot", typeof(SphereCollider), typeof(add_loot));
-        loot.GetComponent<SphereCollider>().isTrigger = true;
+        GameObject loot = Host.Prefab("Prefabs/Loot/Money", "Loot", typeof(BoxCollider), typeof(add_loot));
+        loot.GetComponent<BoxCollider>().isTrigger = true;
         loot.GetComponent<add_loot>().money = true;
 
         Room("Weapon_Shop");

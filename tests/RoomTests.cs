@@ -236,7 +236,7 @@ public class RoomTests : GameTest
         Assert.True(popup.disable_obj.activeSelf);
         Assert.Equal("Muscles", popup.text_name.text);
         Assert.Equal(Color.red, popup.line_new.color);
-        Assert.Equal(0.45f, player.GetComponent<GTA_Controller>().body_renderer.GetComponent<SkinnedMeshRenderer>().GetBlendShapeWeight(0), 3);
+        Assert.Equal(0.45f, player.GetComponent<GTA_Controller>().body_renderer.GetComponent<SkinnedMeshRenderer>().blendShapes[0], 3);
         Seconds(8.1f);
         Assert.False(popup.disable_obj.activeSelf);
     }
