@@ -104,6 +104,8 @@ public static partial class Scenes
         select.button_control_Vehicle.SetActive(false);
         ui.Paused_panel.SetActive(false);
         ui.Bank_Panel.SetActive(false);
+        // The player's controls sit in a panel of the HUD, which camera fly-throughs hide.
+        ui.button_control_player.transform.SetParent(Child(ui.Gameplay_Panel, "Controls").transform, false);
         ui.show_characteristic = Child(camera, "Characteristic", typeof(Characteristic)).GetComponent<Characteristic>();
         return camera;
     }

@@ -166,6 +166,8 @@ public class RoomTests : GameTest
         pizzeria.Button_message(-2);
         Assert.Equal(70, PlayerPrefs.GetInt("pl_m"));
         Assert.False(menu.activeSelf);
+        Host.Step(5);
+        Assert.True(ui.gameObject.activeInHierarchy);
         Assert.True(StepUntil(() => player.GetComponent<GTA_Controller>().enabled));
         Assert.Equal(pizzeria.pos_player_after_eating.position, player.transform.position);
         Assert.Null(pizzeria.anim_officiant.GetComponent<IK_Manager_AI>().t_obj);
