@@ -1,7 +1,6 @@
 // The level's bandit and rooms: the weapon prefabs the bandit loads, the room prefabs the four
 // outdoor doors spawn (Weapon_Shop, Home_1, GYM, Pizzeria), the doors, one armed bandit on patrol,
 // and the gym stats that the HUD's Characteristic lets decay.
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,7 +52,7 @@ public static partial class Scenes
         Child(gun, "LeftHandIKGoal");
     }
 
-    public static Bandit BuildBandit(GameObject go, Vector3 position, WeaponSystemSetup.Weapon_Slots weapon, GameObject loot)
+    private static Bandit BuildBandit(GameObject go, Vector3 position, WeaponSystemSetup.Weapon_Slots weapon, GameObject loot)
     {
         go.transform.localPosition = position;
         go.AddComponent<Animator>();
