@@ -35,9 +35,8 @@ public static partial class Scenes
         officer.transform.localPosition = new Vector3(-2f, 0f, 0f);
         officer.GetComponent<AI_police>().cop_car = true;
         control.Police_Human_Pref = officer.transform;
-        // The player and the chase target stay unset: the scripts find the player themselves.
+        // The chase target stays unset: the scripts find the player themselves.
         Placeholders.Fill(police);
-        control.player = null;
         police.AddComponent<car_sensor_AI>();
         police.SetActive(true);
 

@@ -1,5 +1,5 @@
 // The host's stand-in for what the editor would have set: a blank UI element, object or sound
-// source for each reference field of a scene script that is still unset.
+// source for each reference field of a scene script that is still unset and shown in the inspector.
 using System;
 using System.Collections;
 using System.Linq;
@@ -24,7 +24,7 @@ public static class Placeholders
         if (depth > 3) return;
         foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
         {
-            if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) continue;
+            if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.IsDefined(typeof(HideInInspector))) continue;
             Type t = f.FieldType;
             object value = f.GetValue(target);
             if (t.IsArray && value is Array array)
