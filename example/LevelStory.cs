@@ -88,6 +88,12 @@ public static partial class Scenes
         reward.dealer = Npc(m, "Mike", 12f, -2f, 100);
         reward.camera_manager.cameras = Shots(m, 2, 12f, -4f);
         Done(m, reward.messager);
+
+        m = Mission("Mission_5", typeof(Mission_5));
+        var m5 = m.GetComponent<Mission_5>();
+        m5.won_Money = 1000;
+        m5.poiners = new[] { Mark(m, "point_1", 20f, -30f) };
+        Done(m, m5.messager);
     }
 
     // The steal levels 4 to 7 (Missions_TorveVel): the car prefabs with their finish point, the

@@ -189,4 +189,28 @@ public class StoryTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(4, PlayerPrefs.GetInt("Miss_State"));
     }
+
+    // A lost story mission shows "Mission fail", pays nothing, keeps new_Mission and opens the zone
+    // again; the empty Mission_5 wins only when told to.
+    [Fact]
+    public void X8_AFailedStoryMissionShowsMissionFailAndOpensTheZone()
+    {
+        Load(5);
+        Walk(Scenes.Story.gameObject);
+        var m = Find<Mission_5>();
+        Assert.False(Scenes.Story.GetComponent<Collider>().enabled);
+        Walk(Vector3.zero);
+        m.Finish_mission(false);
+        Host.Step(150);
+        Assert.Equal("Mission fail", Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.GetComponent<Wasted>().Text_Wasted.text);
+        Assert.Equal(5, PlayerPrefs.GetInt("new_Mission"));
+        Assert.True(Scenes.Story.GetComponent<Collider>().enabled);
+        Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
+        Host.Step(300);
+        Walk(Scenes.Story.gameObject);
+        Find<Mission_5>().Finish_mission(true);
+        Host.Step(2);
+        Assert.Equal(1000, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(6, PlayerPrefs.GetInt("new_Mission"));
+    }
 }
