@@ -45,11 +45,12 @@ public class select_control : MonoBehaviour {
 		{
 			HP_obj HP_obj_scr = control_object.GetComponent<HP_obj>();
 			// Acts only while UI_element.status_player marks the player as in a vehicle. GetOut
-			// clears control_object, so later frames skip this block.
+			// clears control_object, so this frame and later ones skip the rest.
 			if(HP_obj_scr.HP <= 0 & UI_element.status_player)
 			{
 				UI_element.HP_player = 0;
 				GetOut ();
+				return;
 			}
 
             car = control_object.GetComponent<CarControl>();

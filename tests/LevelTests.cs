@@ -6,14 +6,14 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-public class LevelTests : GameTest
+public abstract class LevelTest : GameTest
 {
     protected UI_element ui;
     protected GTA_Controller player;
     protected select_control select;
 
     // The HUD's online check goes to a closed port here: offline, and no outside call.
-    public LevelTests() { Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9"); }
+    protected LevelTest() { Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9"); }
 
     protected void Load()
     {
@@ -29,6 +29,10 @@ public class LevelTests : GameTest
         Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
     }
 
+}
+
+public class LevelTests : LevelTest
+{
     private void WalkToTheCarAndGetIn()
     {
         Host.HoldKey(KeyCode.UpArrow, true);
@@ -325,7 +329,25 @@ public class LevelTests : GameTest
         Host.Step(31);
         ui.Button_kick();
         Assert.Equal(80, dummy.GetComponent<HP_Targets>().HP);
-        ui.Button_unlock();
+    }
+
+    [Fact]
+    public void L8_AMissionTargetIsKickedUntilItIsGoneAndACutSceneEndsTheKick()
+    {
+        Load();
+        Fighting fight = player.a.GetComponent<Fighting>();
+        fight.target = new GameObject("Enemy", typeof(HP_Targets));
+        fight.target.GetComponent<HP_Targets>().HP = 100;
+        fight.target.transform.position = new Vector3(1f, 0f, 0f);
+        fight.StartCoroutine("clean_target");
+        ui.Button_kick();
+        fight.StartCoroutine("zeroing", 0);
+        Host.Step(2);
+        ui.Button_kick();
+        Assert.Equal(80, fight.target.GetComponent<HP_Targets>().HP);
+        fight.target.SetActive(false);
+        Host.Step();
+        Assert.Null(fight.target);
     }
 
     [Fact]
@@ -368,6 +390,7 @@ public class LevelTests : GameTest
         Host.Step(60);
         Host.HoldKey(KeyCode.UpArrow, false);
         Assert.True(car.transform.position.z > 9f);
+        Assert.InRange(car.transform.position.z - Camera.main.transform.position.z, 5.9f, 6.1f);
         Assert.Equal(car.transform.position.z, ui.radar.transform.position.z, 3);
         Assert.InRange(ui.radar.renderSize, 61f, 100f);
         Assert.Equal((ui.radar.renderSize - 60f) / 40f, (ui.radar.radarDistance - 45f) / 30f, 4);
@@ -408,6 +431,7 @@ public class LevelTests : GameTest
         Assert.Null(player.transform.parent);
         Assert.Equal(0, UI_element.HP_player);
         Assert.True(ui.Wasted_Panel.activeSelf);
+        Assert.Empty(Debug.errors);
     }
 
     [Fact]
