@@ -19,11 +19,11 @@ public class SmallPartsTests : LevelTest
         ui.select_weapon();
         Host.Step();
         Assert.True(slot.WEAPON_OBJECT.MODEL.activeSelf);
-        Assert.Equal(0f, player.a.ik[AvatarIKGoal.LeftHand].positionWeight);
+        Assert.Equal(0f, player.a.ikPositionWeights[AvatarIKGoal.LeftHand]);
         ui.button_control(0);
         Host.Step();
-        Near(new Vector3(1f, 2f, 3f), player.a.ik[AvatarIKGoal.LeftHand].position);
-        Assert.Equal(1f, player.a.ik[AvatarIKGoal.LeftHand].positionWeight);
+        Near(new Vector3(1f, 2f, 3f), player.a.ikPositions[AvatarIKGoal.LeftHand]);
+        Assert.Equal(1f, player.a.ikPositionWeights[AvatarIKGoal.LeftHand]);
 
         ik.ActiveSteal(true);
         Animator pick = ui.button_PickUpDown.GetComponent<Animator>();
@@ -49,9 +49,9 @@ public class SmallPartsTests : LevelTest
         sit.a = seat.GetComponent<Animator>();
         sit.use_IK_Sit = true;
         Host.Step(2);
-        Near(new Vector3(0.26f, 1.38f, 10.34f), sit.a.ik[AvatarIKGoal.RightHand].position);
-        Near(new Vector3(-0.14f, 0.7f, 10.6f), sit.a.ik[AvatarIKGoal.LeftFoot].position);
-        Assert.Equal(1f, sit.a.ik[AvatarIKGoal.LeftFoot].positionWeight);
+        Near(new Vector3(0.26f, 1.38f, 10.34f), sit.a.ikPositions[AvatarIKGoal.RightHand]);
+        Near(new Vector3(-0.14f, 0.7f, 10.6f), sit.a.ikPositions[AvatarIKGoal.LeftFoot]);
+        Assert.Equal(1f, sit.a.ikPositionWeights[AvatarIKGoal.LeftFoot]);
     }
 
     [Fact]
@@ -152,7 +152,7 @@ public class SmallPartsTests : LevelTest
         box.rotation = new Vector3(0f, 90f, 0f);
         box.transform_object();
         Near(new Vector3(1f, 1.5f, 1f), box.transform.position);
-        Assert.Equal(90f, box.transform.localEulerAngles.y, 2);
+        Assert.Equal(90f, box.transform.eulerAngles.y, 2);
     }
 
     [Fact]
