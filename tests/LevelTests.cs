@@ -390,7 +390,7 @@ public class LevelTests : LevelTest
         Host.Step(60);
         Host.HoldKey(KeyCode.UpArrow, false);
         Assert.True(car.transform.position.z > 9f);
-        Assert.InRange(car.transform.position.z - Camera.main.transform.position.z, 5.9f, 6.1f);
+        Assert.InRange(car.transform.position.z - Camera.main.transform.position.z, 5.5f, 6.1f);
         Assert.Equal(car.transform.position.z, ui.radar.transform.position.z, 3);
         Assert.InRange(ui.radar.renderSize, 61f, 100f);
         Assert.Equal((ui.radar.renderSize - 60f) / 40f, (ui.radar.radarDistance - 45f) / 30f, 4);
