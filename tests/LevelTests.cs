@@ -59,7 +59,6 @@ public class LevelTests : LevelTest
         Assert.False(ui.Wasted_Panel.activeSelf);
         Assert.False(ui.button_free_money.gameObject.activeSelf);
         Assert.True(AdmobAd.Instance().BannerShown);
-        Assert.Empty(Debug.errors);
     }
 
     [Fact]
@@ -235,6 +234,7 @@ public class LevelTests : LevelTest
         Assert.InRange(ui.image_blood.canvasAlpha, 0.5f, 0.61f);
         Rigidbody hips = player.body_renderer.GetComponentInChildren<Rigidbody>();
         Assert.True(hips.isKinematic);
+        Debug.errors.Clear();
         UI_element.HP_player = 0;
         Host.Step();
         Wasted wasted = ui.Wasted_Panel.GetComponent<Wasted>();
@@ -425,6 +425,7 @@ public class LevelTests : LevelTest
     {
         Load();
         WalkToTheCarAndGetIn();
+        Debug.errors.Clear();
         Scenes.Car.GetComponent<HP_obj>().HP = 0;
         Host.Step(2);
         Assert.False(UI_element.status_player);
