@@ -104,6 +104,8 @@ public static partial class Scenes
         select.button_control_Vehicle.SetActive(false);
         ui.Paused_panel.SetActive(false);
         ui.Bank_Panel.SetActive(false);
+        // The player's controls sit in a panel of the HUD, which camera fly-throughs hide.
+        ui.button_control_player.transform.SetParent(Child(ui.Gameplay_Panel, "Controls").transform, false);
         ui.show_characteristic = Child(camera, "Characteristic", typeof(Characteristic)).GetComponent<Characteristic>();
         return camera;
     }
@@ -127,6 +129,7 @@ public static partial class Scenes
             GameObject wheel = Child(car, "Wheel_" + i, typeof(WheelCollider));
             wheel.transform.localPosition = new Vector3(i % 2 == 0 ? -0.9f : 0.9f, 0f, i < 2 ? 1.3f : -1.3f);
             control.Wheel_coll[i] = wheel.GetComponent<WheelCollider>();
+            control.Wheel_coll[i].radius = 0.3f;
             control.Wheel_Mesh[i] = Child(wheel, "Mesh").transform;
         }
         control.COM = Child(car, "COM").transform;
