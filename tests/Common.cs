@@ -13,7 +13,8 @@ public abstract class GameTest
     protected GameTest()
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        Environment.SetEnvironmentVariable("WWW_SERVER", null);
+        // Web requests go to a closed port on this machine: offline, and no outside call.
+        Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
         Host.Reset();
         Scenes.Register();
     }

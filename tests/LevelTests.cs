@@ -12,9 +12,6 @@ public abstract class LevelTest : GameTest
     protected GTA_Controller player;
     protected select_control select;
 
-    // The HUD's online check goes to a closed port here: offline, and no outside call.
-    protected LevelTest() { Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9"); }
-
     protected void Load()
     {
         Host.LoadLevel("testlevel");
