@@ -118,12 +118,13 @@ public static partial class Scenes
         foreach (string set in new[] { "Steal_Museum", "Steal_Balloons_1", "Steal_Balloons_2" })
         {
             GameObject root = Host.Prefab(dir + set, set);
-            Career(root, "EnterPoint", set == "Steal_Museum" ? 5 : 6, -40f, 60f);
+            float z = set == "Steal_Balloons_2" ? 90f : 60f;
+            Career(root, "EnterPoint", set == "Steal_Museum" ? 5 : 6, -40f, z);
             for (int i = 0; i < 2; i++)
             {
                 GameObject box = Child(root, "Box_" + i, typeof(Rigidbody));
                 box.tag = "Steal";
-                box.transform.position = new Vector3(-36f, 0f, 64f + 3f * i);
+                box.transform.position = new Vector3(-36f, 0f, z + 4f + 3f * i);
                 box.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
                 Child(box, "IK_GOAL_LH");
                 Child(box, "IK_GOAL_RH");

@@ -121,17 +121,14 @@ public class StoryTests : GameTest
         Walk(at - new Vector3(0f, at.y, 0.8f));
     }
 
-    [Fact]
-    public void X7_StealLevel5CarriesTheBoxesIntoTheCar()
+    // Enters the steal car, drives it onto the point and, at a box site, carries every box in.
+    private static void DriveTo(Missions_TorveVel steal, GameObject car, Transform point)
     {
-        var steal = Steal(5);
-        GameObject car = GameObject.Find("Car_player_6");
         Walk(car.transform.position + new Vector3(-1.8f, 0f, 0f));
         Use();
-        GameObject site = GameObject.Find("Steal_Museum(Clone)").transform.Find("EnterPoint").gameObject;
-        Assert.True(site.activeSelf);
-        car.transform.position = site.transform.position;
-        Host.Step(10);
+        Assert.True(point.gameObject.activeSelf);
+        car.transform.position = point.position;
+        Host.Step(30);
         Assert.Null(Scenes.Player.transform.parent);
         foreach (GameObject box in GameObject.FindGameObjectsWithTag("Steal"))
         {
@@ -142,14 +139,33 @@ public class StoryTests : GameTest
             Press(KeyCode.E);
             Assert.False(box.activeSelf);
         }
-        Assert.Equal(2, car.GetComponent<Thief_Car_Count>().Count);
         Host.Step(2);
-        Walk(car.transform.position + new Vector3(-1.8f, 0f, 0f));
-        Use();
-        car.transform.position = car.transform.parent.Find("EnterPoint").position;
-        Host.Step(30);
+    }
+
+    [Fact]
+    public void X7_StealLevel5CarriesTheBoxesIntoTheCar()
+    {
+        var steal = Steal(5);
+        GameObject car = GameObject.Find("Car_player_6");
+        DriveTo(steal, car, GameObject.Find("Steal_Museum(Clone)").transform.Find("EnterPoint"));
+        Assert.Equal(2, car.GetComponent<Thief_Car_Count>().Count);
+        DriveTo(steal, car, car.transform.parent.Find("EnterPoint"));
         Assert.Equal(200, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(6, PlayerPrefs.GetInt("Miss_State"));
+    }
+
+    // Level 6: a second box set replaces the first once it is in the car.
+    [Fact]
+    public void X7_StealLevel6CarriesTwoBoxSetsThenPays()
+    {
+        var steal = Steal(6);
+        GameObject car = GameObject.Find("Car_player_6");
+        DriveTo(steal, car, GameObject.Find("Steal_Balloons_1(Clone)").transform.Find("EnterPoint"));
+        DriveTo(steal, car, GameObject.Find("Steal_Balloons_2(Clone)").transform.Find("EnterPoint"));
+        Assert.Equal(4, car.GetComponent<Thief_Car_Count>().Count);
+        DriveTo(steal, car, car.transform.parent.Find("EnterPoint"));
+        Assert.Equal(250, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(7, PlayerPrefs.GetInt("Miss_State"));
     }
 
     // Level 7: the bank's waypoints; the police raised at the last one pause the mission, which
