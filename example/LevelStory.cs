@@ -1,7 +1,9 @@
 // The story missions of "testlevel": the Mission_manager zone that starts them, Mike's car and the
 // rewards, and the mission prefabs that Mission_manager and Missions_TorveVel load by their
 // Resources paths, built here as the editor's asset folder would hold them.
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -50,6 +52,11 @@ public static partial class Scenes
             pay.int_message = 500;
             Story.Rewards[i] = Activate(reward);
         }
+        // The mission's health bar (Mission_3) sits in a HUD panel with its label.
+        Transform line = MainCamera.GetComponent<UI_element>().image_Mission_HP_Line.transform;
+        line.SetParent(Child(MainCamera.GetComponent<UI_element>().Gameplay_Panel, "Mission_HP").transform, false);
+        Child(line.gameObject, "Text", typeof(Text));
+        line.parent.gameObject.SetActive(false);
         StoryPrefabs();
         StealPrefabs();
         Activate(mike);
@@ -89,11 +96,67 @@ public static partial class Scenes
         reward.camera_manager.cameras = Shots(m, 2, 12f, -4f);
         Done(m, reward.messager);
 
+        Mission3();
+
         m = Mission("Mission_5", typeof(Mission_5));
         var m5 = m.GetComponent<Mission_5>();
         m5.won_Money = 1000;
         m5.poiners = new[] { Mark(m, "point_1", 20f, -30f) };
         Done(m, m5.messager);
+    }
+
+    // Mission_3: Mike's fights and runs, then the pursuit with the player shooting from the pickup
+    // that Car_AI_Missions drives along the route's waypoints (ReNamer fills its list as in the
+    // editor); markers on the route report the pickup.
+    private static void Mission3()
+    {
+        GameObject m = Mission("Mission_3", typeof(Mission_3));
+        var m3 = m.GetComponent<Mission_3>();
+        m3.won_Money = 700;
+        m3.messager.isLocalize_complete = true;
+        m3.messager.id_message_text = Enumerable.Range(11, 15).ToArray();
+        m3.poiners = new[] { Mark(m, "point_1", 60f, -40f), Mark(m, "point_2", 62f, -40f), Mark(m, "point_3", 90f, -40f) };
+        m3.dealer = Npc(m, "Mike", 64f, -38f, 1000, true);
+        m3.dealer.run_away_points = Enumerable.Range(0, 3).Select(i => new Run_Away_points { points = Enumerable.Range(0, 3)
+            .Select(j => Point(m, "Away_" + i + "_" + j, 70f + 8f * i + 3f * j, -30f)).ToArray() }).ToArray();
+        m3.enemys = Enumerable.Range(0, 15).Select(i => Npc(m, "Enemy_" + i, 66f + i, -44f, 100, true)).ToArray();
+        foreach (Bandit e in m3.enemys.Take(2))
+            e.patrol.patrol_points = new[] { new Patrol.Patrol_point { point = Point(m, e.name + "_post", e.transform.position.x, -42f) } };
+        m3.sniper = Npc(m, "Sniper", 80f, -50f, 100);
+        m3.dealer_from_car = Npc(m, "Dealer_from_car", 100f, -62f, 100);
+        m3.car_1 = Child(m, "Car_1", typeof(Animator)).GetComponent<Animator>();
+        m3.car_2 = Child(m, "Car_2", typeof(Animator)).GetComponent<Animator>();
+        m3.car_3 = Child(m, "Car_3", typeof(Animator)).GetComponent<Animator>();
+        m3.car_4 = Child(m, "Car_4", typeof(Animator)).GetComponent<Animator>();
+        GameObject enemy = BuildCar("Car_enemy_0", new Vector3(96f, 0f, -70f));
+        enemy.transform.SetParent(m.transform, true);
+        m3.car_Enemys = new[] { enemy.GetComponent<HP_obj>() };
+        m3.car_Civilians = new GameObject[0];
+        m3.car_pickup = BuildCar("Car_pickup", new Vector3(100f, 0f, -60f));
+        m3.car_pickup.transform.SetParent(m.transform, true);
+        m3.car_pickup.AddComponent<Car_AI_Missions>();
+        m3.falsh_player = Npc(m3.car_pickup, "Player_in_pickup", 100f, -61f, 100);
+        m3.falsh_player.GetComponent<Rigidbody>().isKinematic = true;
+        GameObject route = Child(m, "Route", typeof(ReNamer));
+        route.GetComponent<ReNamer>().object_name = "Car_waypoint";
+        route.GetComponent<ReNamer>().scr_Car_AI_Missions = m3.car_pickup.GetComponent<Car_AI_Missions>();
+        foreach (Vector3 at in new[] { new Vector3(100f, 0f, -40f), new Vector3(110f, 0f, -20f), new Vector3(110f, 0f, 0f) })
+            Child(route, "Point", typeof(Car_waypoint)).transform.position = at;
+        foreach (Car_waypoint w in route.GetComponentsInChildren<Car_waypoint>()) w.motorSpeed = 25f;
+        route.GetComponent<ReNamer>().Add_Waypoints();
+        foreach (string e in new[] { "pursuit", "Finish_pursuit" })
+        {
+            Pointer p = Mark(m, e, 100f + (e == "pursuit" ? 0f : 10f), e == "pursuit" ? -40f : 0f).GetComponent<Pointer>();
+            p.reaction_tags = new[] { "TrafficCar" };
+            p.isEnter_Car = true;
+        }
+        m3.male_empty = Point(m, "Male_empty", 70f, -44f);
+        m3.pos_finish = Point(m, "Pos_finish", 100f, -64f);
+        m3.point_dealer_after_3 = Point(m, "Dealer_after_3", 86f, -32f);
+        m3.camera_manager.cameras = Shots(m, 5, 64f, -40f);
+        Done(m, m3.messager);
+        foreach (GameObject go in m3.poiners.Concat(m3.enemys.Select(e => e.gameObject)).Concat(new[] { m3.car_1.gameObject, m3.car_2.gameObject,
+            m3.car_3.gameObject, m3.car_pickup, enemy })) go.SetActive(false);
     }
 
     // The steal levels 4 to 7 (Missions_TorveVel): the car prefabs with their finish point, the

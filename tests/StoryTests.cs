@@ -47,6 +47,52 @@ public class StoryTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("new_Mission"));
     }
 
+    private static void Kill(Bandit[] enemies, int from, int to)
+    {
+        Host.Step(2);
+        for (int i = from; i <= to; i++) enemies[i].SendMessage("ApplyDamage", 1000);
+    }
+
+    // Mike runs to the end of his route; the player follows him there.
+    private static void Follow(Bandit mike, int route)
+    {
+        mike.transform.position = mike.run_away_points[route].points[1].position;
+        Walk(mike.transform.position + new Vector3(2f, 0f, 0f));
+    }
+
+    [Fact]
+    public void X8_Mission3RunsTheFightsAndThePursuitToItsWin()
+    {
+        Load(2);
+        Walk(Scenes.Story.gameObject);
+        var m = Find<Mission_3>();
+        Assert.True(StepUntil(() => m.step_Mission == 3));
+        m.SendMessage("Take_message", "Exit_human_car_1");
+        Assert.True(StepUntil(() => m.step_Mission == -3));
+        Assert.Equal(0f, Time.timeScale);
+        Scenes.MainCamera.GetComponent<UI_element>().button_kick.GetComponent<UI_Messager>().OnPointerDown(null);
+        Kill(m.enemys, 0, 1);
+        Assert.True(StepUntil(() => System.Math.Abs(m.step_Mission) == 8));
+        Follow(m.dealer, 0);
+        Assert.True(StepUntil(() => m.step_Mission == 10));
+        Kill(m.enemys, 2, 6);
+        Assert.True(StepUntil(() => System.Math.Abs(m.step_Mission) == 12));
+        Follow(m.dealer, 1);
+        Assert.Equal(14, m.step_Mission);
+        m.SendMessage("Take_message", "Exit_human_car_3");
+        Kill(m.enemys, 7, 10);
+        Assert.True(StepUntil(() => m.step_Mission == 18));
+        Kill(m.enemys, 11, 14);
+        Assert.True(StepUntil(() => m.step_Mission == 19));
+        Walk(m.poiners[2]);
+        Assert.True(StepUntil(() => m.step_Mission == 21));
+        Assert.True(StepUntil(() => m.car_Enemys[0].gameObject.activeSelf));
+        Assert.True(StepUntil(() => m.step_Mission == 26, 20));
+        Assert.True(StepUntil(() => !m));
+        Assert.Equal(700, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(3, PlayerPrefs.GetInt("new_Mission"));
+    }
+
     // Level 4: the career zone starts it, the car is entered and driven to its finish point.
     [Fact]
     public void X7_StealLevel4RunsFromTheCareerZoneToItsPay()
