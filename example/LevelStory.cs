@@ -57,6 +57,19 @@ public static partial class Scenes
         line.SetParent(Child(MainCamera.GetComponent<UI_element>().Gameplay_Panel, "Mission_HP").transform, false);
         Child(line.gameObject, "Text", typeof(Text));
         line.parent.gameObject.SetActive(false);
+        // The lock-pick panel (Mission_Hacking): rows of a target and a sweeping zone, then the
+        // unlock button; the radar blinks at Mike's garages.
+        UI_element ui = MainCamera.GetComponent<UI_element>();
+        ui.locks.SetParent(Child(ui.Gameplay_Panel, "Panel_Hacking").transform, false);
+        for (int i = 0; i < 3; i++)
+        {
+            RectTransform row = Rect(ui.locks, "Lock_" + i, 100f, 0f);
+            Rect(row, "Target", 40f, 0f);
+            Rect(row, "Zone", 10f, -50f);
+        }
+        Rect(ui.locks, "Button_unlock", 40f, 0f).gameObject.AddComponent<Button>().onClick.AddListener(ui.Button_unlock);
+        ui.locks.parent.gameObject.SetActive(false);
+        ui.radar.gameObject.AddComponent<Animator>();
         StoryPrefabs();
         StealPrefabs();
         Activate(mike);
@@ -97,6 +110,7 @@ public static partial class Scenes
         Done(m, reward.messager);
 
         Mission3();
+        MissionMike();
 
         m = Mission("Mission_5", typeof(Mission_5));
         var m5 = m.GetComponent<Mission_5>();
@@ -144,12 +158,8 @@ public static partial class Scenes
             Child(route, "Point", typeof(Car_waypoint)).transform.position = at;
         foreach (Car_waypoint w in route.GetComponentsInChildren<Car_waypoint>()) w.motorSpeed = 25f;
         route.GetComponent<ReNamer>().Add_Waypoints();
-        foreach (string e in new[] { "pursuit", "Finish_pursuit" })
-        {
-            Pointer p = Mark(m, e, 100f + (e == "pursuit" ? 0f : 10f), e == "pursuit" ? -40f : 0f).GetComponent<Pointer>();
-            p.reaction_tags = new[] { "TrafficCar" };
-            p.isEnter_Car = true;
-        }
+        CarMark(m, "pursuit", 100f, -40f);
+        CarMark(m, "Finish_pursuit", 110f, 0f);
         m3.male_empty = Point(m, "Male_empty", 70f, -44f);
         m3.pos_finish = Point(m, "Pos_finish", 100f, -64f);
         m3.point_dealer_after_3 = Point(m, "Dealer_after_3", 86f, -32f);
@@ -157,6 +167,62 @@ public static partial class Scenes
         Done(m, m3.messager);
         foreach (GameObject go in m3.poiners.Concat(m3.enemys.Select(e => e.gameObject)).Concat(new[] { m3.car_1.gameObject, m3.car_2.gameObject,
             m3.car_3.gameObject, m3.car_pickup, enemy })) go.SetActive(false);
+    }
+
+    // Mike's garage job: into his car, to the garages, a lock-pick and three boxes at each, back in
+    // the car to the finish.
+    private static void MissionMike()
+    {
+        GameObject m = Mission("Mission_Mike_breaking_steal", typeof(Mission_Mike_breaking_steal));
+        var mike = m.GetComponent<Mission_Mike_breaking_steal>();
+        mike.won_Money = 800;
+        mike.messager.isLocalize_complete = true;
+        mike.messager.id_message_text = Enumerable.Range(35, 10).ToArray();
+        mike.pointers = new[] { Mark(m, "ready_enter_car", 4.2f, 8f), CarMark(m, "car_at_garages", 30f, 40f),
+            Mark(m, "ready_to_break", 34f, 44f), Mark(m, "ready_to_break_2", 44f, 44f), CarMark(m, "finish", 20f, -10f) };
+        mike.points = new[] { Point(m, "Talk", 8f, 10f), Point(m, "Mike_at_car", 8f, 8f), Point(m, "Unused", 0f, 0f),
+            Point(m, "Mike_out", 28f, 40f), Point(m, "Mike_at_garage_1", 32f, 44f), Point(m, "Mike_at_garage_2", 42f, 44f) };
+        mike.dealer = Npc(m, "Mike", 8f, 11f, 1000);
+        mike.garages = new GameObject[2];
+        mike.Steal_Boxes = new GameObject[6];
+        mike.Arrow_Boxes = new GameObject[6];
+        for (int g = 0; g < 2; g++)
+        {
+            mike.garages[g] = Child(m, "Garage_" + g);
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject box = mike.Steal_Boxes[3 * g + i] = Child(mike.garages[g], "Box_" + i, typeof(Rigidbody));
+                box.tag = "Steal";
+                box.transform.position = new Vector3(36f + 10f * g + 2f * i, 0f, 48f);
+                box.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
+                Child(box, "IK_GOAL_LH");
+                Child(box, "IK_GOAL_RH");
+                mike.Arrow_Boxes[3 * g + i] = Child(box, "Arrow");
+            }
+        }
+        mike.temp_CarArrow = Child(m, "Car_arrow", typeof(Look_at));
+        mike.hacking_manager.locks = Enumerable.Range(0, 3).Select(i => new Locks { lock_speed = 10f }).ToArray();
+        mike.camera_manager.cameras = Shots(m, 2, 8f, 10f);
+        Done(m, mike.messager);
+        foreach (GameObject go in mike.pointers.Concat(mike.garages).Concat(new[] { mike.temp_CarArrow })) go.SetActive(false);
+    }
+
+    private static RectTransform Rect(Transform parent, string name, float width, float x)
+    {
+        var rect = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        rect.SetParent(parent, false);
+        rect.sizeDelta = new Vector2(width, 20f);
+        rect.anchoredPosition = new Vector2(x, 0f);
+        return rect;
+    }
+
+    // A marker that the car (its door zone) drives into.
+    private static GameObject CarMark(GameObject mission, string message, float x, float z)
+    {
+        GameObject go = Mark(mission, message, x, z);
+        go.GetComponent<Pointer>().reaction_tags = new[] { "TrafficCar" };
+        go.GetComponent<Pointer>().isEnter_Car = true;
+        return go;
     }
 
     // The steal levels 4 to 7 (Missions_TorveVel): the car prefabs with their finish point, the

@@ -58,6 +58,13 @@ public class GTA_Controller : MonoBehaviour {
 		}
 	}
 
+	// Back on foot (select_control enables the controller again) the body is solid again, also
+	// after a mission switched its collider off.
+	void OnEnable () {
+		if (c)
+			c.enabled = true;
+	}
+
 	void Start () {
 		cam = Camera.main.transform;
 		scr_UI_element = cam.GetComponent<UI_element>();

@@ -93,6 +93,64 @@ public class StoryTests : GameTest
         Assert.Equal(3, PlayerPrefs.GetInt("new_Mission"));
     }
 
+    // Picks the locks as their zones cross the targets.
+    private static void PickLocks(Mission_Hacking hacking)
+    {
+        foreach (Locks l in hacking.locks)
+        {
+            Assert.True(StepUntil(() => System.Math.Abs(l.lock_zone.anchoredPosition.x) < 10f));
+            Scenes.MainCamera.GetComponent<UI_element>().Button_unlock();
+        }
+        Host.Step(2);
+    }
+
+    private static void Load(GameObject[] boxes, GameObject car)
+    {
+        foreach (GameObject box in boxes)
+        {
+            Face(box.transform.position);
+            Press(KeyCode.E);
+            Face(car.transform.position - new Vector3(0f, 0f, 3f));
+            Press(KeyCode.E);
+            Assert.False(box.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void X8_MikeBreaksTheGaragesAndCarriesTheBoxesIntoHisCar()
+    {
+        Load(3);
+        Walk(Scenes.Story.gameObject);
+        var m = Find<Mission_Mike_breaking_steal>();
+        for (int i = 0; i < 3; i++) { Find<Mission_Controller>().Button_Briefing_Stop(); Host.Step(2); }
+        Assert.Equal(1, m.step_Mission);
+        GameObject car = Scenes.Story.car_Mike.gameObject;
+        Walk(m.pointers[0]);
+        Assert.Equal(2, m.step_Mission);
+        Use();
+        Assert.Equal(3, m.step_Mission);
+        car.transform.position = m.pointers[1].transform.position;
+        Host.Step(10);
+        Assert.Equal(4, m.step_Mission);
+        Walk(m.pointers[2]);
+        PickLocks(m.hacking_manager);
+        Assert.Equal(6, m.step_Mission);
+        Load(m.Steal_Boxes.Take(3).ToArray(), car);
+        Assert.Equal(7, m.step_Mission);
+        Walk(m.pointers[3]);
+        PickLocks(m.hacking_manager);
+        Load(m.Steal_Boxes.Skip(3).ToArray(), car);
+        Assert.Equal(10, m.step_Mission);
+        Assert.True(car.GetComponent<Steal_obj>().steal_box.All(b => b.activeSelf));
+        Walk(car.transform.position + new Vector3(-1.8f, 0f, 0f));
+        Use();
+        car.transform.position = m.pointers[4].transform.position;
+        Host.Step(10);
+        Assert.False(m);
+        Assert.Equal(800, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(4, PlayerPrefs.GetInt("new_Mission"));
+    }
+
     // Level 4: the career zone starts it, the car is entered and driven to its finish point.
     [Fact]
     public void X7_StealLevel4RunsFromTheCareerZoneToItsPay()

@@ -295,8 +295,9 @@ namespace UnityEngine
                         Send(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = -n } } });
                     }
                 }
+            // As in Unity, a collider disabled, deactivated or destroyed inside a trigger sends no exit.
             foreach (var pair in touching)
-                if (!now.Contains(pair) && !pair.Item1.destroyed && !pair.Item2.destroyed && (pair.Item1.isTrigger || pair.Item2.isTrigger))
+                if (!now.Contains(pair) && boxes.ContainsKey(pair.Item1) && boxes.ContainsKey(pair.Item2) && (pair.Item1.isTrigger || pair.Item2.isTrigger))
                 {
                     Send(pair.Item1, "OnTriggerExit", pair.Item2);
                     Send(pair.Item2, "OnTriggerExit", pair.Item1);
