@@ -111,6 +111,7 @@ public static partial class Scenes
 
         Mission3();
         MissionMike();
+        Mission4();
 
         m = Mission("Mission_5", typeof(Mission_5));
         var m5 = m.GetComponent<Mission_5>();
@@ -205,6 +206,40 @@ public static partial class Scenes
         mike.camera_manager.cameras = Shots(m, 2, 8f, 10f);
         Done(m, mike.messager);
         foreach (GameObject go in mike.pointers.Concat(mike.garages).Concat(new[] { mike.temp_CarArrow })) go.SetActive(false);
+    }
+
+    // Mission_4: Mike takes the player to the gym. Its room-side points sit under transform_GYM,
+    // which the mission moves onto the gym room; Mike walking onto a training place reports it.
+    private static void Mission4()
+    {
+        GameObject m = Mission("Mission_4", typeof(Mission_4));
+        var m4 = m.GetComponent<Mission_4>();
+        m4.won_Money = 400;
+        m4.messager.isLocalize_complete = true;
+        m4.messager.id_message_text = Enumerable.Range(26, 9).ToArray();
+        m4.dealer = Npc(m, "Mike", 12f, 3f, 1000);
+        m4.dealer.tag = "AI_enemy";
+        m4.dealer.action = Bandit.Action_States.Idle;
+        m4.Player_falsh = Npc(m, "Player_double", 11f, 3f, 100);
+        m4.transform_GYM = Child(m, "GYM").transform;
+        var wp = new Transform[9];
+        for (int i = 0; i < 6; i++) wp[i] = Point(m, "Waypoint_" + i, 12f + i, 4f);
+        float[] x = { 0f, -3f, 5f };
+        for (int i = 6; i < 9; i++) wp[i] = Point(m4.transform_GYM.gameObject, "Waypoint_" + i, x[i - 6], i == 6 ? 0f : 1.5f);
+        m4.dealer_waypoints = wp;
+        for (int i = 7; i < 9; i++)
+        {
+            Pointer p = Mark(m, i == 7 ? "dealer_on_first_GYM" : "dealer_on_second_GYM", 0f, 0f).GetComponent<Pointer>();
+            p.transform.SetParent(wp[i], false);
+            p.reaction_tags = new[] { "AI_enemy" };
+        }
+        m4.transform_GYM.position = Vector3.down * 100f;
+        m4.poiners = new GameObject[0];
+        m4.camera_manager.cameras = Shots(m, 3, 12f, 2f);
+        Cameras inside = m4.camera_manager.cameras[2];
+        inside.transforms[0].SetParent(m4.transform_GYM, false);
+        inside.player_pos_before = inside.player_pos_after = wp[6];
+        Done(m, m4.messager);
     }
 
     private static RectTransform Rect(Transform parent, string name, float width, float x)
@@ -324,6 +359,7 @@ public static partial class Scenes
         if (marked) go.AddComponent<RadarTarget>();
         go.transform.position = new Vector3(x, 0f, z);
         go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+        go.GetComponent<Rigidbody>().drag = 5f;
         var bandit = go.GetComponent<Bandit>();
         bandit.HP_enemy = hp;
         bandit.action = Bandit.Action_States.Standing;

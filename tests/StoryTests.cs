@@ -2,6 +2,7 @@
 // "testlevel" scene and the prefabs built in code join them.
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class StoryTests : GameTest
@@ -149,6 +150,32 @@ public class StoryTests : GameTest
         Assert.False(m);
         Assert.Equal(800, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(4, PlayerPrefs.GetInt("new_Mission"));
+    }
+
+    // Mike walks onto a training place in the gym; the player trains there until the set is done.
+    [Fact]
+    public void X8_Mission4TrainsTwoSetsInTheGym()
+    {
+        Load(4);
+        Walk(Scenes.Story.gameObject);
+        var m = Find<Mission_4>();
+        Assert.True(StepUntil(() => m.step_Mission == 3));
+        Walk(GameObject.Find("Warp_Gym"));
+        Assert.True(StepUntil(() => m.step_Mission == 5));
+        Gym gym = Find<Gym>();
+        foreach (int place in new[] { 1, 5 })
+        {
+            Assert.True(StepUntil(() => m.step_Mission == (place == 1 ? 6 : 10)));
+            Walk(gym.gym_places[place].enter_pointer);
+            Assert.True(gym.isTraining);
+            Assert.True(StepUntil(() => gym.power <= 0f));
+            Host.Step(2);
+            gym.button_gym.transform.Find("Button_GYM_exit").GetComponent<Button>().onClick.Invoke();
+        }
+        Assert.True(StepUntil(() => !m));
+        Assert.Equal(400, PlayerPrefs.GetInt("pl_m"));
+        Assert.Equal(5, PlayerPrefs.GetInt("new_Mission"));
+        Assert.InRange(PlayerPrefs.GetFloat("Muscles"), 0.1f, 0.2f);
     }
 
     // Level 4: the career zone starts it, the car is entered and driven to its finish point.
