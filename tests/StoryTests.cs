@@ -360,4 +360,20 @@ public class StoryTests : GameTest
         Assert.Equal(1000, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(6, PlayerPrefs.GetInt("new_Mission"));
     }
+
+    // Mike's car wrecked during his job fails it, as a lost fight does the other story missions.
+    [Fact]
+    public void X8_WreckingMikesCarFailsHisJob()
+    {
+        Load(3);
+        Walk(Scenes.Story.gameObject);
+        var m = Find<Mission_Mike_breaking_steal>();
+        Scenes.Story.car_Mike.GetComponent<HP_obj>().HP = 0;
+        Host.Step(150);
+        Assert.Equal("Mission fail", Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.GetComponent<Wasted>().Text_Wasted.text);
+        Assert.Equal(3, PlayerPrefs.GetInt("new_Mission"));
+        Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
+        Assert.True(Scenes.Story.GetComponent<Collider>().enabled);
+        Assert.True(StepUntil(() => !m));
+    }
 }
