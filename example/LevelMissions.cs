@@ -39,6 +39,11 @@ public static partial class Scenes
         mc.Text_Infin_addTime = Label(mc.UI_info_infinity_missions, "Text_Infin_addTime");
         mc.Text_Infin_addMoney = Label(mc.UI_info_infinity_missions, "Text_Infin_addMoney");
         mc.UI_info_Taxi_missions.SetActive(false);
+        // The player's buttons sit in their panel on the gameplay panel, which missions and fly-throughs hide.
+        var select = MainCamera.GetComponent<select_control>();
+        select.button_control_player.transform.SetParent(ui.Gameplay_Panel.transform, false);
+        ui.button_control_player.transform.SetParent(select.button_control_player.transform, false);
+        Player.GetComponent<GTA_Controller>().c = Player.GetComponent<CapsuleCollider>();
         mc.UI_info_infinity_missions.SetActive(false);
 
         CareerZone = Point(mc, "Crazy_Joe_Mission", new Vector3(20f, 0f, -20f), Mission_AddTimer.State.Career, true);

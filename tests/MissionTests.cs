@@ -1,0 +1,412 @@
+// The mission framework and the endless missions, X1 to X6 and X9, through the scripts as
+// "testlevel" joins them; the mission prefabs the scripts load are built here, as the host's.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MissionTests : GameTest
+{
+    private UI_element ui;
+    private select_control select;
+    private GTA_Controller player;
+    private Mission_Controller mc;
+
+    // The HUD's online check goes to a closed port: offline, and no outside call.
+    public MissionTests()
+    {
+        Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
+        UI_element.status_player = IK_Manager.current_is_stealing = false;
+    }
+
+    private void Load()
+    {
+        Host.LoadLevel("menu");
+        Host.Step();
+        Host.LoadLevel("testlevel");
+        Host.Step(30);
+        ui = Find<UI_element>();
+        select = Find<select_control>();
+        player = Find<GTA_Controller>();
+        mc = Scenes.Missions.GetComponent<Mission_Controller>();
+    }
+
+    private static int Money { get { return PlayerPrefs.GetInt("pl_m"); } }
+
+    private static void Seconds(float s) { Host.Step((int)(s / 0.02f)); }
+
+    private void Put(GameObject go, Vector3 at)
+    {
+        go.transform.position = at;
+        Host.Step(3);
+    }
+
+    // Stands at the car's door and taps USE, as the HUD's button does.
+    private void GetIn(GameObject car)
+    {
+        Put(player.gameObject, car.transform.position);
+        ui.button_USE.onClick.Invoke();
+        Host.Step();
+    }
+
+    // A prefab of objects made inactive in the scene, as the editor's asset folder holds it.
+    private static GameObject Prefab(string path, params GameObject[] parts)
+    {
+        GameObject root = Host.Prefab(path, path.Substring(path.LastIndexOf('/') + 1));
+        foreach (GameObject part in parts)
+        {
+            part.transform.SetParent(root.transform, false);
+            Scenes.Activate(part);
+        }
+        return root;
+    }
+
+    private static GameObject Car(string name, Vector3 at)
+    {
+        GameObject car = Scenes.BuildCar(name, at);
+        car.AddComponent<RadarTarget>();
+        return car;
+    }
+
+    [Fact]
+    public void X1_ControllerBootsAndTheCareerZoneBriefsTheNextMission()
+    {
+        Load();
+        Assert.Equal(1, PlayerPrefs.GetInt("Miss_State"));
+        Assert.Equal(1, Scenes.CareerZone.GetComponent<Mission_AddTimer>().Mission);
+        Put(player.gameObject, Scenes.CareerZone.transform.position);
+        Seconds(0.4f);
+        Assert.Equal(Localization.mission_text[4], ui.text_briefing.text);
+        Assert.True(mc.isAnyMission);
+        Assert.False(Scenes.CareerZone.activeSelf || mc.Warp_WeaponShop_RT.gameObject.activeSelf || mc.Mike_Missions.gameObject.activeSelf);
+        Seconds(15f);
+        Assert.False(ui.text_briefing.gameObject.activeSelf);
+        Assert.Equal(Localization.mission_task[18], ui.text_message.text);
+        Assert.True(mc.radar_targets[1].gameObject.activeSelf);
+        Assert.Equal(mc.Car_Pizza_RT.gameObject, mc.GetComponent<Mission_Training>().Arrow_Targets[0].GetComponent<Look_at>().Pos_target);
+        Seconds(5.1f);
+        Assert.False(ui.text_message.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void X2_GettingIntoCarTaxiOrCarMedicStartsItsMissionAndLeavingEndsIt()
+    {
+        Load();
+        var taxi = mc.GetComponent<Mission_Taxi_infin>();
+        GetIn(Scenes.CarTaxi);
+        Assert.True(taxi.isMission && mc.UI_info_Taxi_missions.activeSelf);
+        Assert.Equal(Localization.mission_text[0], ui.text_briefing.text);
+        Assert.Equal(Localization.Text_Timer + " 0:00", mc.Text_Taxi_Time.text);
+        ui.button_USE.onClick.Invoke();
+        Host.Step();
+        Assert.False(taxi.isMission || mc.UI_info_Taxi_missions.activeSelf || mc.isAnyMission);
+        Assert.Equal(Localization.mission_task[4], ui.text_message.text);
+        GetIn(Scenes.CarMedic);
+        Assert.True(mc.GetComponent<Mission_Medic_infin>().isMission);
+        Assert.Equal(Localization.mission_text[1], ui.text_briefing.text);
+    }
+
+    [Fact]
+    public void BriefingSkipHidesItAtOnceElseItShowsFifteenSeconds()
+    {
+        Load();
+        GetIn(Scenes.CarTaxi);
+        Seconds(14.5f);
+        Assert.True(mc.isBriefing && ui.text_briefing.gameObject.activeSelf);
+        Seconds(1f);
+        Assert.False(mc.isBriefing || ui.text_briefing.gameObject.activeSelf);
+        ui.button_USE.onClick.Invoke();
+        GetIn(Scenes.CarMedic);
+        mc.Button_Briefing_Stop();
+        Assert.False(mc.isBriefing || ui.text_briefing.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void X3_TaxiPaysEachFareByTimeAndSendsItToAnotherSector()
+    {
+        Load();
+        var taxi = mc.GetComponent<Mission_Taxi_infin>();
+        GetIn(Scenes.CarTaxi);
+        int money = Money;
+        GameObject drop = null;
+        // Drives to the pickup, waits the given share of the fare's time, drives to the drop-off.
+        Func<float, float> fare = share =>
+        {
+            Put(Scenes.CarTaxi, taxi.First_point.transform.position);
+            drop = taxi.Last_point;
+            float time = Vector3.Distance(Scenes.CarTaxi.transform.position, drop.transform.position) / 8f;
+            Seconds(time * share);
+            Put(Scenes.CarTaxi, drop.transform.position);
+            return time;
+        };
+        Assert.Contains(taxi.First_point.GetComponent<RadarTarget>(), taxi.RadarTarget_4);
+        float t = fare(0.5f);
+        Assert.Contains(drop.GetComponent<RadarTarget>(), taxi.RadarTarget_3);
+        Assert.Equal(money += (int)(t * 0.9f * 1.2f), Money);
+        Assert.Equal(Localization.mission_task[0], ui.text_message.text);
+        Assert.Contains(taxi.First_point.GetComponent<RadarTarget>(), taxi.RadarTarget_3);
+        t = fare(0.9f);
+        Assert.Equal(money += (int)(t * 0.6f * 1.3f), Money);
+        Assert.Equal(Localization.mission_task[1], ui.text_message.text);
+        Assert.Equal(Localization.mission_task[2] + 2, mc.Text_Taxi_Fares.text);
+        t = fare(1.1f);
+        Assert.Equal(money + (int)(t * 0.2f * 2), Money);
+        Assert.Equal(Localization.mission_task[3], ui.text_message.text);
+        Assert.Equal(Localization.mission_task[2] + 2, mc.Text_Taxi_Fares.text);
+    }
+
+    private Mission_Pizza_infin StartPizza()
+    {
+        var pizza = mc.GetComponent<Mission_Pizza_infin>();
+        GameObject[] boxes = Enumerable.Range(0, 3).Select(i =>
+        {
+            GameObject box = Scenes.Inactive("Pizza_" + i, typeof(Rigidbody), typeof(BoxCollider), typeof(RadarTarget));
+            box.tag = "Steal";
+            box.transform.position = new Vector3(i * 2f, 0.5f, 20f);
+            Scenes.Child(box, "IK_GOAL_LH");
+            Scenes.Child(box, "IK_GOAL_RH");
+            return box;
+        }).ToArray();
+        Prefab("Prefabs/Missions/Pizza/Pizza_obj", boxes.Concat(new[] { Car("Car_pizza", new Vector3(10f, 0f, 20f)) }).ToArray());
+        pizza.Waypoints = new[] { 40f, 60f, 80f }.Select(x => Scenes.Point(mc, "House", new Vector3(x, 0f, 0f), Mission_AddTimer.State.Pizza, false)).Select(p =>
+        {
+            p.GetComponent<Mission_AddTimer>().Count_Mission = 1;
+            return p.GetComponent<RadarTarget>();
+        }).ToArray();
+        GameObject start = Scenes.Point(null, "Pizza_start", Vector3.zero, Mission_AddTimer.State.Career, false);
+        start.GetComponent<Mission_AddTimer>().Mission = -1;
+        // The pizzeria's "working" puts the job's start at the origin, where the player stands.
+        Put(player.gameObject, Vector3.zero);
+        UnityEngine.Object.Instantiate(Prefab("Prefabs/Missions/Pizza_mission", start), Vector3.zero, Quaternion.identity);
+        Seconds(0.5f);
+        mc.Button_Briefing_Stop();
+        Host.Step(2);
+        return pizza;
+    }
+
+    [Fact]
+    public void X4_PizzaLoadsTheBoxesOfItsLevelDeliversThemAndLevelsUp()
+    {
+        Load();
+        Mission_Pizza_infin pizza = StartPizza();
+        Assert.True(pizza.isMission && mc.UI_info_infinity_missions.activeSelf);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Steal"));
+        GameObject box = GameObject.FindGameObjectWithTag("Steal");
+        Put(player.gameObject, box.transform.position - new Vector3(0f, 0.5f, 0.95f));
+        IK_Manager ik = player.a.GetComponent<IK_Manager>();
+        // The IK pass's ray in front of the player.
+        Physics.Raycast(player.transform.position + Vector3.up * 0.2f, player.transform.forward, out ik._hit);
+        Host.PressKey(KeyCode.E);
+        Host.Step();
+        Assert.Same(box, pizza.temp_pick_obj);
+        GameObject car = GameObject.Find("Car_pizza");
+        Put(player.gameObject, car.transform.position - new Vector3(0f, 0f, 4.2f));
+        Host.PressKey(KeyCode.E);
+        Host.Step(2);
+        Assert.Equal(1, pizza.Steal_Count);
+        Assert.False(box.activeSelf);
+        GetIn(car);
+        RadarTarget house = pizza.Waypoints.Single(w => w.gameObject.activeSelf);
+        Put(car, house.transform.position);
+        Assert.True(pizza.RadarTarget_finishPoint.gameObject.activeSelf);
+        Put(car, pizza.RadarTarget_finishPoint.transform.position);
+        Host.Step(2);
+        Assert.Equal(20, Money);
+        Assert.Equal(Localization.Text_lvl_mission + " 2", mc.Text_lvl_mission.text);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Steal").Length);
+        Assert.Equal(2, pizza.Waypoints.Count(w => w.gameObject.activeSelf));
+        Assert.False(UI_element.status_player);
+    }
+
+    [Fact]
+    public void EndlessMissionsFailWhenTheirTwoMinutesRunOut()
+    {
+        Load();
+        Mission_Pizza_infin pizza = StartPizza();
+        Seconds(119f);
+        Assert.True(pizza.isMission);
+        Seconds(2f);
+        Assert.False(pizza.isMission || mc.UI_info_infinity_missions.activeSelf);
+        Assert.Equal(Localization.mission_task[5], ui.text_message.text);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Steal"));
+        Assert.True(mc.Car_Pizza_RT.gameObject.activeSelf);
+        var medic = mc.GetComponent<Mission_Medic_infin>();
+        GetIn(Scenes.CarMedic);
+        mc.Button_Briefing_Stop();
+        Seconds(121f);
+        Assert.False(medic.isMission || mc.isAnyMission);
+        Assert.Equal(Localization.mission_task[5], ui.text_message.text);
+        Assert.DoesNotContain(medic.Waypoints, w => w.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void X5_AmbulancePaysPerPatientAtTheHospitalAndLevelsUp()
+    {
+        Load();
+        var medic = mc.GetComponent<Mission_Medic_infin>();
+        GetIn(Scenes.CarMedic);
+        mc.Button_Briefing_Stop();
+        Host.Step(2);
+        Mission_AddTimer injured = medic.Waypoints.Single(w => w.gameObject.activeSelf);
+        Assert.False(medic.Waypoint_Finish.gameObject.activeSelf);
+        Put(Scenes.CarMedic, injured.transform.position);
+        Assert.Equal(1, medic.Steal_Count);
+        Assert.Equal("+10 sec", mc.Text_Infin_addTime.text);
+        Put(Scenes.CarMedic, medic.Waypoint_Finish.transform.position);
+        Assert.Equal((int)(10 + 2 * 1.4f), Money);
+        Assert.Equal(2, medic.Waypoints.Count(w => w.gameObject.activeSelf));
+        Assert.Equal(Localization.Text_lvl_mission + " 2", mc.Text_lvl_mission.text);
+    }
+
+    [Fact]
+    public void X6_TrainingLeadsFromPointToCarAndItsTargetsBreak()
+    {
+        Load();
+        var training = mc.GetComponent<Mission_Training>();
+        GameObject[] points = new[] { "First", "Second", "Third", "Fourth", "Final" }.Select((n, i) =>
+        {
+            GameObject p = Scenes.Point(null, n + "_Waypoint", new Vector3(-30f, 0f, 10f * i), Mission_AddTimer.State.Career, false);
+            p.GetComponent<Mission_AddTimer>().Mission = 0;
+            return p;
+        }).ToArray();
+        GameObject[] targets = Enumerable.Range(0, 2).Select(i => Scenes.Inactive("Target_" + i, typeof(BoxCollider), typeof(HP_Targets))).ToArray();
+        foreach (GameObject target in targets) target.GetComponent<HP_Targets>().HP = 50;
+        Prefab("Prefabs/Missions/Training_obj", points.Concat(targets).Concat(new[] { Car("Training_car", new Vector3(-40f, 0f, 0f)),
+            Scenes.Inactive("ParticleSystem_Target", typeof(ParticleSystem)) }).ToArray());
+        training.Warp_Weapon_Shop = Scenes.Inactive("Warp_Weapon_Shop", typeof(Warp_Room)).GetComponent<Warp_Room>();
+        mc.number_of_Mission = 0;
+        mc.StartCoroutine(mc.StartMission(0));
+        mc.Button_Briefing_Stop();
+        Host.Step(2);
+        Assert.Equal(2, training.State_mission);
+        Assert.Equal(Localization.mission_task[7], ui.text_message.text);
+        Put(player.gameObject, GameObject.Find("First_Waypoint").transform.position);
+        Assert.Equal(Localization.mission_task[8], ui.text_message.text);
+        GetIn(GameObject.Find("Training_car"));
+        Assert.Equal(4, training.State_mission);
+        Assert.True(GameObject.Find("Second_Waypoint").activeSelf);
+        HP_Targets shot = GameObject.Find("Target_1").GetComponent<HP_Targets>();
+        shot.SendMessage("ApplyDamage", 30f);
+        Assert.True(shot.gameObject.activeSelf);
+        shot.SendMessage("ApplyDamage", 30f);
+        Assert.False(shot.gameObject.activeSelf || training.Arrow_Targets[shot.Massive_index].activeSelf);
+        Assert.Equal(1, training.Target_Count);
+        Assert.Equal(shot.transform.position, shot.PS.transform.position);
+    }
+
+    [Theory]
+    [InlineData(2, "Car_medic")]
+    [InlineData(3, "Car_taxi")]
+    public void X6_GuideShowsItsCarAndGettingInAdvancesTheCareer(int state, string car)
+    {
+        PlayerPrefs.SetInt("Miss_State", state);
+        Load();
+        Put(player.gameObject, Scenes.CareerZone.transform.position);
+        Seconds(0.4f);
+        mc.Button_Briefing_Stop();
+        Host.Step(2);
+        var training = mc.GetComponent<Mission_Training>();
+        GameObject arrow = training.Arrow_Targets[0];
+        Assert.Equal(car, arrow.GetComponent<Look_at>().Pos_target.name);
+        GetIn(GameObject.Find(car));
+        Assert.Equal(state + 1, PlayerPrefs.GetInt("Miss_State"));
+        Assert.False(arrow || training.isGuide);
+        Assert.True(state == 2 ? mc.GetComponent<Mission_Medic_infin>().isMission : mc.GetComponent<Mission_Taxi_infin>().isMission);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void X9_FlyThroughFreezesThePlayerAndReturnsControl(bool blackFinish)
+    {
+        Load();
+        // As the pizzeria and the missions do around a fly-through, the orbit rig stands still.
+        MainCamera().GetComponent<GTA_CameraOrbit>().enabled = false;
+        Transform[] path = { new GameObject("A").transform, new GameObject("B").transform };
+        path[0].position = new Vector3(10f, 5f, 0f);
+        path[1].position = new Vector3(10f, 5f, 10f);
+        Transform after = new GameObject("After").transform;
+        after.position = new Vector3(3f, 0f, 3f);
+        var cams = new Mission_Cameras { cameras = new[] { new Cameras { transforms = path, speed_camera = 5f, close_dist = 0.5f,
+            isCanLerp = true, isBlack_in_Finish = blackFinish, player_pos_after = after } } };
+        cams.Initialization();
+        Vector3 start = MainCamera().transform.position;
+        GameObject controls = ui.button_control_player.transform.parent.gameObject;
+        cams.Comparison();
+        Assert.False(player.isCanInput || player.c.enabled || controls.activeSelf);
+        Assert.True(player.rigidbody.isKinematic);
+        for (int i = 0; i < 2000 && cams.cameras[0].isCanLerp; i++)
+        {
+            Host.Step();
+            cams.Comparison();
+        }
+        Assert.False(cams.cameras[0].isCanLerp);
+        Assert.True(player.isCanInput && player.c.enabled && controls.activeSelf && MainCamera().activeSelf);
+        Assert.False(player.rigidbody.isKinematic);
+        Assert.Equal(after.position, player.transform.position);
+        Assert.True(Vector3.Distance(blackFinish ? path[1].position : start, MainCamera().transform.position) < (blackFinish ? 0.5f : 0.03f));
+    }
+
+    private static GameObject MainCamera() { return Scenes.MainCamera; }
+
+    [Fact]
+    public void X9_MissionLinesShowInOrderThenFadeAndTheLastOneCompletes()
+    {
+        Load();
+        var lines = new Mission_Message { test_message_text = new[] { "One", "Two" }, id_message_text = new int[0] };
+        lines.SendMessage_text(false, mc, 0, false);
+        Assert.Equal("One", ui.text_message.text);
+        lines.SendMessage_text(false, mc, 0, true);
+        Assert.Equal("Two", ui.text_briefing.text);
+        Assert.True(ui.text_briefing.gameObject.activeSelf);
+        lines.SendMessage_text(false, mc, 0, false);
+        Assert.Equal("One", ui.text_message.text);
+        Seconds(5.7f);
+        Assert.Equal(0f, ui.text_message.canvasAlpha);
+        Assert.False(ui.text_briefing.gameObject.activeSelf);
+        var localized = new Mission_Message { isLocalize_complete = true, id_message_text = new[] { 7 }, test_message_text = new string[0] };
+        localized.SendMessage_text(false, mc, 0, false);
+        Assert.Equal(Localization.mission_text[7], ui.text_message.text);
+        localized.SendMessage_text(true, mc, 100, false);
+        Assert.Equal(Localization.mission_if[1], ui.text_message.text);
+    }
+
+    private static RectTransform Rect(Transform parent, string name)
+    {
+        var rect = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
+        rect.SetParent(parent, false);
+        return rect;
+    }
+
+    [Fact]
+    public void X9_LockPickHitPassesToTheNextLockMissGoesBackOne()
+    {
+        Load();
+        for (int i = 0; i < 3; i++)
+        {
+            Transform row = Rect(ui.locks, "Lock_" + i);
+            Rect(row, "Target");
+            Rect(row, "Zone").sizeDelta = new Vector2(20f, 20f);
+        }
+        var hacking = new Mission_Hacking { locks = new[] { new Locks { lock_speed = 10f }, new Locks { lock_speed = 10f } } };
+        hacking.Initialize();
+        ui.locks.gameObject.SetActive(false);
+        hacking.Start_unlock(true);
+        Assert.True(ui.locks.gameObject.activeSelf && hacking.locks[0].isActive);
+        Assert.False(select.button_control_player.activeSelf);
+        hacking.Comparison();
+        Assert.Equal(5f, hacking.locks[0].lock_zone.anchoredPosition.x);
+        ui.Button_unlock();
+        Assert.True(hacking.locks[1].isActive && !hacking.locks[0].isActive);
+        hacking.locks[1].lock_zone.anchoredPosition = new Vector2(41f, 0f);
+        ui.Button_unlock();
+        Assert.True(hacking.locks[0].isActive && !hacking.locks[1].isActive);
+        ui.Button_unlock();
+        hacking.locks[1].lock_zone.anchoredPosition = new Vector2(-40f, 0f);
+        ui.Button_unlock();
+        Assert.True(hacking.isFinish);
+        Assert.False(ui.locks.gameObject.activeSelf || hacking.locks[1].isActive);
+        Assert.True(select.button_control_player.activeSelf);
+    }
+}
