@@ -39,11 +39,6 @@ public static partial class Scenes
         mc.Text_Infin_addTime = Label(mc.UI_info_infinity_missions, "Text_Infin_addTime");
         mc.Text_Infin_addMoney = Label(mc.UI_info_infinity_missions, "Text_Infin_addMoney");
         mc.UI_info_Taxi_missions.SetActive(false);
-        // The player's buttons sit in their panel on the gameplay panel, which missions and fly-throughs hide.
-        var select = MainCamera.GetComponent<select_control>();
-        select.button_control_player.transform.SetParent(ui.Gameplay_Panel.transform, false);
-        ui.button_control_player.transform.SetParent(select.button_control_player.transform, false);
-        Player.GetComponent<GTA_Controller>().c = Player.GetComponent<CapsuleCollider>();
         mc.UI_info_infinity_missions.SetActive(false);
 
         CareerZone = Point(mc, "Crazy_Joe_Mission", new Vector3(20f, 0f, -20f), Mission_AddTimer.State.Career, true);
@@ -84,7 +79,7 @@ public static partial class Scenes
         pizza.RadarTarget_finishPoint = Point(mc, "Pizza_finish", new Vector3(-6f, 0f, 8f), Mission_AddTimer.State.Pizza_Finish, false).GetComponent<RadarTarget>();
         Placeholders.Fill(Missions);
         // Held at run time, unset in the scene.
-        mc.temp_pick_obj = pizza.temp_pick_obj = Missions.GetComponent<Missions_TorveVel>().temp_pick_obj = taxi.Car_Taxi = null;
+        mc.temp_pick_obj = pizza.temp_pick_obj = Missions.GetComponent<Missions_TorveVel>().temp_pick_obj = null;
         taxi.First_point = taxi.Last_point = null;
         Missions.SetActive(true);
         Activate(CarTaxi);

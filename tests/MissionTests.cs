@@ -13,12 +13,8 @@ public class MissionTests : GameTest
     private GTA_Controller player;
     private Mission_Controller mc;
 
-    // The HUD's online check goes to a closed port: offline, and no outside call.
-    public MissionTests()
-    {
-        Environment.SetEnvironmentVariable("WWW_SERVER", "http://127.0.0.1:9");
-        UI_element.status_player = IK_Manager.current_is_stealing = false;
-    }
+    // Statics a previous test's car or pick-up left set.
+    public MissionTests() { UI_element.status_player = IK_Manager.current_is_stealing = false; }
 
     private void Load()
     {
@@ -47,7 +43,7 @@ public class MissionTests : GameTest
     {
         Put(player.gameObject, car.transform.position);
         ui.button_USE.onClick.Invoke();
-        Host.Step();
+        Host.Step(2);
     }
 
     // A prefab of objects made inactive in the scene, as the editor's asset folder holds it.

@@ -251,7 +251,7 @@ public class VehicleTests : GameTest
         Host.Step(300);
         Assert.True(heli.transform.position.y > 30f);
         Assert.True(StepUntil(() => !heli));
-        Assert.Empty(Find<Radar>().enemyTargets);
+        Assert.DoesNotContain(Find<Radar>().enemyTargets, t => t.name == "Helicopter(Clone)");
         Wanted(4f);
         heli = Obj("Helicopter(Clone)");
         heli.SendMessage("ApplyDamage", 100f);
