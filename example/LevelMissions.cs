@@ -76,7 +76,7 @@ public static partial class Scenes
 
         var pizza = Missions.GetComponent<Mission_Pizza_infin>();
         pizza.RadarTarget_startPoint = mc.Car_Pizza_RT;
-        pizza.RadarTarget_finishPoint = Point(mc, "Pizza_finish", new Vector3(-6f, 0f, 8f), Mission_AddTimer.State.Pizza_Finish, false).GetComponent<RadarTarget>();
+        pizza.RadarTarget_finishPoint = Point(mc, "Pizza_finish", new Vector3(20f, 0f, 10f), Mission_AddTimer.State.Pizza_Finish, false).GetComponent<RadarTarget>();
         Placeholders.Fill(Missions);
         // Held at run time, unset in the scene.
         mc.temp_pick_obj = pizza.temp_pick_obj = Missions.GetComponent<Missions_TorveVel>().temp_pick_obj = null;

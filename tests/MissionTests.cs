@@ -3,7 +3,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class MissionTests : GameTest
@@ -318,7 +317,7 @@ public class MissionTests : GameTest
     {
         Load();
         // As the pizzeria and the missions do around a fly-through, the orbit rig stands still.
-        MainCamera().GetComponent<GTA_CameraOrbit>().enabled = false;
+        Scenes.MainCamera.GetComponent<GTA_CameraOrbit>().enabled = false;
         Transform[] path = { new GameObject("A").transform, new GameObject("B").transform };
         path[0].position = new Vector3(10f, 5f, 0f);
         path[1].position = new Vector3(10f, 5f, 10f);
@@ -327,7 +326,7 @@ public class MissionTests : GameTest
         var cams = new Mission_Cameras { cameras = new[] { new Cameras { transforms = path, speed_camera = 5f, close_dist = 0.5f,
             isCanLerp = true, isBlack_in_Finish = blackFinish, player_pos_after = after } } };
         cams.Initialization();
-        Vector3 start = MainCamera().transform.position;
+        Vector3 start = Scenes.MainCamera.transform.position;
         GameObject controls = ui.button_control_player.transform.parent.gameObject;
         cams.Comparison();
         Assert.False(player.isCanInput || player.c.enabled || controls.activeSelf);
@@ -338,13 +337,11 @@ public class MissionTests : GameTest
             cams.Comparison();
         }
         Assert.False(cams.cameras[0].isCanLerp);
-        Assert.True(player.isCanInput && player.c.enabled && controls.activeSelf && MainCamera().activeSelf);
+        Assert.True(player.isCanInput && player.c.enabled && controls.activeSelf && Scenes.MainCamera.activeSelf);
         Assert.False(player.rigidbody.isKinematic);
         Assert.Equal(after.position, player.transform.position);
-        Assert.True(Vector3.Distance(blackFinish ? path[1].position : start, MainCamera().transform.position) < (blackFinish ? 0.5f : 0.03f));
+        Assert.True(Vector3.Distance(blackFinish ? path[1].position : start, Scenes.MainCamera.transform.position) < (blackFinish ? 0.5f : 0.03f));
     }
-
-    private static GameObject MainCamera() { return Scenes.MainCamera; }
 
     [Fact]
     public void X9_MissionLinesShowInOrderThenFadeAndTheLastOneCompletes()
