@@ -63,11 +63,11 @@ public static partial class Scenes
         ui.locks.SetParent(Child(ui.Gameplay_Panel, "Panel_Hacking").transform, false);
         for (int i = 0; i < 3; i++)
         {
-            RectTransform row = Rect(ui.locks, "Lock_" + i, 100f, 0f);
-            Rect(row, "Target", 40f, 0f);
-            Rect(row, "Zone", 10f, -50f);
+            RectTransform row = Rect(ui.locks, "Lock_" + i, 100f);
+            Rect(row, "Target", 100f);
+            Rect(row, "Zone", 20f);
         }
-        Rect(ui.locks, "Button_unlock", 40f, 0f).gameObject.AddComponent<Button>().onClick.AddListener(ui.Button_unlock);
+        Rect(ui.locks, "Button_unlock", 40f).gameObject.AddComponent<Button>().onClick.AddListener(ui.Button_unlock);
         ui.locks.parent.gameObject.SetActive(false);
         ui.radar.gameObject.AddComponent<Animator>();
         StoryPrefabs();
@@ -242,12 +242,11 @@ public static partial class Scenes
         Done(m, m4.messager);
     }
 
-    private static RectTransform Rect(Transform parent, string name, float width, float x)
+    private static RectTransform Rect(Transform parent, string name, float width)
     {
         var rect = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
         rect.SetParent(parent, false);
         rect.sizeDelta = new Vector2(width, 20f);
-        rect.anchoredPosition = new Vector2(x, 0f);
         return rect;
     }
 

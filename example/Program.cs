@@ -46,15 +46,15 @@ public static class Program
                 GameObject go = GameObject.Find(words[1]);
                 Console.WriteLine(go == null ? words[1] + " not found" : words[1] + " at " + go.transform.position + (go.transform.parent ? " in " + go.transform.parent.name : ""));
                 break;
-            case "click":
-                GameObject.Find(words[1]).GetComponent<Button>().onClick.Invoke();
-                Host.Step();
-                break;
             case "send":
                 GameObject.Find(words[1]).SendMessage(words[2], words.Length > 3 ? (object)float.Parse(words[3], CultureInfo.InvariantCulture) : null);
                 Host.Step();
                 break;
             case "get": case "set": Field(words); break;
+            case "click":
+                GameObject.Find(words[1]).GetComponent<Button>().onClick.Invoke();
+                Host.Step();
+                break;
             default: Call(words); break;
         }
     }
