@@ -77,6 +77,11 @@ public static partial class Scenes
         var pizza = Missions.GetComponent<Mission_Pizza_infin>();
         pizza.RadarTarget_startPoint = mc.Car_Pizza_RT;
         pizza.RadarTarget_finishPoint = Point(mc, "Pizza_finish", new Vector3(20f, 0f, 10f), Mission_AddTimer.State.Pizza_Finish, false).GetComponent<RadarTarget>();
+        pizza.Waypoints = new[] { 40f, 60f, 80f }.Select(x => Point(mc, "House", new Vector3(x, 0f, 0f), Mission_AddTimer.State.Pizza, false)).Select(p =>
+        {
+            p.GetComponent<Mission_AddTimer>().Count_Mission = 1;
+            return p.GetComponent<RadarTarget>();
+        }).ToArray();
         Placeholders.Fill(Missions);
         // Held at run time, unset in the scene.
         mc.temp_pick_obj = pizza.temp_pick_obj = Missions.GetComponent<Missions_TorveVel>().temp_pick_obj = null;
@@ -84,6 +89,55 @@ public static partial class Scenes
         Missions.SetActive(true);
         Activate(CarTaxi);
         Activate(CarMedic);
+        MissionPrefabs();
+    }
+
+    // The pizza job's boxes and car, its start point that the pizzeria's "working" puts at the
+    // origin, and the training's waypoints, targets and car.
+    private static void MissionPrefabs()
+    {
+        GameObject[] boxes = Enumerable.Range(0, 3).Select(i =>
+        {
+            GameObject box = Inactive("Pizza_" + i, typeof(Rigidbody), typeof(BoxCollider), typeof(RadarTarget));
+            box.tag = "Steal";
+            box.transform.position = new Vector3(i * 2f, 0.5f, 20f);
+            Child(box, "IK_GOAL_LH");
+            Child(box, "IK_GOAL_RH");
+            return box;
+        }).ToArray();
+        Prefab("Prefabs/Missions/Pizza/Pizza_obj", boxes.Append(MissionCar("Car_pizza", new Vector3(10f, 0f, 20f))).ToArray());
+        GameObject start = Point(null, "Pizza_start", Vector3.zero, Mission_AddTimer.State.Career, false);
+        start.GetComponent<Mission_AddTimer>().Mission = -1;
+        Prefab("Prefabs/Missions/Pizza_mission", start);
+
+        GameObject[] points = new[] { "First", "Second", "Third", "Fourth", "Final" }.Select((n, i) =>
+        {
+            GameObject p = Point(null, n + "_Waypoint", new Vector3(-30f, 0f, 10f * i), Mission_AddTimer.State.Career, false);
+            p.GetComponent<Mission_AddTimer>().Mission = 0;
+            return p;
+        }).ToArray();
+        GameObject[] targets = Enumerable.Range(0, 2).Select(i => Inactive("Target_" + i, typeof(BoxCollider), typeof(HP_Targets))).ToArray();
+        foreach (GameObject target in targets) target.GetComponent<HP_Targets>().HP = 50;
+        Prefab("Prefabs/Missions/Training_obj", points.Concat(targets).Concat(new[] { MissionCar("Training_car", new Vector3(-40f, 0f, 0f)),
+            Inactive("ParticleSystem_Target", typeof(ParticleSystem)) }).ToArray());
+    }
+
+    // A prefab of objects made inactive in the scene, as the editor's asset folder holds it.
+    private static void Prefab(string path, params GameObject[] parts)
+    {
+        GameObject root = Host.Prefab(path, path.Substring(path.LastIndexOf('/') + 1));
+        foreach (GameObject part in parts)
+        {
+            part.transform.SetParent(root.transform, false);
+            Activate(part);
+        }
+    }
+
+    private static GameObject MissionCar(string name, Vector3 at)
+    {
+        GameObject car = BuildCar(name, at);
+        car.AddComponent<RadarTarget>();
+        return car;
     }
 
     private static Text Label(GameObject panel, string name)

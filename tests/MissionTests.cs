@@ -1,5 +1,5 @@
 // The mission framework and the endless missions, X1 to X6 and X9, through the scripts as
-// "testlevel" joins them; the mission prefabs the scripts load are built here, as the host's.
+// "testlevel" joins them, with the mission prefabs the level registers.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -44,25 +44,6 @@ public class MissionTests : GameTest
         Put(player.gameObject, car.transform.position);
         ui.button_USE.onClick.Invoke();
         Host.Step(2);
-    }
-
-    // A prefab of objects made inactive in the scene, as the editor's asset folder holds it.
-    private static GameObject Prefab(string path, params GameObject[] parts)
-    {
-        GameObject root = Host.Prefab(path, path.Substring(path.LastIndexOf('/') + 1));
-        foreach (GameObject part in parts)
-        {
-            part.transform.SetParent(root.transform, false);
-            Scenes.Activate(part);
-        }
-        return root;
-    }
-
-    private static GameObject Car(string name, Vector3 at)
-    {
-        GameObject car = Scenes.BuildCar(name, at);
-        car.AddComponent<RadarTarget>();
-        return car;
     }
 
     [Fact]
@@ -155,26 +136,9 @@ public class MissionTests : GameTest
     private Mission_Pizza_infin StartPizza()
     {
         var pizza = mc.GetComponent<Mission_Pizza_infin>();
-        GameObject[] boxes = Enumerable.Range(0, 3).Select(i =>
-        {
-            GameObject box = Scenes.Inactive("Pizza_" + i, typeof(Rigidbody), typeof(BoxCollider), typeof(RadarTarget));
-            box.tag = "Steal";
-            box.transform.position = new Vector3(i * 2f, 0.5f, 20f);
-            Scenes.Child(box, "IK_GOAL_LH");
-            Scenes.Child(box, "IK_GOAL_RH");
-            return box;
-        }).ToArray();
-        Prefab("Prefabs/Missions/Pizza/Pizza_obj", boxes.Concat(new[] { Car("Car_pizza", new Vector3(10f, 0f, 20f)) }).ToArray());
-        pizza.Waypoints = new[] { 40f, 60f, 80f }.Select(x => Scenes.Point(mc, "House", new Vector3(x, 0f, 0f), Mission_AddTimer.State.Pizza, false)).Select(p =>
-        {
-            p.GetComponent<Mission_AddTimer>().Count_Mission = 1;
-            return p.GetComponent<RadarTarget>();
-        }).ToArray();
-        GameObject start = Scenes.Point(null, "Pizza_start", Vector3.zero, Mission_AddTimer.State.Career, false);
-        start.GetComponent<Mission_AddTimer>().Mission = -1;
         // The pizzeria's "working" puts the job's start at the origin, where the player stands.
         Put(player.gameObject, Vector3.zero);
-        UnityEngine.Object.Instantiate(Prefab("Prefabs/Missions/Pizza_mission", start), Vector3.zero, Quaternion.identity);
+        UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Missions/Pizza_mission"), Vector3.zero, Quaternion.identity);
         Seconds(0.5f);
         mc.Button_Briefing_Stop();
         Host.Step(2);
@@ -260,16 +224,6 @@ public class MissionTests : GameTest
     {
         Load();
         var training = mc.GetComponent<Mission_Training>();
-        GameObject[] points = new[] { "First", "Second", "Third", "Fourth", "Final" }.Select((n, i) =>
-        {
-            GameObject p = Scenes.Point(null, n + "_Waypoint", new Vector3(-30f, 0f, 10f * i), Mission_AddTimer.State.Career, false);
-            p.GetComponent<Mission_AddTimer>().Mission = 0;
-            return p;
-        }).ToArray();
-        GameObject[] targets = Enumerable.Range(0, 2).Select(i => Scenes.Inactive("Target_" + i, typeof(BoxCollider), typeof(HP_Targets))).ToArray();
-        foreach (GameObject target in targets) target.GetComponent<HP_Targets>().HP = 50;
-        Prefab("Prefabs/Missions/Training_obj", points.Concat(targets).Concat(new[] { Car("Training_car", new Vector3(-40f, 0f, 0f)),
-            Scenes.Inactive("ParticleSystem_Target", typeof(ParticleSystem)) }).ToArray());
         training.Warp_Weapon_Shop = Scenes.Inactive("Warp_Weapon_Shop", typeof(Warp_Room)).GetComponent<Warp_Room>();
         mc.number_of_Mission = 0;
         mc.StartCoroutine(mc.StartMission(0));

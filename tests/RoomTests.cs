@@ -172,7 +172,6 @@ public class RoomTests : GameTest
         Assert.Equal(pizzeria.pos_player_after_eating.position, player.transform.position);
         Assert.Null(pizzeria.anim_officiant.GetComponent<IK_Manager_AI>().t_obj);
 
-        Host.Prefab("Prefabs/Missions/Pizza_mission", "Pizza_mission");
         player.transform.position = pizzeria.pointers[1].position;
         Host.Step(2);
         Assert.NotNull(GameObject.Find("Pizza_mission(Clone)"));
