@@ -1,6 +1,7 @@
 // The level's mission object: Mission_Controller with the endless missions (taxi, ambulance, pizza),
 // training and the steal missions on one object, its HUD panels, the career zone, the radar markers
-// it hides during a mission, and "Car_taxi" and "Car_medic" with their pickup and drop-off points.
+// it hides during a mission, "Car_taxi" and "Car_medic" with their pickup and drop-off points, and
+// the pizza job's and the training's prefabs.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
