@@ -77,6 +77,7 @@ public static partial class Scenes
 
         var pizza = Missions.GetComponent<Mission_Pizza_infin>();
         pizza.RadarTarget_startPoint = mc.Car_Pizza_RT;
+        pizza.pos_player_start = At(Missions, "Pizza_player_start", new Vector3(6f, 0f, 16f)).transform;
         pizza.RadarTarget_finishPoint = Point(mc, "Pizza_finish", new Vector3(20f, 0f, 10f), Mission_AddTimer.State.Pizza_Finish, false).GetComponent<RadarTarget>();
         pizza.Waypoints = new[] { 40f, 60f, 80f }.Select(x => Point(mc, "House", new Vector3(x, 0f, 0f), Mission_AddTimer.State.Pizza, false)).Select(p =>
         {
@@ -93,8 +94,8 @@ public static partial class Scenes
         MissionPrefabs();
     }
 
-    // The pizza job's boxes and car, its start point that the pizzeria's "working" puts at the
-    // origin, and the training's waypoints, targets and car.
+    // The pizza job's boxes and car, its start point that the pizzeria's "working" shows in the
+    // room, and the training's waypoints, targets and car.
     private static void MissionPrefabs()
     {
         GameObject[] boxes = Enumerable.Range(0, 3).Select(i =>
@@ -107,7 +108,8 @@ public static partial class Scenes
             return box;
         }).ToArray();
         Prefab("Prefabs/Missions/Pizza/Pizza_obj", boxes.Append(MissionCar("Car_pizza", new Vector3(10f, 0f, 20f))).ToArray());
-        GameObject start = Point(null, "Pizza_start", Vector3.zero, Mission_AddTimer.State.Career, false);
+        // Inside the pizzeria's room (its door at (-6,0,0), the room 1000 up), past the job board.
+        GameObject start = Point(null, "Pizza_start", new Vector3(-8f, 1000f, 9f), Mission_AddTimer.State.Career, false);
         start.GetComponent<Mission_AddTimer>().Mission = -1;
         Prefab("Prefabs/Missions/Pizza_mission", start);
 

@@ -136,8 +136,8 @@ public class MissionTests : GameTest
     private Mission_Pizza_infin StartPizza()
     {
         var pizza = mc.GetComponent<Mission_Pizza_infin>();
-        // The pizzeria's "working" puts the job's start at the origin, where the player stands.
-        Put(player.gameObject, Vector3.zero);
+        // The player at the job's start, which the pizzeria's "working" shows in its room.
+        Put(player.gameObject, new Vector3(-8f, 1000f, 9f));
         UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Missions/Pizza_mission"), Vector3.zero, Quaternion.identity);
         Seconds(0.5f);
         mc.Button_Briefing_Stop();
