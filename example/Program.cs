@@ -79,9 +79,7 @@ public static class Program
     private static void Call(string[] words)
     {
         string[] parts = words[0].Split('.');
-        MonoBehaviour script = Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<MonoBehaviour>())
-            .FirstOrDefault(m => m.GetType().Name == parts[0]);
-        if (script == null) throw new ArgumentException("no active " + parts[0]);
+        var script = Script(parts[0], null) as MonoBehaviour ?? throw new ArgumentException("no active script " + parts[0]);
         MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .First(m => m.Name == parts[1] && m.GetParameters().Length == (words.Length > 1 ? 1 : 0));
         object[] args = words.Length > 1 ? new[] { Convert.ChangeType(words[1], method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
@@ -96,12 +94,19 @@ public static class Program
         string[] parts = words[1].Split('.');
         bool set = words[0] == "set";
         string name = words.Length > (set ? 3 : 2) ? words[set ? 3 : 2] : null;
-        Component c = Host.Objects.Where(g => name == null ? g.activeInHierarchy : g.name == name).SelectMany(g => g.GetComponents<Component>())
-            .First(m => m.GetType().Name == parts[0]);
+        Component c = Script(parts[0], name);
         MemberInfo member = c.GetType().GetMember(parts[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)[0];
         if (member is FieldInfo f && set) f.SetValue(c, Convert.ChangeType(words[2], f.FieldType, CultureInfo.InvariantCulture));
         object value = member is FieldInfo fi ? fi.GetValue(c) : ((PropertyInfo)member).GetValue(c);
         Console.WriteLine(words[1] + " = " + value);
+    }
+
+    // The first component of that type: on the named object, else on any active one.
+    private static Component Script(string type, string objectName)
+    {
+        return Host.Objects.Where(g => objectName == null ? g.activeInHierarchy : g.name == objectName)
+            .SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c.GetType().Name == type)
+            ?? throw new ArgumentException("no " + type + (objectName == null ? " active" : " on " + objectName));
     }
 
     private static void PrintTexts()

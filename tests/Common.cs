@@ -24,6 +24,8 @@ public abstract class GameTest
         return Host.Objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).First(c => c != null);
     }
 
+    protected static void Seconds(float seconds) { Host.Step((int)(seconds / 0.02f)); }
+
     // Runs frames until the condition holds, for at most the given real seconds.
     protected static bool StepUntil(Func<bool> condition, double seconds = 10)
     {

@@ -30,8 +30,6 @@ public class MissionTests : GameTest
 
     private static int Money { get { return PlayerPrefs.GetInt("pl_m"); } }
 
-    private static void Seconds(float s) { Host.Step((int)(s / 0.02f)); }
-
     private void Put(GameObject go, Vector3 at)
     {
         go.transform.position = at;

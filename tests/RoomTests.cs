@@ -33,8 +33,6 @@ public class RoomTests : GameTest
         return ui.temp_room;
     }
 
-    private static void Seconds(float seconds) { Host.Step((int)(seconds / 0.02f)); }
-
     private void FaceBandit(float distance)
     {
         player.transform.position = bandit.transform.position - Vector3.right * distance;

@@ -23,6 +23,8 @@ public class StoryTests : GameTest
 
     private static void Walk(GameObject to) { Walk(to.transform.position); }
 
+    private static string WastedText { get { return Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.GetComponent<Wasted>().Text_Wasted.text; } }
+
     [Fact]
     public void X8_Mission2RunsFromTheZoneToItsWinAndPays()
     {
@@ -332,7 +334,7 @@ public class StoryTests : GameTest
         GameObject.Find("Car_player_6").GetComponent<HP_obj>().HP = 0;
         Host.Step(2);
         Assert.False(steal.isMission);
-        Assert.Equal("Mission fail", Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.GetComponent<Wasted>().Text_Wasted.text);
+        Assert.Equal("Mission fail", WastedText);
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(4, PlayerPrefs.GetInt("Miss_State"));
     }
@@ -349,7 +351,7 @@ public class StoryTests : GameTest
         Walk(Vector3.zero);
         m.Finish_mission(false);
         Host.Step(150);
-        Assert.Equal("Mission fail", Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.GetComponent<Wasted>().Text_Wasted.text);
+        Assert.Equal("Mission fail", WastedText);
         Assert.Equal(5, PlayerPrefs.GetInt("new_Mission"));
         Assert.True(Scenes.Story.GetComponent<Collider>().enabled);
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
@@ -370,7 +372,7 @@ public class StoryTests : GameTest
         var m = Find<Mission_Mike_breaking_steal>();
         Scenes.Story.car_Mike.GetComponent<HP_obj>().HP = 0;
         Host.Step(150);
-        Assert.Equal("Mission fail", Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.GetComponent<Wasted>().Text_Wasted.text);
+        Assert.Equal("Mission fail", WastedText);
         Assert.Equal(3, PlayerPrefs.GetInt("new_Mission"));
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         Assert.True(Scenes.Story.GetComponent<Collider>().enabled);

@@ -255,8 +255,8 @@ namespace UnityEngine
             speed = Mathf.MoveTowards(speed, 0f, brake / body.mass * dt);
             if (steered > 0)
             {
-                float zs = wheels.Select(w => t.InverseTransformPoint(w.transform.position).z).DefaultIfEmpty(0f).Max()
-                    - wheels.Select(w => t.InverseTransformPoint(w.transform.position).z).DefaultIfEmpty(0f).Min();
+                float[] z = wheels.Select(w => t.InverseTransformPoint(w.transform.position).z).ToArray();
+                float zs = z.Max() - z.Min();
                 float wheelBase = zs > 0.1f ? zs : 2.5f;
                 float yaw = speed * dt * Mathf.Tan(steer / steered * Mathf.Deg2Rad) / wheelBase * Mathf.Rad2Deg;
                 t.rotation = Quaternion.AngleAxis(yaw, Vector3.up) * t.rotation;
@@ -270,11 +270,12 @@ namespace UnityEngine
             Collider[] all = Colliders();
             var now = new HashSet<(Collider, Collider)>();
             var boxes = all.ToDictionary(c => c, c => { c.WorldBox(out Vector3 min, out Vector3 max); return (min, max); });
+            var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody ra = bodies[a], rb = bodies[b];
                     if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
                     var (amin, amax) = boxes[a];
                     var (bmin, bmax) = boxes[b];
