@@ -39,6 +39,7 @@ public class GTA_Controller : MonoBehaviour {
 	float[] damage = {0, 20, 15, 40, 50, 35, 35, 100};
 
 	bool crouch;
+	bool had_input = true;
 	float jump_t;
 	GameObject near_car;
 	Transform cam;
@@ -75,6 +76,10 @@ public class GTA_Controller : MonoBehaviour {
 	}
 
 	void Update () {
+		// Input given back after a pause (a fly-through's end, a mission's step) frees the body too.
+		if (isCanInput && !had_input)
+			isCanMove = true;
+		had_input = isCanInput;
 		if (isCanInput) {
 			h = Input.GetAxis("Horizontal");
 			v = Input.GetAxis("Vertical");

@@ -76,6 +76,11 @@ public class StoryTests : GameTest
         Scenes.MainCamera.GetComponent<UI_element>().button_kick.GetComponent<UI_Messager>().OnPointerDown(null);
         Kill(m.enemys, 0, 1);
         Assert.True(StepUntil(() => System.Math.Abs(m.step_Mission) == 8));
+        Vector3 at = Scenes.Player.transform.position;
+        Host.HoldKey(KeyCode.UpArrow, true);
+        Host.Step(10);
+        Host.HoldKey(KeyCode.UpArrow, false);
+        Assert.True(Vector3.Distance(at, Scenes.Player.transform.position) > 0.3f);
         Follow(m.dealer, 0);
         Assert.True(StepUntil(() => m.step_Mission == 10));
         Kill(m.enemys, 2, 6);
