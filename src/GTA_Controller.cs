@@ -3,10 +3,10 @@
  * it walks (runs with RUN_WALK, creeps when crouching) relative to the camera, turns toward the
  * move or, when aiming, faces where the camera looks, and hops once per JUMP. The HUD's fire button
  * shoots the current weapon while aiming: one round from the clip, reloaded from the reserve, and a
- * forward ray sends ApplyDamage to what it hits. The HUD's ammunition statics reach the slots on
- * update_ammo; ammunition is saved per gun (ammunition_GUN_n reserve, CLIP_GUN_n clip). A car whose
- * TrafficCar trigger the player touches on foot becomes select_control's control_object and shows
- * the USE button.
+ * ray along the camera's aim sends ApplyDamage to what it hits. The HUD's ammunition statics reach
+ * the slots on update_ammo; ammunition is saved per gun (ammunition_GUN_n reserve, CLIP_GUN_n clip).
+ * A car whose TrafficCar trigger the player touches on foot becomes select_control's control_object
+ * and shows the USE button.
  */
 using UnityEngine;
 using System.Collections;
@@ -189,7 +189,7 @@ public class GTA_Controller : MonoBehaviour {
 		slot.AMMO_IN_CLIP--;
 		scr_UI_element.size_aim += 15;
 		RaycastHit hit;
-		if (Physics.Raycast(transform.position + Vector3.up * 0.5f + transform.forward * c.radius, transform.forward, out hit, 100))
+		if (Physics.Raycast(transform.position + Vector3.up * 0.5f + transform.forward * c.radius, cam.forward, out hit, 100))
 			hit.transform.SendMessage("ApplyDamage", damage[n], SendMessageOptions.DontRequireReceiver);
 		if (slot.AMMO_IN_CLIP == 0)
 			Reload(slot, n);

@@ -217,6 +217,8 @@ public class VehicleTests : GameTest
     [Fact]
     public void L16_HelicopterComesAtWantedFourAndFires()
     {
+        PlayerPrefs.SetInt("buy_gun_7", 1);
+        PlayerPrefs.SetInt("ammunition_GUN_7", 1);
         Load();
         Host.Step(60);
         Wanted(4f);
@@ -226,7 +228,14 @@ public class VehicleTests : GameTest
         Assert.True(heli.GetComponent<HP_Helicopter>().Rotor_Main.activeSelf);
         Assert.True(StepUntil(() => UI_element.HP_player < 100));
         Assert.NotNull(Obj("Trail(Clone)"));
-        heli.SendMessage("ApplyDamage", 100f);
+        // The player's heavy gun, 25 m off, aimed 38 degrees up.
+        var ui = Find<UI_element>();
+        Scenes.Player.transform.position = new Vector3(0f, 0f, -25f);
+        ui.select_weapon();
+        ui.button_control(0);
+        Camera.main.GetComponent<GTA_CameraOrbit>().y = -38f;
+        Host.Step(30);
+        ui.button_fire.onClick.Invoke();
         Host.Step();
         Assert.False(heli.GetComponent<HelicopterController>().enabled);
         Assert.False(heli.GetComponent<HP_Helicopter>().Rotor_Main.activeSelf);
