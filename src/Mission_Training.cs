@@ -233,7 +233,7 @@ public class Mission_Training : MonoBehaviour {
                 scr_Mission_Controller.add_Message(0, 3, 0);
                 break;
             case 5:
-                scr_Mission_Controller.scr_UI_element.pl_m += 524; 
+                scr_Mission_Controller.SaveLoadMoney(524);
                 State_mission = 6;
                 scr_Mission_Controller.add_Message(0, 4, 0);
                 break;
@@ -275,7 +275,7 @@ public class Mission_Training : MonoBehaviour {
                     scr_Mission_Controller.scr_UI_element.HP_player_temp -= 25;
                     UI_element.HP_player -= 25;
                 }
-                scr_Mission_Controller.scr_UI_element.pl_m += 25;
+                scr_Mission_Controller.SaveLoadMoney(25);
                 old_HP = UI_element.HP_player;
                 temp_fourth_WP.SetActive(false);
                 _RadarTarget[3].enabled = false;

@@ -222,7 +222,6 @@ public class MissionTests : GameTest
     {
         Load();
         var training = mc.GetComponent<Mission_Training>();
-        training.Warp_Weapon_Shop = Scenes.Inactive("Warp_Weapon_Shop", typeof(Warp_Room)).GetComponent<Warp_Room>();
         mc.number_of_Mission = 0;
         mc.StartCoroutine(mc.StartMission(0));
         mc.Button_Briefing_Stop();
@@ -241,6 +240,12 @@ public class MissionTests : GameTest
         Assert.False(shot.gameObject.activeSelf || training.Arrow_Targets[shot.Massive_index].activeSelf);
         Assert.Equal(1, training.Target_Count);
         Assert.Equal(shot.transform.position, shot.PS.transform.position);
+        // Driven to the second point, the player gets the gun money on entering the weapon shop.
+        Put(GameObject.Find("Training_car"), GameObject.Find("Second_Waypoint").transform.position);
+        Assert.True(StepUntil(() => training.State_mission == 5));
+        Put(player.gameObject, training.Warp_Weapon_Shop.transform.position);
+        Assert.True(StepUntil(() => training.State_mission == 6));
+        Assert.Equal(524, Money);
     }
 
     [Theory]
