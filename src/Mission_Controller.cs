@@ -568,7 +568,6 @@ public class Mission_Controller : MonoBehaviour {
 				SaveMissionState ();
 				scr_Mission_Training.guide (0, false, false);
 				number_of_Mission = -1;
-				StartCoroutine ("StartMission", 1);
 				Ent_Pt.gameObject.SetActive (false);
 				Ent_Pt._RadarTarget.enabled = false;
 

@@ -62,6 +62,10 @@ public class MissionTests : GameTest
         Assert.Equal(mc.Car_Pizza_RT.gameObject, mc.GetComponent<Mission_Training>().Arrow_Targets[0].GetComponent<Look_at>().Pos_target);
         Seconds(5.1f);
         Assert.False(ui.text_message.gameObject.activeSelf);
+        // The guide's pizza job starts once, its briefing shown.
+        StartPizza(false);
+        Assert.True(mc.isBriefing && mc.GetComponent<Mission_Pizza_infin>().isMission);
+        Assert.Equal(2, PlayerPrefs.GetInt("Miss_State"));
     }
 
     [Fact]
@@ -131,14 +135,14 @@ public class MissionTests : GameTest
         Assert.Equal(Localization.mission_task[2] + 2, mc.Text_Taxi_Fares.text);
     }
 
-    private Mission_Pizza_infin StartPizza()
+    private Mission_Pizza_infin StartPizza(bool skip = true)
     {
         var pizza = mc.GetComponent<Mission_Pizza_infin>();
         // The player at the job's start, which the pizzeria's "working" shows in its room.
         Put(player.gameObject, new Vector3(-8f, 1000f, 9f));
         UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Missions/Pizza_mission"), Vector3.zero, Quaternion.identity);
         Seconds(0.5f);
-        mc.Button_Briefing_Stop();
+        if (skip) mc.Button_Briefing_Stop();
         Host.Step(2);
         return pizza;
     }
