@@ -234,8 +234,8 @@ public class Missions_TorveVel : MonoBehaviour {
 	/// <summary>
 	/// Shared exit for success and failure. On success, levels 4 to 7 pay 150, 200, 250 or 650 and
 	/// other levels pay nothing; the state is saved and the car removed at once. On failure the car
-	/// stays for 2 s before removal. Either way the state, the message index and isMission are
-	/// reset.
+	/// stays for 2 s before removal. Either way the state, the message index, the police pause and
+	/// isMission are reset.
 	/// </summary>
 	void End_Mission(bool isCompleted)
 	{
@@ -270,6 +270,7 @@ public class Missions_TorveVel : MonoBehaviour {
 		}
 		Mission_Steal_State = 0;
 		Message_Count = 0;
+		isSwitchCop = true;
 		isMission = false;
 		scr_Mission_Controller.Radar_Icon(true) ;
 	}

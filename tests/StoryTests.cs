@@ -245,6 +245,11 @@ public class StoryTests : GameTest
     {
         PlayerPrefs.SetInt("Miss_State", level);
         Load(1);
+        return Steal();
+    }
+
+    private static Missions_TorveVel Steal()
+    {
         Walk(Scenes.CareerZone);
         Host.Step(20);
         Find<Mission_Controller>().Button_Briefing_Stop();
@@ -331,17 +336,32 @@ public class StoryTests : GameTest
         Assert.Equal(650, PlayerPrefs.GetInt("pl_m"));
     }
 
-    // A wrecked steal car fails the level: "Mission fail", no pay, the same level next time.
+    // A steal car wrecked in the police pause fails the level: "Mission fail", no pay, the same
+    // level next time, which pauses for the police again.
     [Fact]
     public void X7_AWreckedCarFailsTheStealLevel()
     {
         var steal = Steal(4);
+        UI_element.cop_level = 1f;
+        Host.Step();
         GameObject.Find("Car_player_6").GetComponent<HP_obj>().HP = 0;
         Host.Step(2);
         Assert.False(steal.isMission);
         Assert.Equal("Mission fail", WastedText);
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(4, PlayerPrefs.GetInt("Miss_State"));
+        // The police gone and the wreck cleared, the player tries again.
+        UI_element.cop_level = 0f;
+        Walk(Vector3.zero);
+        Seconds(2.1f);
+        Steal();
+        Assert.True(steal.isMission);
+        Walk(GameObject.Find("Car_player_6").transform.position + new Vector3(-1.8f, 0f, 0f));
+        Use();
+        GameObject finish = GameObject.Find("EnterPoint");
+        UI_element.cop_level = 1f;
+        Host.Step(2);
+        Assert.False(finish.activeSelf);
     }
 
     // A lost story mission shows "Mission fail", pays nothing, keeps new_Mission and opens the zone
