@@ -285,6 +285,8 @@ public class CarControl: MonoBehaviour {
 			}
 			Wheel_coll[0].motorTorque = 0f;
 			Wheel_coll[1].motorTorque = 0f;
+			Wheel_coll[2].motorTorque = 0f;
+			Wheel_coll[3].motorTorque = 0f;
 			timer_resp = 10f;
 			crashed = true;
 		}
