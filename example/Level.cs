@@ -57,6 +57,8 @@ public static partial class Scenes
         var ik = animation.GetComponent<IK_Manager>();
         ik.owner = controller;
         ik.a = animation.GetComponent<Animator>();
+        // The guns' left hands hold the grip while aiming.
+        for (int i = 1; i < controller.weapons.slots.Length; i++) controller.weapons.slots[i].FLAGS.USE_IK_LH_AIM_MOVE = true;
         return player;
     }
 
@@ -84,7 +86,7 @@ public static partial class Scenes
         camera.tag = "MainCamera";
         camera.GetComponent<StartGame>().Player = Player;
         var ui = camera.GetComponent<UI_element>();
-        ui.TSTrafficSpawner_scr = Child(camera, "TrafficSpawner", typeof(TSTrafficSpawner)).GetComponent<TSTrafficSpawner>();
+        ui.TSTrafficSpawner_scr = Child(camera, "TrafficSpawner", typeof(TSTrafficSpawner), typeof(test_traffic)).GetComponent<TSTrafficSpawner>();
         ui.radar = radar;
         ui.image_icon_weapon = new GameObject[8];
         ui.clip_hit = new AudioClip[3];
@@ -96,6 +98,7 @@ public static partial class Scenes
         select.player = Player;
         Placeholders.Fill(camera);
         ui.button_USE.onClick.AddListener(select.button_USE);
+        ui.button_BUY.onClick.AddListener(ui.button_buy);
         Child(ui.button_USE.gameObject, "USE", typeof(Text)).GetComponent<Text>().text = "USE";
         foreach (Component c in new Component[] { ui.text_HP_Player, ui.image_Warp, ui.button_PickUpDown })
             c.gameObject.AddComponent<Animator>();
@@ -104,6 +107,9 @@ public static partial class Scenes
         select.button_control_Vehicle.SetActive(false);
         ui.Paused_panel.SetActive(false);
         ui.Bank_Panel.SetActive(false);
+        AddBank(ui.Bank_Panel);
+        // Shown by the player's controller once a car is near.
+        ui.button_USE.gameObject.SetActive(false);
         // The player's controls sit in a panel of the HUD, which camera fly-throughs hide.
         ui.button_control_player.transform.SetParent(Child(ui.Gameplay_Panel, "Controls").transform, false);
         ui.show_characteristic = Child(camera, "Characteristic", typeof(Characteristic)).GetComponent<Characteristic>();
@@ -121,6 +127,7 @@ public static partial class Scenes
         var zone = door.AddComponent<BoxCollider>();
         zone.isTrigger = true;
         zone.size = new Vector3(4f, 2f, 5f);
+        door.AddComponent<ReMessager>().recipient = car;
         var control = car.AddComponent<CarControl>();
         control.Wheel_coll = new WheelCollider[4];
         control.Wheel_Mesh = new Transform[4];

@@ -1,6 +1,6 @@
 // The level's bandit and rooms: the weapon prefabs the bandit loads, the room prefabs the four
-// outdoor doors spawn (Weapon_Shop, Home_1, GYM, Pizzeria), the doors, one armed bandit on patrol,
-// and the gym stats that the HUD's Characteristic lets decay.
+// outdoor doors spawn (Weapon_Shop with its goods, Home_1, GYM, Pizzeria), the doors, one armed
+// bandit on patrol, and the gym stats that the HUD's Characteristic lets decay.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,11 +11,14 @@ public static partial class Scenes
     {
         GameObject trail = Host.Prefab("Prefabs/Weapons/Trail", "Trail", typeof(TrailInstance));
         foreach (string gun in new[] { "Glock18", "AK47" }) Weapon(gun, trail);
-        GameObject loot = Host.Prefab("Prefabs/Loot/Money", "Loot", typeof(BoxCollider), typeof(add_loot));
-        loot.GetComponent<BoxCollider>().isTrigger = true;
-        loot.GetComponent<add_loot>().money = true;
+        GameObject loot = (GameObject)Resources.Load("Prefabs/Loot/Money");
 
-        Room("Weapon_Shop");
+        // The shop's goods: a tap puts the goods' name where the HUD's price and BUY read it.
+        GameObject shop = Room("Weapon_Shop");
+        Text info = MainCamera.GetComponent<UI_element>().text_buy_info;
+        string[] guns = { "Glock 18", "Uzi", "Pump SG", "DAO 12", "AK-47", "M4", "RPG" };
+        foreach (string goods in guns.Concat(guns.Select(g => "Ammo " + g)).Append("Cactus Cola"))
+            Ui<Button>(shop, "Goods_" + goods.Replace(' ', '_')).onClick.AddListener(() => info.text = goods);
         Room("Home_1");
         BuildGym(Room("GYM"));
         BuildPizzeria(Room("Pizzeria"), loot);

@@ -35,6 +35,7 @@ public static partial class Scenes
         var control = mike.GetComponent<CarControl>();
         control.position_driver = Child(mike, "Driver").transform;
         control.position_passenger = Child(mike, "Passenger").transform;
+        control.isDontDestroy = true;
         Story.car_Mike = mike.transform;
         Story.car_Mike_point = Point(zone, "Car_Mike_point", 6f, 8f);
         Story.Rewards = new GameObject[2];
@@ -57,10 +58,10 @@ public static partial class Scenes
         line.SetParent(Child(MainCamera.GetComponent<UI_element>().Gameplay_Panel, "Mission_HP").transform, false);
         Child(line.gameObject, "Text", typeof(Text));
         line.parent.gameObject.SetActive(false);
-        // The lock-pick panel (Mission_Hacking): rows of a target and a sweeping zone, then the
-        // unlock button; the radar blinks at Mike's garages.
+        // The lock-pick panel (Mission_Hacking) in the HUD: rows of a target and a sweeping zone,
+        // then the unlock button; the radar blinks at Mike's garages.
         UI_element ui = MainCamera.GetComponent<UI_element>();
-        ui.locks.SetParent(Child(ui.Gameplay_Panel, "Panel_Hacking").transform, false);
+        ui.locks.SetParent(ui.Gameplay_Panel.transform, false);
         for (int i = 0; i < 3; i++)
         {
             RectTransform row = Rect(ui.locks, "Lock_" + i, 100f);
@@ -68,7 +69,7 @@ public static partial class Scenes
             Rect(row, "Zone", 20f);
         }
         Rect(ui.locks, "Button_unlock", 40f).gameObject.AddComponent<Button>().onClick.AddListener(ui.Button_unlock);
-        ui.locks.parent.gameObject.SetActive(false);
+        ui.locks.gameObject.SetActive(false);
         ui.radar.gameObject.AddComponent<Animator>();
         StoryPrefabs();
         StealPrefabs();
@@ -132,6 +133,7 @@ public static partial class Scenes
         m3.messager.id_message_text = Enumerable.Range(11, 15).ToArray();
         m3.poiners = new[] { Mark(m, "point_1", 60f, -40f), Mark(m, "point_2", 62f, -40f), Mark(m, "point_3", 90f, -40f) };
         m3.dealer = Npc(m, "Mike", 64f, -38f, 1000, true);
+        m3.dealer.gameObject.AddComponent<ReMessager>().recipient = m;
         m3.dealer.run_away_points = Enumerable.Range(0, 3).Select(i => new Run_Away_points { points = Enumerable.Range(0, 3)
             .Select(j => Point(m, "Away_" + i + "_" + j, 70f + 8f * i + 3f * j, -30f)).ToArray() }).ToArray();
         m3.enemys = Enumerable.Range(0, 15).Select(i => Npc(m, "Enemy_" + i, 66f + i, -44f, 100, true)).ToArray();
@@ -166,6 +168,7 @@ public static partial class Scenes
         m3.point_dealer_after_3 = Point(m, "Dealer_after_3", 86f, -32f);
         m3.camera_manager.cameras = Shots(m, 5, 64f, -40f);
         Done(m, m3.messager);
+        m3.button_fire_mission.gameObject.AddComponent<OnPointer>().scr_Mission_3 = m3;
         foreach (GameObject go in m3.poiners.Concat(m3.enemys.Select(e => e.gameObject)).Concat(new[] { m3.car_1.gameObject, m3.car_2.gameObject,
             m3.car_3.gameObject, m3.car_pickup, enemy })) go.SetActive(false);
     }

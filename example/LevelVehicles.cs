@@ -1,5 +1,6 @@
 // The level's vehicles and people: a traffic car, a police car with its sensors, lights and officer,
-// a walking police officer, a pedestrian, the ground, and the helicopter's spawner with its prefab.
+// a walking police officer, a pedestrian, the ground, the loot they drop, and the helicopter's
+// spawner with its prefab.
 using System;
 using UnityEngine;
 
@@ -11,6 +12,8 @@ public static partial class Scenes
         ground.transform.position = new Vector3(0f, -1.5f, 0f);
         ground.size = new Vector3(2000f, 1f, 2000f);
         GameObject trail = Host.Prefab("Prefabs/Effects/Trail", "Trail", typeof(TrailInstance));
+        Loot("Money").money = true;
+        Loot("Ammo").ammunition = true;
         BuildHelicopter(trail);
         new GameObject("Helicopter_Controll", typeof(Helicopter_Controll));
 
@@ -49,7 +52,16 @@ public static partial class Scenes
         GameObject pedestrian = Person("Pedestrian", null, typeof(Animator), typeof(TSTrafficAI), typeof(PedestrianController));
         pedestrian.transform.position = new Vector3(6f, 0f, 0f);
         pedestrian.GetComponent<TSTrafficAI>().cruiseSpeed = 1.5f;
+        pedestrian.GetComponent<PedestrianController>().loot = (GameObject)Resources.Load("Prefabs/Loot/Ammo");
         Activate(pedestrian);
+    }
+
+    // A pick-up that pays the player who walks over it.
+    private static add_loot Loot(string name)
+    {
+        GameObject loot = Host.Prefab("Prefabs/Loot/" + name, "Loot_" + name, typeof(BoxCollider), typeof(add_loot));
+        loot.GetComponent<BoxCollider>().isTrigger = true;
+        return loot.GetComponent<add_loot>();
     }
 
     // A car of the city's traffic, driven by the traffic system's AI.
@@ -80,6 +92,7 @@ public static partial class Scenes
         cop.speed_move = 2f;
         cop.speed_rotate = 5f;
         cop.lineRenderer = trail;
+        cop.loot = (GameObject)Resources.Load("Prefabs/Loot/Money");
         cop.Look_target = Child(officer, "Look_target").transform;
         cop.Look_target.localPosition = new Vector3(0f, 1.5f, 0f);
         cop.start_point_ray = Child(officer, "Gun").transform;

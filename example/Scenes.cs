@@ -1,6 +1,7 @@
 // The host's scene builders: the objects each scene's scripts look up, with their components and
 // the references the editor would have set. Art is left blank.
 using System;
+using SmartLocalization.Editor;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,16 +32,8 @@ public static partial class Scenes
     public static void Menu()
     {
         new GameObject("NetworkController", typeof(NetworkController));
-        GameObject menu = Inactive("Menu", typeof(Localization), typeof(UI_Menu), typeof(Bank), typeof(Billing),
+        GameObject menu = Inactive("Menu", typeof(Localization), typeof(UI_Menu),
             typeof(DailyRewards), typeof(UI_Rating), typeof(ads_game), typeof(add_baner));
-        Bank bank = menu.GetComponent<Bank>();
-        bank.Select_Buttons = new Outline[4];
-        bank.Panels = new GameObject[4];
-        bank.Text_money_goods = new Text[4];
-        bank.Text_money_cost = new Text[4];
-        bank.Text_weapon_cost = new Text[2];
-        bank.Text_ammo_goods = new Text[3];
-        bank.Text_ammo_cost = new Text[3];
         DailyRewards rewards = menu.GetComponent<DailyRewards>();
         rewards.Reward_Slots = new GameObject[5];
         rewards.Reward_Tips = new GameObject[5];
@@ -51,12 +44,30 @@ public static partial class Scenes
         ads.money_add = 500;
         Placeholders.Fill(menu);
         UI_Menu ui = menu.GetComponent<UI_Menu>();
+        ui.slider_traffic_density.onValueChanged.AddListener(value => ui.OnSliderDensityChange());
+        Child(ui.Panel_Options, "Text_title", typeof(Text), typeof(LocalizedText)).GetComponent<LocalizedText>().localizedKey = "menu_options";
         UI_Rating rating = menu.GetComponent<UI_Rating>();
         rating.PanelsToClose = new[] { ui.Panel_MainMenu, ui.Panel_Buttons, ui.Panel_Gun };
         foreach (GameObject hidden in new[] { ui.Panel_Options, ui.Panel_Bank, ui.Panel_Reset, ui.Panel_Black, ui.Choose_Lang,
             menu.GetComponent<add_baner>().baner, rating.PanelRating, rating.Finish, rating.ButtonOK, rewards.Button_Take })
             hidden.SetActive(false);
-        for (int i = 1; i < 4; i++) bank.Panels[i].SetActive(false);
+        AddBank(menu);
         menu.SetActive(true);
+    }
+
+    // The store: Bank's tabs and price labels, first tab shown, and Billing's purchase buttons.
+    public static void AddBank(GameObject go)
+    {
+        go.AddComponent<Billing>();
+        Bank bank = go.AddComponent<Bank>();
+        bank.Select_Buttons = new Outline[4];
+        bank.Panels = new GameObject[4];
+        bank.Text_money_goods = new Text[4];
+        bank.Text_money_cost = new Text[4];
+        bank.Text_weapon_cost = new Text[2];
+        bank.Text_ammo_goods = new Text[3];
+        bank.Text_ammo_cost = new Text[3];
+        Placeholders.Fill(go);
+        for (int i = 1; i < 4; i++) bank.Panels[i].SetActive(false);
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public abstract class LevelTest : GameTest
@@ -130,15 +131,10 @@ public class LevelTests : LevelTest
         Assert.False(ui.Wasted_Panel.activeSelf);
     }
 
+    // The level's loot prefabs, as the police and pedestrians drop them.
     private static GameObject Loot(bool money, Vector3 at)
     {
-        var loot = new GameObject("Loot", typeof(BoxCollider));
-        loot.GetComponent<BoxCollider>().isTrigger = true;
-        loot.transform.position = at;
-        var l = loot.AddComponent<add_loot>();
-        l.money = money;
-        l.ammunition = !money;
-        return loot;
+        return (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Loot/" + (money ? "Money" : "Ammo")), at, Quaternion.identity);
     }
 
     [Fact]
@@ -178,23 +174,36 @@ public class LevelTests : LevelTest
             + UI_element.ammunition_DAO_12 + UI_element.ammunition_RIFLE + UI_element.ammunition_M16 + UI_element.ammunition_HEAVY);
     }
 
+    // Into the weapon shop (the first story mission done, it shows), whose goods buttons the
+    // player taps before the HUD's BUY.
+    private void LoadShop()
+    {
+        PlayerPrefs.SetInt("new_Mission", 1);
+        Load();
+        player.transform.position = GameObject.Find("Warp_Weapon_Shop").transform.position;
+        Assert.True(StepUntil(() => GameObject.Find("Goods_Uzi")));
+    }
+
+    private static void Click(string button)
+    {
+        GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
+        Host.Step();
+    }
+
     private void Buy(string goods)
     {
-        ui.text_buy_info.text = goods;
-        Host.Step();
-        ui.button_buy();
-        Host.Step();
+        Click("Goods_" + goods.Replace(' ', '_'));
+        Click("button_BUY");
     }
 
     [Fact]
     public void L6_ShopSellsGunsAmmoAndColaAtTheShownPrice()
     {
         PlayerPrefs.SetInt("pl_m", 1000);
-        Load();
-        ui.text_buy_info.text = "Uzi";
-        Host.Step();
+        LoadShop();
+        Click("Goods_Uzi");
         Assert.Equal("750 $", ui.text_price.text);
-        ui.button_buy();
+        Click("button_BUY");
         Assert.Equal(250, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(1, PlayerPrefs.GetInt("buy_gun_2"));
         Assert.Equal(1, ui.buy_gun[2]);
@@ -212,7 +221,7 @@ public class LevelTests : LevelTest
     public void L6_ShopRefusesWhenTheMoneyIsShort()
     {
         PlayerPrefs.SetInt("pl_m", 1999);
-        Load();
+        LoadShop();
         Buy("AK-47");
         Assert.Equal("2000 $", ui.text_price.text);
         Assert.Equal(1999, PlayerPrefs.GetInt("pl_m"));
@@ -362,6 +371,10 @@ public class LevelTests : LevelTest
         Assert.True(ui.Bank_Panel.activeSelf);
         Assert.False(ui.radar.gameObject.activeSelf);
         Assert.False(AdmobAd.Instance().BannerShown);
+        Host.Step();
+        Assert.Equal("1.99 $", ui.Bank_Panel.GetComponent<Bank>().Text_money_cost[1].text);
+        ui.Bank_Panel.GetComponent<Billing>().buy_button(0);
+        Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         ui.Paused_button(2);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(ui.radar.gameObject.activeSelf);
@@ -374,6 +387,8 @@ public class LevelTests : LevelTest
     [Fact]
     public void L10_GetInDriveWithTheRadarAndGetOut()
     {
+        Host.LoadLevel("testlevel");
+        Assert.False(Find<UI_element>().button_USE.gameObject.activeSelf);
         Load();
         WalkToTheCarAndGetIn();
         GameObject car = Scenes.Car;

@@ -90,14 +90,15 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M4_TrafficDensityIsClampedAndSaved()
+    public void M4_TrafficDensityIsClampedSavedAndReachesTheSpawner()
     {
         Load();
-        Assert.Equal(30, PlayerPrefs.GetInt("slider_traffic_density_value"));
-        Assert.Equal(20f, menu.slider_traffic_density.value);
+        Assert.Equal(20, PlayerPrefs.GetInt("slider_traffic_density_value"));
         menu.slider_traffic_density.value = 150f;
-        menu.OnSliderDensityChange();
         Assert.Equal(100, PlayerPrefs.GetInt("slider_traffic_density_value"));
+        menu.Button_Click(0);
+        Host.Step(2);
+        Assert.Equal(100, Find<UI_element>().TSTrafficSpawner_scr.amount);
     }
 
     [Fact]
@@ -116,15 +117,15 @@ public class MenuTests : GameTest
     public void M6_LanguageCyclesAndRefillsTheTexts()
     {
         Load();
-        var label = new GameObject("label", typeof(Text)).AddComponent<SmartLocalization.Editor.LocalizedText>();
-        label.localizedKey = "menu_options";
+        menu.Button_Click(1);
         Host.Step();
-        Assert.Equal("Options", menu.Text_Options.text);
+        Text label = menu.Panel_Options.transform.Find("Text_title").GetComponent<Text>();
+        Assert.Equal("Options", label.text);
         Find<Localization>().change_lang();
         Host.Step();
         Assert.Equal(1, PlayerPrefs.GetInt("language"));
         Assert.Equal("Настройки", menu.Text_Options.text);
-        Assert.Equal("Настройки", label.GetComponent<Text>().text);
+        Assert.Equal("Настройки", label.text);
     }
 
     [Fact]

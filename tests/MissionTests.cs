@@ -318,28 +318,14 @@ public class MissionTests : GameTest
         Assert.Equal(Localization.mission_if[1], ui.text_message.text);
     }
 
-    private static RectTransform Rect(Transform parent, string name)
-    {
-        var rect = (RectTransform)new GameObject(name, typeof(RectTransform)).transform;
-        rect.SetParent(parent, false);
-        return rect;
-    }
-
     [Fact]
     public void X9_LockPickHitPassesToTheNextLockMissGoesBackOne()
     {
         Load();
-        for (int i = 0; i < 3; i++)
-        {
-            Transform row = Rect(ui.locks, "Lock_" + i);
-            Rect(row, "Target");
-            Rect(row, "Zone").sizeDelta = new Vector2(20f, 20f);
-        }
         var hacking = new Mission_Hacking { locks = new[] { new Locks { lock_speed = 10f }, new Locks { lock_speed = 10f } } };
         hacking.Initialize();
-        ui.locks.gameObject.SetActive(false);
         hacking.Start_unlock(true);
-        Assert.True(ui.locks.gameObject.activeSelf && hacking.locks[0].isActive);
+        Assert.True(ui.locks.gameObject.activeInHierarchy && hacking.locks[0].isActive);
         Assert.False(select.button_control_player.activeSelf);
         hacking.Comparison();
         Assert.Equal(5f, hacking.locks[0].lock_zone.anchoredPosition.x);
@@ -352,7 +338,7 @@ public class MissionTests : GameTest
         hacking.locks[1].lock_zone.anchoredPosition = new Vector2(-40f, 0f);
         ui.Button_unlock();
         Assert.True(hacking.isFinish);
-        Assert.False(ui.locks.gameObject.activeSelf || hacking.locks[1].isActive);
+        Assert.False(ui.locks.gameObject.activeInHierarchy || hacking.locks[1].isActive);
         Assert.True(select.button_control_player.activeSelf);
     }
 }

@@ -101,7 +101,7 @@ public class RoomTests : GameTest
 
         bandit.SendMessage("ApplyDamage", 100f);
         Assert.Equal("dead", bandit.animator.state);
-        GameObject loot = GameObject.Find("Loot(Clone)");
+        GameObject loot = GameObject.Find("Loot_Money(Clone)");
         player.transform.position = loot.transform.position;
         Host.Step(2);
         Assert.False(loot);

@@ -10,20 +10,16 @@ public class SmallPartsTests : LevelTest
         PlayerPrefs.SetInt("buy_gun_1", 1);
         Load();
         IK_Manager ik = player.a.GetComponent<IK_Manager>();
-        ik.useIK = true;
         WeaponSystemSetup.Slot slot = player.weapons.slots[1];
-        slot.WEAPON_OBJECT.MODEL = new GameObject("Glock");
-        slot.WEAPON_OBJECT.IK_Goal_LeftHand = new GameObject("Grip").transform;
-        slot.WEAPON_OBJECT.IK_Goal_LeftHand.position = new Vector3(1f, 2f, 3f);
-        slot.FLAGS.USE_IK_LH_AIM_MOVE = true;
+        slot.WEAPON_OBJECT.IK_Goal_LeftHand.localPosition = new Vector3(1f, 2f, 3f);
         ui.select_weapon();
         Host.Step();
         Assert.True(slot.WEAPON_OBJECT.MODEL.activeSelf);
-        Assert.Equal(0f, player.a.ikPositionWeights[AvatarIKGoal.LeftHand]);
+        Assert.Equal(0f, ik.IKWeight_LH_current);
         ui.button_control(0);
         Host.Step();
-        Near(new Vector3(1f, 2f, 3f), player.a.ikPositions[AvatarIKGoal.LeftHand]);
-        Assert.Equal(1f, player.a.ikPositionWeights[AvatarIKGoal.LeftHand]);
+        Near(slot.WEAPON_OBJECT.IK_Goal_LeftHand.position, player.a.ikPositions[AvatarIKGoal.LeftHand]);
+        Assert.Equal(1f, ik.IKWeight_LH_current);
 
         ik.ActiveSteal(true);
         Animator pick = ui.button_PickUpDown.GetComponent<Animator>();
@@ -168,11 +164,11 @@ public class SmallPartsTests : LevelTest
     [Fact]
     public void L21_Test_trafficKeysParkAndRestoreTheTraffic()
     {
-        var spawner = new GameObject("TrafficSpawner", typeof(TSTrafficSpawner), typeof(test_traffic)).GetComponent<TSTrafficSpawner>();
-        var car = new GameObject("Car");
+        Load();
+        TSTrafficSpawner spawner = ui.TSTrafficSpawner_scr;
+        GameObject car = GameObject.Find("Car_traffic");
         spawner.TrafficCars = new[] { car };
         spawner.unusedCarsPosition = new Vector3(0f, -100f, 0f);
-        spawner.amount = 30;
         Host.PressKey(KeyCode.L);
         Host.Step();
         Assert.Equal(0, spawner.amount);

@@ -89,11 +89,28 @@ public class StoryTests : GameTest
         Assert.True(StepUntil(() => m.step_Mission == 19));
         Walk(m.poiners[2]);
         Assert.True(StepUntil(() => m.step_Mission == 21));
+        // The player's tap on a car aims at it; holding the shoot button fires.
+        m.falsh_player.target = m.car_Enemys[0].transform;
+        m.button_fire_mission.GetComponent<OnPointer>().OnPointerDown(null);
+        Assert.True(m.falsh_player.shooting.isShooting);
         Assert.True(StepUntil(() => m.car_Enemys[0].gameObject.activeSelf));
         Assert.True(StepUntil(() => m.step_Mission == 26, 20));
         Assert.True(StepUntil(() => !m));
         Assert.Equal(700, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(3, PlayerPrefs.GetInt("new_Mission"));
+    }
+
+    [Fact]
+    public void X8_Mission3FailsWhenMikeDies()
+    {
+        Load(2);
+        Walk(Scenes.Story.gameObject);
+        var m = Find<Mission_3>();
+        Assert.True(StepUntil(() => m.step_Mission == 3));
+        for (int i = 0; i < 200; i++) m.dealer.SendMessage("ApplyDamage", 1f);
+        Host.Step(150);
+        Assert.Equal("Mission fail", WastedText);
+        Assert.Equal(2, PlayerPrefs.GetInt("new_Mission"));
     }
 
     // Picks the locks as their zones cross the targets.
@@ -377,5 +394,10 @@ public class StoryTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         Assert.True(Scenes.Story.GetComponent<Collider>().enabled);
         Assert.True(StepUntil(() => !m));
+        Seconds(10f);
+        Walk(Vector3.zero);
+        Walk(Scenes.Story.gameObject);
+        Assert.True(Find<Mission_Mike_breaking_steal>());
+        Assert.Equal(100, Scenes.Story.car_Mike.GetComponent<HP_obj>().HP);
     }
 }

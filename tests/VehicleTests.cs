@@ -211,7 +211,9 @@ public class VehicleTests : GameTest
         Assert.Equal(hp, UI_element.HP_player);
         Assert.True(StepUntil(() => ai.HP_enemy == 100f));
         Assert.Equal(new Vector3(0f, 0f, -40f), cop.transform.position);
-        Assert.NotNull(Obj("loot(Clone)"));
+        Scenes.Player.transform.position = Obj("Loot_Money(Clone)").transform.position;
+        Host.Step(2);
+        Assert.InRange(PlayerPrefs.GetInt("pl_m"), 10, 29);
     }
 
     [Fact]
@@ -276,7 +278,7 @@ public class VehicleTests : GameTest
         Assert.Equal("dead", man.GetComponent<Animator>().state);
         Assert.False(man.GetComponent<CapsuleCollider>().enabled);
         Assert.True(StepUntil(() => walker.HP_enemy == 100f));
-        Assert.NotNull(Obj("loot(Clone)"));
+        Assert.True(Obj("Loot_Ammo(Clone)").GetComponent<add_loot>().ammunition);
         Assert.Equal(new Vector3(0f, 0f, -40f), man.transform.position);
         Assert.True(man.GetComponent<CapsuleCollider>().enabled);
     }
