@@ -241,6 +241,18 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
+    public void L16_HelicopterHitsReachTheCarThePlayerSitsIn()
+    {
+        Load();
+        GetIn(Scenes.Car);
+        Host.Step(60);
+        Wanted(4f);
+        Assert.True(StepUntil(() => Scenes.Car.GetComponent<HP_obj>().HP < 100));
+        Host.Step(200);
+        Assert.Empty(Debug.errors);
+    }
+
+    [Fact]
     public void HelicopterLeavesWhenTheWantedLevelFallsToZero()
     {
         Load();
