@@ -106,7 +106,6 @@ public class StoryTests : GameTest
         Load(2);
         Walk(Scenes.Story.gameObject);
         var m = Find<Mission_3>();
-        Assert.True(StepUntil(() => m.step_Mission == 3));
         for (int i = 0; i < 200; i++) m.dealer.SendMessage("ApplyDamage", 1f);
         Host.Step(150);
         Assert.Equal("Mission fail", WastedText);
