@@ -214,7 +214,9 @@ public class VehicleTests : GameTest
         Assert.Equal(hp, UI_element.HP_player);
         Assert.True(StepUntil(() => ai.HP_enemy == 100f));
         Assert.Equal(new Vector3(0f, 0f, -40f), cop.transform.position);
-        Assert.NotNull(Obj("loot(Clone)"));
+        Scenes.Player.transform.position = Obj("Loot_Money(Clone)").transform.position;
+        Host.Step(2);
+        Assert.InRange(PlayerPrefs.GetInt("pl_m"), 10, 29);
     }
 
     [Fact]
@@ -248,6 +250,18 @@ public class VehicleTests : GameTest
         Assert.True(StepUntil(() => heli.activeSelf, 30));
         Assert.Equal(100, heli.GetComponent<HP_Helicopter>().HP);
         Assert.True(heli.GetComponent<HelicopterAIControl>().enabled);
+    }
+
+    [Fact]
+    public void L16_HelicopterHitsReachTheCarThePlayerSitsIn()
+    {
+        Load();
+        GetIn(Scenes.Car);
+        Host.Step(60);
+        Wanted(4f);
+        Assert.True(StepUntil(() => Scenes.Car.GetComponent<HP_obj>().HP < 100));
+        Host.Step(200);
+        Assert.Empty(Debug.errors);
     }
 
     [Fact]
@@ -288,7 +302,7 @@ public class VehicleTests : GameTest
         Assert.Equal("dead", man.GetComponent<Animator>().state);
         Assert.False(man.GetComponent<CapsuleCollider>().enabled);
         Assert.True(StepUntil(() => walker.HP_enemy == 100f));
-        Assert.NotNull(Obj("loot(Clone)"));
+        Assert.True(Obj("Loot_Ammo(Clone)").GetComponent<add_loot>().ammunition);
         Assert.Equal(new Vector3(0f, 0f, -40f), man.transform.position);
         Assert.True(man.GetComponent<CapsuleCollider>().enabled);
     }
