@@ -91,8 +91,12 @@ public static partial class Scenes
         ui.image_icon_weapon = new GameObject[8];
         ui.clip_hit = new AudioClip[3];
         ui.image_noise_line = Child(Child(camera, "Noise_bar", typeof(Animator)), "image_noise_line", typeof(Image)).GetComponent<Image>();
-        var wasted = Child(camera, "Wasted_Panel", typeof(Wasted));
+        var wasted = Child(camera, "Wasted_Panel", typeof(Wasted), typeof(Animator));
         ui.Wasted_Panel = wasted;
+        // The panel's clip: slow, slower, then the check (in scaled time, so the last waits longest).
+        var clip = wasted.GetComponent<Animator>();
+        clip.defaultState = "Wasted";
+        clip.clipEvents = new[] { ("Wasted", 0.3f, "First_Slow", (string)null), ("Wasted", 0.6f, "Second_Slow", null), ("Wasted", 0.8f, "Check", null) };
         var select = camera.GetComponent<select_control>();
         select.radar = radar;
         select.player = Player;
@@ -121,7 +125,9 @@ public static partial class Scenes
         GameObject car = Inactive(name);
         car.transform.position = position;
         car.AddComponent<Rigidbody>().mass = 100f;
-        car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+        var box = car.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.75f, 0f);
+        box.size = new Vector3(2f, 1.5f, 4f);
         GameObject door = Child(car, "Door");
         door.tag = "TrafficCar";
         var zone = door.AddComponent<BoxCollider>();

@@ -106,6 +106,9 @@ public static partial class Scenes
     private static GameObject Room(string name)
     {
         GameObject room = Host.Prefab("Prefabs/Rooms/" + name, name);
+        var floor = Child(room, "Floor", typeof(BoxCollider));
+        floor.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+        floor.GetComponent<BoxCollider>().size = new Vector3(30f, 1f, 30f);
         Door(Child(room, "WarpPoint"), new Vector3(0f, 0f, -5f), Warp_Room.State.Out);
         return room;
     }

@@ -94,7 +94,7 @@ public static partial class Scenes
         m2.witness.GetComponent<Bandit>().run_away_points = new[] { new Run_Away_points { points = new[] { Point(m, "Away", 40f, 60f) } } };
         m2.witness_2 = Child(m, "Witness_2");
         m2.car_witness = Child(m, "Car_witness", typeof(Animator));
-        m2.Car_mission = Child(m, "Car_mission", typeof(Animator));
+        m2.Car_mission = Clip(m, "Car_mission", "Mission_2", (1f, "Aiming"), (1.5f, "Shooting"), (3f, "End_Aiming"), (3f, "End_Shooting"), (4f, "Gansters_Gone")).gameObject;
         m2.driver = Child(m2.Car_mission, "Driver", typeof(Animator)).transform;
         m2.point_dealer_after = Point(m, "Dealer_after", 22f, 24f);
         m2.camera_manager.cameras = Shots(m, 4, 20f, 24f);
@@ -141,9 +141,9 @@ public static partial class Scenes
             e.patrol.patrol_points = new[] { new Patrol.Patrol_point { point = Point(m, e.name + "_post", e.transform.position.x, -42f) } };
         m3.sniper = Npc(m, "Sniper", 80f, -50f, 100);
         m3.dealer_from_car = Npc(m, "Dealer_from_car", 100f, -62f, 100);
-        m3.car_1 = Child(m, "Car_1", typeof(Animator)).GetComponent<Animator>();
+        m3.car_1 = Clip(m, "Car_1", "Mission_3", (0.2f, "Exit_human_car_1"));
         m3.car_2 = Child(m, "Car_2", typeof(Animator)).GetComponent<Animator>();
-        m3.car_3 = Child(m, "Car_3", typeof(Animator)).GetComponent<Animator>();
+        m3.car_3 = Clip(m, "Car_3", "Mission_3_2", (1f, "Exit_human_car_3"));
         m3.car_4 = Child(m, "Car_4", typeof(Animator)).GetComponent<Animator>();
         GameObject enemy = BuildCar("Car_enemy_0", new Vector3(96f, 0f, -70f));
         enemy.transform.SetParent(m.transform, true);
@@ -197,7 +197,7 @@ public static partial class Scenes
             {
                 GameObject box = mike.Steal_Boxes[3 * g + i] = Child(mike.garages[g], "Box_" + i, typeof(Rigidbody));
                 box.tag = "Steal";
-                box.transform.position = new Vector3(36f + 10f * g + 2f * i, 0f, 48f);
+                box.transform.position = new Vector3(36f + 10f * g + 2f * i, 0.25f, 48f);
                 box.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
                 Child(box, "IK_GOAL_LH");
                 Child(box, "IK_GOAL_RH");
@@ -290,7 +290,7 @@ public static partial class Scenes
             {
                 GameObject box = Child(root, "Box_" + i, typeof(Rigidbody));
                 box.tag = "Steal";
-                box.transform.position = new Vector3(-36f, 0f, z + 4f + 3f * i);
+                box.transform.position = new Vector3(-36f, 0.25f, z + 4f + 3f * i);
                 box.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
                 Child(box, "IK_GOAL_LH");
                 Child(box, "IK_GOAL_RH");
@@ -355,6 +355,16 @@ public static partial class Scenes
     }
 
     // An NPC of a mission; those the mission takes off the radar carry a RadarTarget.
+    // A mission's animated car: its clip's events reach the mission's Take_message through a ReMessager.
+    private static Animator Clip(GameObject mission, string name, string state, params (float time, string message)[] events)
+    {
+        GameObject go = Child(mission, name, typeof(Animator), typeof(ReMessager));
+        go.GetComponent<ReMessager>().recipient = mission;
+        var clip = go.GetComponent<Animator>();
+        clip.clipEvents = events.Select(e => (state, e.time, "Take_message", e.message)).ToArray();
+        return clip;
+    }
+
     private static Bandit Npc(GameObject parent, string name, float x, float z, int hp, bool marked = false)
     {
         GameObject go = Child(parent, name, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(Fighting), typeof(Bandit));
@@ -362,6 +372,7 @@ public static partial class Scenes
         go.transform.position = new Vector3(x, 0f, z);
         go.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
         go.GetComponent<Rigidbody>().drag = 5f;
+        go.GetComponent<CapsuleCollider>().center = Vector3.up;
         var bandit = go.GetComponent<Bandit>();
         bandit.HP_enemy = hp;
         bandit.action = Bandit.Action_States.Standing;

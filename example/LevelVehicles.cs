@@ -9,7 +9,7 @@ public static partial class Scenes
     static partial void AddVehicles()
     {
         var ground = new GameObject("Ground").AddComponent<BoxCollider>();
-        ground.transform.position = new Vector3(0f, -1.5f, 0f);
+        ground.transform.position = new Vector3(0f, -0.5f, 0f);
         ground.size = new Vector3(2000f, 1f, 2000f);
         GameObject trail = Host.Prefab("Prefabs/Effects/Trail", "Trail", typeof(TrailInstance));
         Loot("Money").money = true;

@@ -51,28 +51,36 @@ public static class Program
                 Host.Step();
                 break;
             case "get": case "set": Field(words); break;
-            case "click":
-                GameObject.Find(words[1]).GetComponent<Button>().onClick.Invoke();
-                Host.Step();
-                break;
+            case "click": Click(GameObject.Find(words[1])); break;
             default: Call(words); break;
         }
     }
 
-    // A key held, or an axis set to the value (default 1), for the given frames.
+    // A tap: the pointer goes down and up on the object's handlers, then the button clicks.
+    private static void Click(GameObject go)
+    {
+        foreach (var down in go.GetComponents<Component>().OfType<UnityEngine.EventSystems.IPointerDownHandler>()) down.OnPointerDown(null);
+        foreach (var up in go.GetComponents<Component>().OfType<UnityEngine.EventSystems.IPointerUpHandler>()) up.OnPointerUp(null);
+        go.GetComponent<Button>()?.onClick.Invoke();
+        Host.Step();
+    }
+
+    // A key held, or an axis (its name may have spaces) set to the value (default 1), for the given frames.
     private static void Hold(string[] words)
     {
-        int frames = int.Parse(words[2]);
-        if (Enum.TryParse(words[1], out KeyCode key))
+        int at = Array.FindIndex(words, 2, w => int.TryParse(w, out _));
+        string name = string.Join(" ", words, 1, at - 1);
+        int frames = int.Parse(words[at]);
+        if (Enum.TryParse(name, out KeyCode key))
         {
             Host.HoldKey(key, true);
             Host.Step(frames);
             Host.HoldKey(key, false);
             return;
         }
-        Host.SetAxis(words[1], words.Length > 3 ? float.Parse(words[3], CultureInfo.InvariantCulture) : 1f);
+        Host.SetAxis(name, words.Length > at + 1 ? float.Parse(words[at + 1], CultureInfo.InvariantCulture) : 1f);
         Host.Step(frames);
-        Host.SetAxis(words[1], 0f);
+        Host.SetAxis(name, 0f);
     }
 
     // A method of the first active script of that type, as a UI button's onClick calls it.
@@ -97,14 +105,15 @@ public static class Program
         Component c = Script(parts[0], name);
         MemberInfo member = c.GetType().GetMember(parts[1], BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)[0];
         if (member is FieldInfo f && set) f.SetValue(c, Convert.ChangeType(words[2], f.FieldType, CultureInfo.InvariantCulture));
+        if (member is PropertyInfo p && set) p.SetValue(c, Convert.ChangeType(words[2], p.PropertyType, CultureInfo.InvariantCulture));
         object value = member is FieldInfo fi ? fi.GetValue(c) : ((PropertyInfo)member).GetValue(c);
         Console.WriteLine(words[1] + " = " + value);
     }
 
-    // The first component of that type: on the named object, else on any active one.
+    // The first component of that type: on the named object (a live one before a prefab), else on any active one.
     private static Component Script(string type, string objectName)
     {
-        return Host.Objects.Where(g => objectName == null ? g.activeInHierarchy : g.name == objectName)
+        return Host.Objects.Where(g => objectName == null ? g.activeInHierarchy : g.name == objectName).OrderBy(g => !g.activeInHierarchy)
             .SelectMany(g => g.GetComponents<Component>()).FirstOrDefault(c => c.GetType().Name == type)
             ?? throw new ArgumentException("no " + type + (objectName == null ? " active" : " on " + objectName));
     }

@@ -32,8 +32,9 @@ public class GTA_Controller : MonoBehaviour {
 	float walk_speed = 2f;
 	float run_speed = 5f;
 	float crouch_speed = 1f;
-	float jump_time = 0.6f;
-	float jump_height = 0.8f;
+	float jump_time = 0.8f;
+	// Rising at 4 m/s, the player hops about 0.8 m and lands after jump_time.
+	float jump_speed = 4f;
 	// By slot: rounds per clip and damage per shot.
 	int[] clip_size = {0, 12, 30, 8, 6, 30, 30, 1};
 	float[] damage = {0, 20, 15, 40, 50, 35, 35, 100};
@@ -99,15 +100,13 @@ public class GTA_Controller : MonoBehaviour {
 		}
 
 		if (JUMP) {
-			if (jump_t <= 0 && isCanMove && !Drop)
+			if (jump_t <= 0 && isCanMove && !Drop) {
 				jump_t = jump_time;
+				rigidbody.velocity += Vector3.up * jump_speed;
+			}
 			JUMP = false;
 		}
-		if (jump_t > 0) {
-			float before = Hop(jump_t);
-			jump_t = Mathf.Max(jump_t - Time.deltaTime, 0);
-			transform.position += Vector3.up * (Hop(jump_t) - before);
-		}
+		jump_t = Mathf.Max(jump_t - Time.deltaTime, 0);
 
 		a.SetFloat("bSpeed", RUN_WALK && !crouch ? speed * 2 : speed);
 		a.SetFloat("h", h);
@@ -145,10 +144,6 @@ public class GTA_Controller : MonoBehaviour {
 		Show_weapon();
 	}
 
-	float Hop (float t) {
-		float k = t / jump_time;
-		return 4 * jump_height * k * (1 - k);
-	}
 
 	public void Crouching () {
 		crouch = !crouch;

@@ -91,6 +91,8 @@ public class LevelTests : LevelTest
         Assert.InRange(UI_element.cop_level, 3.499f, 3.4999f);
         Assert.Equal(0.504f, ui.image_indicator_cop.fillAmount);
         Assert.True(ui.radar.Cops);
+        // No police about to shoot the player meanwhile.
+        foreach (string cop in new[] { "Car_police", "Police_walker" }) GameObject.Find(cop).SetActive(false);
         UI_element.cop_level = 1f;
         Host.Step(700);
         Assert.True(ui.radar.Cops);
@@ -251,13 +253,13 @@ public class LevelTests : LevelTest
         Assert.False(player.a.enabled);
         Assert.False(hips.isKinematic);
         Assert.True(player.rigidbody.isKinematic);
-        wasted.First_Slow();
-        Assert.Equal(0.3f, Time.timeScale);
+        // The panel's clip slows time twice and greys the screen; its Check ends only a mission fail.
+        Assert.True(StepUntil(() => Time.timeScale == 0.3f));
         Assert.False(ui.radar.gameObject.activeSelf);
-        wasted.Second_Slow();
-        wasted.Check();
-        Assert.Equal(0.1f, Time.timeScale);
+        Assert.True(StepUntil(() => Time.timeScale == 0.1f));
         Assert.True(Camera.main.GetComponent<GrayscaleEffect>().enabled);
+        Seconds(3f);
+        Assert.True(ui.Wasted_Panel.activeSelf);
         ui.Wasted_Panel.SetActive(false);
         Assert.Empty(Debug.errors);
         Assert.Equal(1f, Time.timeScale);
@@ -282,11 +284,13 @@ public class LevelTests : LevelTest
         Assert.True(player.a.GetBool("crouch"));
         ui.button_control(3);
         Host.SetAxis("Vertical", 0f);
+        // Jumps on open ground, off the car that the walk reached.
+        player.transform.position = Vector3.zero;
         ui.button_control(1);
         Host.Step(15);
         Assert.InRange(player.transform.position.y, 0.7f, 0.81f);
         ui.button_control(1);
-        Host.Step(20);
+        Host.Step(30);
         Assert.Equal(0f, player.transform.position.y, 3);
         Assert.False(player.a.GetBool("jump"));
     }
@@ -415,6 +419,8 @@ public class LevelTests : LevelTest
         Assert.Equal(player.gameObject, ui.radar.mainTarget);
         Assert.False(player.Drop);
         Assert.True(player.enabled);
+        Host.Step(30);
+        Assert.Equal(0f, player.transform.position.y, 3);
     }
 
     [Fact]
@@ -481,6 +487,7 @@ public class LevelTests : LevelTest
         Assert.Equal(LayerMask.NameToLayer("Radar"), radar.borders[i].layer);
         Assert.Equal(45f, Vector3.Distance(radar.borders[i].transform.position, radar.transform.position), 3);
         Assert.Equal(0f, radar.target[j].GetComponent<SpriteRenderer>().material.color.a);
+        Assert.NotEqual(0f, radar.target[i].GetComponent<SpriteRenderer>().material.color.a);
         UI_element.cop_level = 3f;
         Host.Step(10);
         Assert.Equal(Color.red, radar.target[j].GetComponent<SpriteRenderer>().material.color);

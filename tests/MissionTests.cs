@@ -219,6 +219,9 @@ public class MissionTests : GameTest
         Assert.Equal((int)(10 + 2 * 1.4f), Money);
         Assert.Equal(2, medic.Waypoints.Count(w => w.gameObject.activeSelf));
         Assert.Equal(Localization.Text_lvl_mission + " 2", mc.Text_lvl_mission.text);
+        // Shown again under the car, the hospital is entered anew and hides.
+        Host.Step(2);
+        Assert.False(medic.Waypoint_Finish.gameObject.activeSelf);
     }
 
     [Fact]

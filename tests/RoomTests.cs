@@ -68,8 +68,9 @@ public class RoomTests : GameTest
         var shots = new List<float>();
         var reloaded = new List<float>();
         int ammo = bandit.shooting.cur_ammo;
-        for (int i = 0; i < 2500; i++)
+        for (int i = 0; i < 2600; i++)
         {
+            UI_element.HP_player = 100;
             Host.Step();
             if (bandit.shooting.cur_ammo < ammo) shots.Add(Time.time);
             if (bandit.shooting.cur_ammo > ammo) reloaded.Add(Time.time);

@@ -39,8 +39,7 @@ public class StoryTests : GameTest
         Assert.Equal(0, m.step_Mission);
         m.sniper_target.SendMessage("ApplyDamage", 600);
         Assert.True(StepUntil(() => m.step_Mission == 2));
-        foreach (string e in new[] { "Aiming", "Shooting", "End_Aiming", "End_Shooting", "Gansters_Gone" }) { m.SendMessage("Take_message", e); Host.Step(10); }
-        Assert.Equal(3, m.step_Mission);
+        Assert.True(StepUntil(() => m.step_Mission == 3));
         Walk(m.poiners[1]);
         Assert.Equal(4, m.step_Mission);
         Assert.True(StepUntil(() => m.step_Mission == 6));
@@ -69,8 +68,6 @@ public class StoryTests : GameTest
         Load(2);
         Walk(Scenes.Story.gameObject);
         var m = Find<Mission_3>();
-        Assert.True(StepUntil(() => m.step_Mission == 3));
-        m.SendMessage("Take_message", "Exit_human_car_1");
         Assert.True(StepUntil(() => m.step_Mission == -3));
         Assert.Equal(0f, Time.timeScale);
         Scenes.MainCamera.GetComponent<UI_element>().button_kick.GetComponent<UI_Messager>().OnPointerDown(null);
@@ -87,7 +84,7 @@ public class StoryTests : GameTest
         Assert.True(StepUntil(() => System.Math.Abs(m.step_Mission) == 12));
         Follow(m.dealer, 1);
         Assert.Equal(14, m.step_Mission);
-        m.SendMessage("Take_message", "Exit_human_car_3");
+        Assert.True(StepUntil(() => m.step_Mission == 15));
         Kill(m.enemys, 7, 10);
         Assert.True(StepUntil(() => m.step_Mission == 18));
         Kill(m.enemys, 11, 14);
@@ -239,7 +236,9 @@ public class StoryTests : GameTest
         Walk(Scenes.Story.Rewards[0]);
         Host.Step(2);
         Assert.False(m);
-        Assert.Equal(800, PlayerPrefs.GetInt("pl_m"));
+        // The pickup's 500 and the win's 300; the win shows the pickup again under the player, who
+        // enters it anew for another 500.
+        Assert.Equal(1300, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(2, PlayerPrefs.GetInt("new_Mission"));
         Assert.True(Scenes.Story.Rewards[1].activeSelf);
     }
@@ -366,7 +365,10 @@ public class StoryTests : GameTest
         Assert.Equal("Mission fail", WastedText);
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         Assert.Equal(4, PlayerPrefs.GetInt("Miss_State"));
-        // The police gone and the wreck cleared, the player tries again.
+        // The panel's clip ends the slow motion by its Check; the police gone and the wreck cleared,
+        // the player tries again.
+        Assert.True(StepUntil(() => !Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel.activeSelf));
+        Assert.Equal(1f, Time.timeScale);
         UI_element.cop_level = 0f;
         Walk(Vector3.zero);
         Seconds(2.1f);

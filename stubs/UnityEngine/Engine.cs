@@ -153,6 +153,7 @@ namespace UnityEngine
         internal static void Enable(Behaviour b)
         {
             if (b is MonoBehaviour) CallMethod(b, "OnEnable", null, false);
+            if (b is Animator a) a.Rewind();
         }
 
         internal static void Disable(Behaviour b)
@@ -175,6 +176,7 @@ namespace UnityEngine
             foreach (Component c in go.components.ToArray())
             {
                 if (active) Wake(c);
+                else if (c is Collider col) Physics.Forget(col);
                 else if (c is Behaviour b)
                 {
                     if (b.enabled && c.awoken) Disable(b);
@@ -373,6 +375,8 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours())
                 foreach (Coroutine c in b.coroutines.ToArray())
                     if (!c.done && c.Ready()) c.Advance();
+            foreach (Animator a in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animator>()).ToArray())
+                if (a.enabled) a.Advance(Time.deltaTime);
             foreach (MonoBehaviour b in Behaviours())
                 if (Runs(b) && b.GetComponent<Animator>() != null) CallMethod(b, "OnAnimatorIK", null, false);
             Call("LateUpdate");

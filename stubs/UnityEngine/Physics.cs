@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics, plain: colliders have world bounds (axis-aligned boxes), raycasts
 // return the nearest hit, trigger and collision messages are sent when overlaps begin or end,
-// rigidbodies move by their velocity, wheels push, brake and steer their body. No gravity and no
-// contact solving.
+// rigidbodies move by their velocity and fall until they rest on a collider under them, wheels push,
+// brake and steer their body. No other contact solving.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,7 +45,15 @@ namespace UnityEngine
         [SerializeField] private bool _enabled = true;
         public bool isTrigger;
 
-        public bool enabled { get { return _enabled; } set { _enabled = value; } }
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (!value) Physics.Forget(this);
+                _enabled = value;
+            }
+        }
 
         public Rigidbody attachedRigidbody
         {
@@ -155,9 +163,16 @@ namespace UnityEngine
 
     public static class Physics
     {
-        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>(), now = new HashSet<(Collider, Collider)>();
 
         internal static void Reset() { touching.Clear(); }
+
+        // A collider hidden or switched off leaves its overlaps: shown again, it enters anew.
+        internal static void Forget(Collider c)
+        {
+            touching.RemoveWhere(pair => pair.Item1 == c || pair.Item2 == c);
+            now.RemoveWhere(pair => pair.Item1 == c || pair.Item2 == c);
+        }
 
         private static Collider[] Colliders()
         {
@@ -219,9 +234,12 @@ namespace UnityEngine
 
         internal static void Simulate(float dt)
         {
+            var solid = Colliders().Where(c => !c.isTrigger).Select(c => { c.WorldBox(out Vector3 min, out Vector3 max); return (c, c.attachedRigidbody, min, max); }).ToArray();
             foreach (Rigidbody body in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
             {
                 if (body.isKinematic) continue;
+                float y = body.transform.position.y;
+                if (body.useGravity) body.velocity += Vector3.down * (9.81f * dt);
                 Drive(body, dt);
                 body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
                 body.angularVelocity *= Mathf.Clamp01(1f - body.angularDrag * dt);
@@ -231,8 +249,29 @@ namespace UnityEngine
                 body.transform.position += v * dt;
                 if (body.angularVelocity.sqrMagnitude > 0f)
                     body.transform.rotation = Quaternion.Euler(body.angularVelocity * Mathf.Rad2Deg * dt) * body.transform.rotation;
+                if (body.useGravity) Rest(body, solid, body.transform.position.y - y);
             }
             Contacts();
+        }
+
+        // A falling body stops on the highest solid collider of another body, or none, whose top lay
+        // under the body's bottom as the step began.
+        private static void Rest(Rigidbody body, (Collider collider, Rigidbody body, Vector3 min, Vector3 max)[] solid, float moved)
+        {
+            Vector3 min = Vector3.one * float.MaxValue, max = -min;
+            foreach (var own in solid.Where(s => s.body == body))
+            {
+                own.collider.WorldBox(out Vector3 omin, out Vector3 omax);
+                min = Vector3.Min(min, omin);
+                max = Vector3.Max(max, omax);
+            }
+            float floor = float.NegativeInfinity, bottom = min.y - moved + 0.01f;
+            foreach (var s in solid)
+                if (s.body != body && s.max.y <= bottom && s.max.y > floor && s.min.x < max.x && min.x < s.max.x && s.min.z < max.z && min.z < s.max.z)
+                    floor = s.max.y;
+            if (min.y > floor) return;
+            body.transform.position += Vector3.up * (floor - min.y);
+            if (body.velocity.y < 0f) body.velocity = new Vector3(body.velocity.x, 0f, body.velocity.z);
         }
 
         // The body's wheels: motor torque over radius pushes along the body's forward, brake
@@ -268,7 +307,7 @@ namespace UnityEngine
         private static void Contacts()
         {
             Collider[] all = Colliders();
-            var now = new HashSet<(Collider, Collider)>();
+            now = new HashSet<(Collider, Collider)>();
             var boxes = all.ToDictionary(c => c, c => { c.WorldBox(out Vector3 min, out Vector3 max); return (min, max); });
             var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             for (int i = 0; i < all.Length; i++)

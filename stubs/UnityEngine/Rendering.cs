@@ -57,11 +57,23 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material[] materials = { new Material() };
+        [NonSerialized] private bool ownMaterial;
 
+        // The first read gives this renderer its own copy, as in Unity; a copied object copies again.
         public Material material
         {
-            get { return materials.Length > 0 ? materials[0] : null; }
-            set { materials = new[] { value }; }
+            get
+            {
+                if (!ownMaterial && materials.Length > 0 && materials[0] != null)
+                    materials[0] = new Material { color = materials[0].color, mainTexture = materials[0].mainTexture, shader = materials[0].shader };
+                ownMaterial = true;
+                return materials.Length > 0 ? materials[0] : null;
+            }
+            set
+            {
+                materials = new[] { value };
+                ownMaterial = false;
+            }
         }
     }
 
@@ -159,10 +171,31 @@ namespace UnityEngine
         public Dictionary<AvatarIKGoal, Quaternion> ikRotations = new Dictionary<AvatarIKGoal, Quaternion>();
         public Dictionary<AvatarIKGoal, float> ikPositionWeights = new Dictionary<AvatarIKGoal, float>();
         public Dictionary<AvatarIKGoal, float> ikRotationWeights = new Dictionary<AvatarIKGoal, float>();
+        // Host's, as the clip assets hold them: each state's events (time, function, argument), and
+        // the state that an enabled Animator starts in.
+        public (string state, float time, string function, string argument)[] clipEvents = { };
+        public string defaultState;
+        private float clock;
 
-        public void Play(string stateName) { state = stateName; }
+        public void Play(string stateName) { state = stateName; clock = 0f; }
 
-        public void Play(string stateName, int layer) { state = stateName; }
+        public void Play(string stateName, int layer) { Play(stateName); }
+
+        internal void Rewind()
+        {
+            if (!string.IsNullOrEmpty(defaultState)) Play(defaultState);
+        }
+
+        // The state's clock runs on scaled time; an event is sent to this object as its time passes.
+        internal void Advance(float dt)
+        {
+            float from = clock;
+            clock += dt;
+            string playing = state;
+            foreach (var e in clipEvents)
+                if (e.state == playing && e.time >= from && e.time < clock && enabled && gameObject.activeInHierarchy)
+                    gameObject.SendMessage(e.function, e.argument);
+        }
 
         public bool IsInTransition(int layerIndex) { return false; }
 
