@@ -87,8 +87,9 @@ public static partial class Scenes
 
     private static GameObject Officer(string name, GameObject car, GameObject trail)
     {
-        GameObject officer = Person(name, car, typeof(IISoldie), typeof(AI_police));
+        GameObject officer = Person(name, car, typeof(IISoldie), typeof(AI_police), typeof(Animator));
         var cop = officer.GetComponent<AI_police>();
+        cop.anim = officer.GetComponent<Animator>();
         cop.speed_move = 2f;
         cop.speed_rotate = 5f;
         cop.lineRenderer = trail;

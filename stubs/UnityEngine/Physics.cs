@@ -238,7 +238,13 @@ namespace UnityEngine
             foreach (Rigidbody body in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
             {
                 if (body.isKinematic) continue;
-                float y = body.transform.position.y;
+                // Root motion sets the body's velocity from its clip, which here moves nothing.
+                Animator clip = body.GetComponent<Animator>();
+                if (clip != null && clip.enabled && clip.applyRootMotion)
+                {
+                    body.velocity = Vector3.zero;
+                    continue;
+                }
                 if (body.useGravity) body.velocity += Vector3.down * (9.81f * dt);
                 Drive(body, dt);
                 body.velocity *= Mathf.Clamp01(1f - body.drag * dt);
@@ -249,23 +255,25 @@ namespace UnityEngine
                 body.transform.position += v * dt;
                 if (body.angularVelocity.sqrMagnitude > 0f)
                     body.transform.rotation = Quaternion.Euler(body.angularVelocity * Mathf.Rad2Deg * dt) * body.transform.rotation;
-                if (body.useGravity) Rest(body, solid, body.transform.position.y - y);
+                if (body.useGravity) Rest(body, solid);
             }
             Contacts();
         }
 
         // A falling body stops on the highest solid collider of another body, or none, whose top lay
-        // under the body's bottom as the step began.
-        private static void Rest(Rigidbody body, (Collider collider, Rigidbody body, Vector3 min, Vector3 max)[] solid, float moved)
+        // under the body's bottom as the step began (the boxes in solid).
+        private static void Rest(Rigidbody body, (Collider collider, Rigidbody body, Vector3 min, Vector3 max)[] solid)
         {
+            var own = solid.Where(s => s.body == body).ToArray();
+            if (own.Length == 0) return;
+            float bottom = own.Min(s => s.min.y) + 0.01f, floor = float.NegativeInfinity;
             Vector3 min = Vector3.one * float.MaxValue, max = -min;
-            foreach (var own in solid.Where(s => s.body == body))
+            foreach (var s in own)
             {
-                own.collider.WorldBox(out Vector3 omin, out Vector3 omax);
+                s.collider.WorldBox(out Vector3 omin, out Vector3 omax);
                 min = Vector3.Min(min, omin);
                 max = Vector3.Max(max, omax);
             }
-            float floor = float.NegativeInfinity, bottom = min.y - moved + 0.01f;
             foreach (var s in solid)
                 if (s.body != body && s.max.y <= bottom && s.max.y > floor && s.min.x < max.x && min.x < s.max.x && s.min.z < max.z && min.z < s.max.z)
                     floor = s.max.y;
