@@ -142,9 +142,9 @@ public class VehicleTests : GameTest
         Assert.Null(hp.body_car.GetComponent<Renderer>().materials[0]);
         Assert.True(car.GetComponent<Rigidbody>().velocity.y > 0f);
         Assert.False(car.GetComponent<TSTrafficAI>().enabled);
-        float ahead = car.GetComponent<Rigidbody>().velocity.z;
+        // Flipped by the blast, the wreck lands and stands still.
         Host.Step(100);
-        Assert.True(car.GetComponent<Rigidbody>().velocity.z < ahead);
+        Assert.Equal(0f, car.GetComponent<Rigidbody>().velocity.magnitude);
         Assert.True(StepUntil(() => !car.crashed));
         Assert.Equal(new Vector3(0f, 0f, -40f), car.transform.position);
         Assert.Equal(100, hp.HP);

@@ -261,7 +261,8 @@ namespace UnityEngine
         }
 
         // A falling body stops on the highest solid collider of another body, or none, whose top lay
-        // under the body's bottom as the step began (the boxes in solid).
+        // under the body's bottom as the step began (the boxes in solid). Landed on its side or roof,
+        // it slides and spins no more.
         private static void Rest(Rigidbody body, (Collider collider, Rigidbody body, Vector3 min, Vector3 max)[] solid)
         {
             var own = solid.Where(s => s.body == body).ToArray();
@@ -280,6 +281,9 @@ namespace UnityEngine
             if (min.y > floor) return;
             body.transform.position += Vector3.up * (floor - min.y);
             if (body.velocity.y < 0f) body.velocity = new Vector3(body.velocity.x, 0f, body.velocity.z);
+            if (body.transform.up.y > 0.5f) return;
+            body.velocity = Vector3.zero;
+            body.angularVelocity = Vector3.zero;
         }
 
         // The body's wheels: motor torque over radius pushes along the body's forward, brake
