@@ -114,8 +114,6 @@ public static partial class Scenes
         AddBank(ui.Bank_Panel);
         // Shown by the player's controller once a car is near.
         ui.button_USE.gameObject.SetActive(false);
-        // The player's controls sit in a panel of the HUD, which camera fly-throughs hide.
-        ui.button_control_player.transform.SetParent(Child(ui.Gameplay_Panel, "Controls").transform, false);
         ui.show_characteristic = Child(camera, "Characteristic", typeof(Characteristic)).GetComponent<Characteristic>();
         return camera;
     }

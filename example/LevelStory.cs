@@ -12,7 +12,6 @@ public static partial class Scenes
     static partial void AddStory()
     {
         Transform bone = Player.transform.Find("Animation");
-        Player.GetComponent<GTA_Controller>().a = bone.GetComponent<Animator>();
         bone.GetComponent<IK_Manager>().useIK = true;
         foreach (string name in new[] { "Bip01", "Bip01 Pelvis", "Bip01 Spine", "Bip01 Spine1", "Bip01 Spine2" })
             bone = Child(bone.gameObject, name).transform;

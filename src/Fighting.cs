@@ -11,10 +11,10 @@ using System.Collections;
 public class Fighting : MonoBehaviour {
 
 	public GameObject target;
-	public float damage = 10f;
-	public float reach = 1.5f;
-	public float kick_time = 0.6f;
-	public float attack_pause = 1f;
+	float damage = 10f;
+	float reach = 1.5f;
+	float kick_time = 0.6f;
+	float attack_pause = 1f;
 
 	bool isKicking;
 	bool dead;

@@ -1,7 +1,7 @@
 /*
- * Shot and reload effects of a weapon prefab. OnAttackStart plays the shot sound, shows the muzzle
+ * Shot and reload effects of a weapon prefab. OnAttackStart plays the gun's sound, shows the muzzle
  * flash for flash_time and lays a tracer (a TrailInstance copy) from trailStart over the shot's
- * distance. OnReloadStart and OnReloadFinish play the reload sounds and keep the flash hidden.
+ * distance. OnReloadStart and OnReloadFinish play it too, and the reload keeps the flash hidden.
  */
 using UnityEngine;
 using System.Collections;
@@ -11,11 +11,7 @@ public class GTA_WeaponManager : MonoBehaviour {
 	public Transform trailStart;
 	public GameObject trail;
 	public GameObject muzzleFlash;
-	public float flash_time = 0.05f;
-
-	public AudioClip clip_shot;
-	public AudioClip clip_reload;
-	public AudioClip clip_reload_finish;
+	float flash_time = 0.05f;
 
 	AudioSource source;
 
@@ -25,7 +21,7 @@ public class GTA_WeaponManager : MonoBehaviour {
 
 	// from is the point aimed at, or the muzzle itself when the shot just follows the barrel.
 	public void OnAttackStart (Vector3 from, float distance) {
-		Play(clip_shot);
+		source.Play();
 
 		muzzleFlash.SetActive(true);
 		StopCoroutine("Flash_off");
@@ -39,15 +35,10 @@ public class GTA_WeaponManager : MonoBehaviour {
 
 	public void OnReloadStart () {
 		muzzleFlash.SetActive(false);
-		Play(clip_reload);
+		source.Play();
 	}
 
 	public void OnReloadFinish () {
-		Play(clip_reload_finish);
-	}
-
-	void Play (AudioClip clip) {
-		source.clip = clip;
 		source.Play();
 	}
 

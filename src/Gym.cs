@@ -18,7 +18,6 @@ public class Gym : MonoBehaviour
         public string anim_bool;        // the player's animator bool for this exercise
         public string pprefs_key;       // "Muscles" or "MoveSpeed"
         public float add_value = 0.1f;  // what one set adds to the stat
-        public float speed = 1f;        // repetitions per second
     }
 
     public Warp_Room scr_Warp_Room;     // the room's exit door ("WarpPoint")
@@ -28,6 +27,7 @@ public class Gym : MonoBehaviour
     public float set_time = 10f;
     public bool isTraining;
     public float power;
+    float speed = 1f;                   // repetitions per second
 
     GTA_Controller scr_GTA_Controller;
     Gym_place place;
@@ -65,9 +65,9 @@ public class Gym : MonoBehaviour
             }
         }
 
-        text_amount.text = Localization.gym_amount + ": " + (int)((1 - power) * set_time * place.speed);
+        text_amount.text = Localization.gym_amount + ": " + (int)((1 - power) * set_time * speed);
         text_power.text = Localization.gym_power + ": " + Mathf.Round(power * 100) + "%";
-        text_speed.text = Localization.gym_speed + ": " + place.speed;
+        text_speed.text = Localization.gym_speed + ": " + speed;
         text_stat.text = (place.pprefs_key == "Muscles" ? Localization.gym_muscles : Localization.gym_move_speed) + ": " + PlayerPrefs.GetFloat(place.pprefs_key);
     }
 

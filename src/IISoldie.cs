@@ -7,7 +7,7 @@ using UnityEngine;
 public class IISoldie : MonoBehaviour {
 
 	public Transform finih;
-	public float speed = 2f;
+	float speed = 2f;
 
 	void Update () {
 		if (finih) {

@@ -8,15 +8,7 @@ public class TrailInstance : MonoBehaviour {
 
 	public float life = 0.1f;
 
-	[HideInInspector] public Vector3 start;
-	[HideInInspector] public Vector3 end;
-	[HideInInspector] public float length;
-
 	public void Calculate(float distance, Vector3 start, Vector3 end) {
-		this.start = start;
-		this.end = end;
-		length = distance;
-
 		transform.position = start;
 		transform.LookAt(end);
 		transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, distance);

@@ -224,7 +224,7 @@ public class MenuTests : GameTest
         Load();
         menu.StartServer();
         menu.StartServer();
-        Assert.True(Find<NetworkController>().serverStarted);
+        Assert.Equal(1, Find<NetworkController>().starts);
         menu.Button_Click(0);
         Host.Step();
         Assert.Equal("testlevel", Application.loadedLevelName);

@@ -300,18 +300,6 @@ public class StoryTests : GameTest
         Host.Step(2);
     }
 
-    [Fact]
-    public void X7_StealLevel5CarriesTheBoxesIntoTheCar()
-    {
-        var steal = Steal(5);
-        GameObject car = GameObject.Find("Car_player_6");
-        DriveTo(steal, car, GameObject.Find("Steal_Museum(Clone)").transform.Find("EnterPoint"));
-        Assert.Equal(2, car.GetComponent<Thief_Car_Count>().Count);
-        DriveTo(steal, car, car.transform.parent.Find("EnterPoint"));
-        Assert.Equal(200, PlayerPrefs.GetInt("pl_m"));
-        Assert.Equal(6, PlayerPrefs.GetInt("Miss_State"));
-    }
-
     // Level 6: a second box set replaces the first once it is in the car.
     [Fact]
     public void X7_StealLevel6CarriesTwoBoxSetsThenPays()

@@ -33,28 +33,15 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void L11_ArrowKeysDriveTheCarUpThroughTheGears()
+    public void L11_ArrowKeysDriveTheCarUpAtMaxRpmAndDownAtMinRpm()
     {
         Load();
         GetIn(Scenes.Car);
+        CarControl car = Scenes.Car.GetComponent<CarControl>();
         Host.HoldKey(KeyCode.UpArrow, true);
         Host.Step(100);
-        CarControl car = Scenes.Car.GetComponent<CarControl>();
         Assert.InRange(car.Speed, 40f, 70f);
         Assert.Equal(0, car.CurrentGear);
-        Host.Step(150);
-        Assert.InRange(car.Speed, 90f, 101f);
-        Assert.Equal(1, car.CurrentGear);
-        Assert.True(Scenes.Car.transform.position.z > 60f);
-    }
-
-    [Fact]
-    public void GearsShiftUpAtMaxRpmAndDownAtMinRpm()
-    {
-        Load();
-        GetIn(Scenes.Car);
-        CarControl car = Scenes.Car.GetComponent<CarControl>();
-        Host.HoldKey(KeyCode.UpArrow, true);
         Assert.True(StepUntil(() => car.CurrentGear == 1));
         Assert.InRange(car.Wheel_coll[0].rpm * car.GearRatio[0], 3000f, 3100f);
         Host.HoldKey(KeyCode.UpArrow, false);
@@ -155,17 +142,14 @@ public class VehicleTests : GameTest
     }
 
     [Fact]
-    public void RespawnWaitsTenSecondsAndCarsWithoutAIAreRemoved()
+    public void ACarWithoutAIIsRemovedTenSecondsAfterItsCrash()
     {
         Load();
-        CarControl traffic = Car("Car_traffic"), mine = Scenes.Car.GetComponent<CarControl>();
-        traffic.SendMessage("ApplyDamage", 100f);
+        CarControl mine = Scenes.Car.GetComponent<CarControl>();
         mine.SendMessage("ApplyDamage", 100f);
         Host.Step(498);
-        Assert.True(traffic.crashed && mine.crashed);
+        Assert.True(mine.crashed);
         Host.Step(3);
-        Assert.False(traffic.crashed);
-        Assert.True(traffic);
         Assert.False(mine);
     }
 

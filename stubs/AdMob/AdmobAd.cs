@@ -9,10 +9,7 @@ public class AdmobAd
 	static AdmobAd instance;
 
 	public AdBannerState bannerState = AdBannerState.NotLoaded;
-	public BannerAdType bannerType;
-	public AdLayout bannerLayout;
 	public bool interstitialLoaded;
-	public int interstitialsShown;
 
 	public bool BannerShown { get { return bannerState == AdBannerState.Shown; } }
 
@@ -24,8 +21,6 @@ public class AdmobAd
 
 	public void LoadBannerAd(BannerAdType type, AdLayout layout)
 	{
-		bannerType = type;
-		bannerLayout = layout;
 		if (bannerState == AdBannerState.NotLoaded) bannerState = AdBannerState.Hidden;
 	}
 
@@ -43,6 +38,5 @@ public class AdmobAd
 	{
 		if (!interstitialLoaded) return;
 		interstitialLoaded = false;
-		interstitialsShown++;
 	}
 }

@@ -19,7 +19,6 @@ public class HelicopterController : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		if (body == null) return;
 		Vector3 v = body.velocity;
 		// Climb or sink at up to 5 m/s, the height gap per second; EngineForce caps the acceleration.
 		float wantedClimb = Mathf.Clamp(EffectiveHeight - transform.position.y, -5f, 5f);

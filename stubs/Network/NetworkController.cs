@@ -1,13 +1,13 @@
-// Stand-in for the game's network session: records that the session started; no network is used.
+// Stand-in for the game's network session: counts the session's starts; no network is used.
 using UnityEngine;
 
 public class NetworkController : MonoBehaviour
 {
-	public bool serverStarted;
+	public int starts;
 
 	public void StartServer()
 	{
-		serverStarted = true;
+		starts++;
 		Debug.Log("NetworkController: session started (stand-in, no network)");
 	}
 }

@@ -3,16 +3,10 @@ using System.Collections.Generic;
 
 namespace OnePF
 {
+	// The store stand-in's inventory holds no purchases.
 	public class Inventory
 	{
-		readonly List<Purchase> purchases;
-
-		public Inventory(params Purchase[] purchases)
-		{
-			this.purchases = new List<Purchase>(purchases ?? new Purchase[0]);
-		}
-
-		public List<Purchase> GetAllPurchases() { return new List<Purchase>(purchases); }
+		public List<Purchase> GetAllPurchases() { return new List<Purchase>(); }
 	}
 
 	public class Purchase

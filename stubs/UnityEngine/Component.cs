@@ -47,10 +47,6 @@ namespace UnityEngine
         public AudioSource audio { get { return _gameObject.audio; } }
 
         public Camera camera { get { return _gameObject.camera; } }
-
-        public ParticleEmitter particleEmitter { get { return _gameObject.particleEmitter; } }
-
-        public ParticleSystem particleSystem { get { return _gameObject.particleSystem; } }
     }
 
     public class Behaviour : Component
@@ -95,8 +91,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in coroutines.Where(c => c.root == routine).ToArray()) c.Stop();
         }
-
-        public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
 
         public void StopAllCoroutines()
         {

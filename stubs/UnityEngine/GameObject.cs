@@ -101,8 +101,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!activeInHierarchy) return;
@@ -141,9 +139,5 @@ namespace UnityEngine
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
         public Camera camera { get { return GetComponent<Camera>(); } }
-
-        public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
     }
 }

@@ -152,13 +152,10 @@ namespace UnityEngine
     {
         public Collider collider;
         public ContactPoint[] contacts;
-        public Vector3 relativeVelocity;
 
         public GameObject gameObject { get { return collider.gameObject; } }
 
         public Transform transform { get { return collider.transform; } }
-
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -341,10 +338,9 @@ namespace UnityEngine
                     else if ((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic))
                     {
                         Vector3 point = (Vector3.Max(amin, bmin) + Vector3.Min(amax, bmax)) / 2f;
-                        Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
                         Vector3 n = ((amin + amax) - (bmin + bmax)).normalized;
-                        Send(a, "OnCollisionEnter", new Collision { collider = b, relativeVelocity = va - vb, contacts = new[] { new ContactPoint { point = point, normal = n } } });
-                        Send(b, "OnCollisionEnter", new Collision { collider = a, relativeVelocity = vb - va, contacts = new[] { new ContactPoint { point = point, normal = -n } } });
+                        Send(a, "OnCollisionEnter", new Collision { collider = b, contacts = new[] { new ContactPoint { point = point, normal = n } } });
+                        Send(b, "OnCollisionEnter", new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, normal = -n } } });
                     }
                 }
             // As in Unity, a collider disabled, deactivated or destroyed inside a trigger sends no exit.

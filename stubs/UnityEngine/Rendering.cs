@@ -161,16 +161,14 @@ namespace UnityEngine
 
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
 
-    // Keeps parameters, the state last played and the IK goals; fires no animation events.
+    // Keeps parameters, the state last played and the IK goals; sends the state's clip events.
     public class Animator : Behaviour
     {
         public bool applyRootMotion;
         public string state = "";
         public Dictionary<string, object> parameters = new Dictionary<string, object>();
         public Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
-        public Dictionary<AvatarIKGoal, Quaternion> ikRotations = new Dictionary<AvatarIKGoal, Quaternion>();
         public Dictionary<AvatarIKGoal, float> ikPositionWeights = new Dictionary<AvatarIKGoal, float>();
-        public Dictionary<AvatarIKGoal, float> ikRotationWeights = new Dictionary<AvatarIKGoal, float>();
         // Host's, as the clip assets hold them: each state's events (time, function, argument), and
         // the state that an enabled Animator starts in.
         public (string state, float time, string function, string argument)[] clipEvents = { };
@@ -211,10 +209,10 @@ namespace UnityEngine
 
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { ikPositions[goal] = goalPosition; }
 
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { ikRotations[goal] = goalRotation; }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
 
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ikPositionWeights[goal] = value; }
 
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { ikRotationWeights[goal] = value; }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
     }
 }

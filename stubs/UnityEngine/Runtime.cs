@@ -173,15 +173,9 @@ namespace UnityEngine
 
         public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 
-        public static string GetString(string key) { return GetString(key, ""); }
-
-        public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-
         public static void SetInt(string key, int value) { Set(key, value); }
 
         public static void SetFloat(string key, float value) { Set(key, value); }
-
-        public static void SetString(string key, string value) { Set(key, value); }
 
         private static void Set(string key, object value)
         {
