@@ -46,6 +46,8 @@ public static partial class Scenes
         capsule.center = new Vector3(0f, 1f, 0f);
         capsule.radius = 0.4f;
         GameObject animation = Child(player, "Animation", typeof(Animator), typeof(IK_Manager), typeof(Fighting));
+        // The player's kick fells a bandit in two, so the story's fights can be won.
+        animation.GetComponent<Fighting>().damage = 50f;
         var controller = player.AddComponent<GTA_Controller>();
         player.AddComponent<HP_player>();
         player.AddComponent<ToRagdollTest>();

@@ -140,9 +140,10 @@ public static partial class Scenes
         foreach (Bandit e in m3.enemys.Take(2))
             e.patrol.patrol_points = new[] { new Patrol.Patrol_point { point = Point(m, e.name + "_post", e.transform.position.x, -42f) } };
         m3.sniper = Npc(m, "Sniper", 80f, -50f, 100);
+        m3.sniper.cur_weapon = WeaponSystemSetup.Weapon_Slots.RIFLE; // his car's clip sends "shooting"
         m3.dealer_from_car = Npc(m, "Dealer_from_car", 100f, -62f, 100);
         m3.car_1 = Clip(m, "Car_1", "Mission_3", (0.2f, "Exit_human_car_1"));
-        m3.car_2 = Child(m, "Car_2", typeof(Animator)).GetComponent<Animator>();
+        m3.car_2 = Clip(m, "Car_2", "Mission_3_3", (1f, "shooting"));
         m3.car_3 = Clip(m, "Car_3", "Mission_3_2", (1f, "Exit_human_car_3"));
         m3.car_4 = Child(m, "Car_4", typeof(Animator)).GetComponent<Animator>();
         GameObject enemy = BuildCar("Car_enemy_0", new Vector3(96f, 0f, -70f));
@@ -154,6 +155,9 @@ public static partial class Scenes
         m3.car_pickup.AddComponent<Car_AI_Missions>();
         m3.falsh_player = Npc(m3.car_pickup, "Player_in_pickup", 100f, -61f, 100);
         m3.falsh_player.GetComponent<Rigidbody>().isKinematic = true;
+        // The shooter in the pickup holds a rifle (the pursuit's weapon icon) and is no obstacle to taps on the cars.
+        m3.falsh_player.GetComponent<CapsuleCollider>().enabled = false;
+        m3.falsh_player.cur_weapon = WeaponSystemSetup.Weapon_Slots.RIFLE;
         GameObject route = Child(m, "Route", typeof(ReNamer));
         route.GetComponent<ReNamer>().object_name = "Car_waypoint";
         route.GetComponent<ReNamer>().scr_Car_AI_Missions = m3.car_pickup.GetComponent<Car_AI_Missions>();

@@ -17,7 +17,7 @@ public static class Program
         Scenes.Register();
         Host.LoadLevel("menu");
         Host.Step(5);
-        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis> <frames> [value] | run <frames> | where <Object> | click <Button> | send <Object> <Message> [arg] | get <Script>.<field> [Object] | set <Script>.<field> <value> [Object] | texts | prefs | quit");
+        Console.WriteLine("Commands: <Script>.<Method> [arg] | press <Key> | hold <Key|Axis|Button> <frames> [value] | run <frames> | where <Object> | click <Button> | tap <Object> | send <Object> <Message> [arg] | get <Script>.<field> [Object] | set <Script>.<field> <value> [Object] | texts | prefs | quit");
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
@@ -52,6 +52,12 @@ public static class Program
                 break;
             case "get": case "set": Field(words); break;
             case "click": Click(GameObject.Find(words[1])); break;
+            // A tap on the screen where the object shows, as the game reads a tap on the world.
+            case "tap":
+                Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find(words[1]).transform.position);
+                Host.PressKey(KeyCode.Mouse0);
+                Host.Step();
+                break;
             default: Call(words); break;
         }
     }
@@ -59,13 +65,23 @@ public static class Program
     // A tap: the pointer goes down and up on the object's handlers, then the button clicks.
     private static void Click(GameObject go)
     {
-        foreach (var down in go.GetComponents<Component>().OfType<UnityEngine.EventSystems.IPointerDownHandler>()) down.OnPointerDown(null);
-        foreach (var up in go.GetComponents<Component>().OfType<UnityEngine.EventSystems.IPointerUpHandler>()) up.OnPointerUp(null);
+        Pointer(go, true);
+        Pointer(go, false);
         go.GetComponent<Button>()?.onClick.Invoke();
         Host.Step();
     }
 
-    // A key held, or an axis (its name may have spaces) set to the value (default 1), for the given frames.
+    // The pointer goes down or up on the object's handlers.
+    private static void Pointer(GameObject go, bool down)
+    {
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            if (down && c is UnityEngine.EventSystems.IPointerDownHandler d) d.OnPointerDown(null);
+            if (!down && c is UnityEngine.EventSystems.IPointerUpHandler u) u.OnPointerUp(null);
+        }
+    }
+
+    // A key or a UI button held, or an axis (its name may have spaces) set to the value (default 1), for the given frames.
     private static void Hold(string[] words)
     {
         int at = Array.FindIndex(words, 2, w => int.TryParse(w, out _));
@@ -76,6 +92,13 @@ public static class Program
             Host.HoldKey(key, true);
             Host.Step(frames);
             Host.HoldKey(key, false);
+            return;
+        }
+        if (GameObject.Find(name) is GameObject button)
+        {
+            Pointer(button, true);
+            Host.Step(frames);
+            Pointer(button, false);
             return;
         }
         Host.SetAxis(name, words.Length > at + 1 ? float.Parse(words[at + 1], CultureInfo.InvariantCulture) : 1f);

@@ -331,14 +331,14 @@ public class LevelTests : LevelTest
         Load();
         GameObject dummy = new GameObject("Dummy", typeof(BoxCollider), typeof(HP_Targets));
         dummy.transform.position = new Vector3(0f, 1f, 1f);
-        dummy.GetComponent<HP_Targets>().HP = 100;
+        dummy.GetComponent<HP_Targets>().HP = 200;
         ui.Button_kick();
         ui.Button_kick();
         Assert.Equal("Kick", player.a.state);
-        Assert.Equal(90, dummy.GetComponent<HP_Targets>().HP);
+        Assert.Equal(150, dummy.GetComponent<HP_Targets>().HP);
         Host.Step(31);
         ui.Button_kick();
-        Assert.Equal(80, dummy.GetComponent<HP_Targets>().HP);
+        Assert.Equal(100, dummy.GetComponent<HP_Targets>().HP);
     }
 
     [Fact]
@@ -347,14 +347,14 @@ public class LevelTests : LevelTest
         Load();
         Fighting fight = player.a.GetComponent<Fighting>();
         fight.target = new GameObject("Enemy", typeof(HP_Targets));
-        fight.target.GetComponent<HP_Targets>().HP = 100;
+        fight.target.GetComponent<HP_Targets>().HP = 200;
         fight.target.transform.position = new Vector3(1f, 0f, 0f);
         fight.StartCoroutine("clean_target");
         ui.Button_kick();
         fight.StartCoroutine("zeroing", 0);
         Host.Step(2);
         ui.Button_kick();
-        Assert.Equal(80, fight.target.GetComponent<HP_Targets>().HP);
+        Assert.Equal(100, fight.target.GetComponent<HP_Targets>().HP);
         fight.target.SetActive(false);
         Host.Step();
         Assert.Null(fight.target);

@@ -53,7 +53,7 @@ public class RoomTests : GameTest
         FaceBandit(1f);
         ui.Button_kick();
         Assert.True(bandit.isAgressive);
-        Assert.Equal(90, bandit.HP_enemy);
+        Assert.Equal(50, bandit.HP_enemy);
         Assert.Equal(Bandit.Action_States.Attack, bandit.action);
         Assert.True(StepUntil(() => UI_element.HP_player < 100));
         Assert.Equal(95, UI_element.HP_player);

@@ -37,7 +37,9 @@ public class StoryTests : GameTest
         Assert.Equal(-1, m.step_Mission);
         Walk(m.poiners[0]);
         Assert.Equal(0, m.step_Mission);
-        m.sniper_target.SendMessage("ApplyDamage", 600);
+        // The player kicks the dealer until he gives up.
+        Face(m.sniper_target.transform.position);
+        for (int i = 0; i < 11; i++) { Host.Step(31); Find<UI_element>().Button_kick(); }
         Assert.True(StepUntil(() => m.step_Mission == 2));
         Assert.True(StepUntil(() => m.step_Mission == 3));
         Walk(m.poiners[1]);
@@ -86,16 +88,19 @@ public class StoryTests : GameTest
         Assert.Equal(14, m.step_Mission);
         Assert.True(StepUntil(() => m.step_Mission == 15));
         Kill(m.enemys, 7, 10);
-        Assert.True(StepUntil(() => m.step_Mission == 18));
-        Kill(m.enemys, 11, 14);
+        // The sniper's car clip starts his shots at the four that are left.
         Assert.True(StepUntil(() => m.step_Mission == 19));
         Walk(m.poiners[2]);
         Assert.True(StepUntil(() => m.step_Mission == 21));
-        // The player's tap on a car aims at it; holding the shoot button fires.
-        m.falsh_player.target = m.car_Enemys[0].transform;
+        // The camera turns to the enemy car; a tap on it aims at it and holding the shoot button fires.
+        Assert.True(StepUntil(() => m.car_Enemys[0].gameObject.activeSelf));
+        Host.Step(25);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(m.car_Enemys[0].transform.position);
+        Host.PressKey(KeyCode.Mouse0);
+        Host.Step();
         m.button_fire_mission.GetComponent<OnPointer>().OnPointerDown(null);
         Assert.True(m.falsh_player.shooting.isShooting);
-        Assert.True(StepUntil(() => m.car_Enemys[0].gameObject.activeSelf));
+        Assert.True(StepUntil(() => m.car_Enemys[0].HP <= 0));
         Assert.True(StepUntil(() => m.step_Mission == 26, 20));
         Assert.True(StepUntil(() => !m));
         Assert.Equal(700, PlayerPrefs.GetInt("pl_m"));
