@@ -11,7 +11,7 @@ using System.Collections;
 public class Fighting : MonoBehaviour {
 
 	public GameObject target;
-	float damage = 10f;
+	public float damage = 10f;
 	float reach = 1.5f;
 	float kick_time = 0.6f;
 	float attack_pause = 1f;
