@@ -357,7 +357,6 @@ public static partial class Scenes
         return go;
     }
 
-    // An NPC of a mission; those the mission takes off the radar carry a RadarTarget.
     // A mission's animated car: its clip's events reach the mission's Take_message through a ReMessager.
     private static Animator Clip(GameObject mission, string name, string state, params (float time, string message)[] events)
     {
@@ -368,6 +367,7 @@ public static partial class Scenes
         return clip;
     }
 
+    // An NPC of a mission; those the mission takes off the radar carry a RadarTarget.
     private static Bandit Npc(GameObject parent, string name, float x, float z, int hp, bool marked = false)
     {
         GameObject go = Child(parent, name, typeof(Rigidbody), typeof(CapsuleCollider), typeof(Animator), typeof(Fighting), typeof(Bandit));

@@ -144,7 +144,6 @@ public class GTA_Controller : MonoBehaviour {
 		Show_weapon();
 	}
 
-
 	public void Crouching () {
 		crouch = !crouch;
 	}
