@@ -81,10 +81,11 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { objects.Add(go); }
 
-        internal static IEnumerable<MonoBehaviour> Behaviours()
+        // The components of that type on active objects.
+        internal static T[] Active<T>()
         {
             return Live().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray())
+                .SelectMany(g => g.components.OfType<T>().ToArray())
                 .ToArray();
         }
 
@@ -353,7 +354,7 @@ namespace UnityEngine
 
         private static void Call(string method)
         {
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
                 if (Runs(b)) CallMethod(b, method, null, false);
         }
 
@@ -370,14 +371,14 @@ namespace UnityEngine
                 Time.inFixedStep = false;
             }
             Start();
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
                 if (Runs(b) && b.started) CallMethod(b, "Update", null, false);
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
                 foreach (Coroutine c in b.coroutines.ToArray())
                     if (!c.done && c.Ready()) c.Advance();
-            foreach (Animator a in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animator>()).ToArray())
+            foreach (Animator a in Active<Animator>())
                 if (a.enabled) a.Advance(Time.deltaTime);
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
                 if (Runs(b) && b.GetComponent<Animator>() != null) CallMethod(b, "OnAnimatorIK", null, false);
             Call("LateUpdate");
             Event.current = new Event { type = EventType.Repaint };
@@ -389,7 +390,7 @@ namespace UnityEngine
         // or Update, as in Unity.
         private static void Start()
         {
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
             {
                 if (!Runs(b) || b.started) continue;
                 b.started = true;

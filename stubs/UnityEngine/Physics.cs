@@ -173,9 +173,7 @@ namespace UnityEngine
 
         private static Collider[] Colliders()
         {
-            return Engine.Live().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<Collider>())
-                .Where(c => c.enabled && !(c is WheelCollider)).ToArray();
+            return Engine.Active<Collider>().Where(c => c.enabled && !(c is WheelCollider)).ToArray();
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
@@ -232,7 +230,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var solid = Colliders().Where(c => !c.isTrigger).Select(c => { c.WorldBox(out Vector3 min, out Vector3 max); return (c, c.attachedRigidbody, min, max); }).ToArray();
-            foreach (Rigidbody body in Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToArray())
+            foreach (Rigidbody body in Engine.Active<Rigidbody>())
             {
                 if (body.isKinematic) continue;
                 // Root motion sets the body's velocity from its clip, which here moves nothing.

@@ -191,7 +191,7 @@ namespace UnityEngine
             clock += dt;
             string playing = state;
             foreach (var e in clipEvents)
-                if (e.state == playing && e.time >= from && e.time < clock && enabled && gameObject.activeInHierarchy)
+                if (e.state == playing && e.time >= from && e.time < clock && enabled)
                     gameObject.SendMessage(e.function, e.argument);
         }
 
