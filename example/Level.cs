@@ -89,6 +89,7 @@ public static partial class Scenes
         camera.GetComponent<StartGame>().Player = Player;
         var ui = camera.GetComponent<UI_element>();
         ui.TSTrafficSpawner_scr = Child(camera, "TrafficSpawner", typeof(TSTrafficSpawner), typeof(test_traffic)).GetComponent<TSTrafficSpawner>();
+        ui.TSTrafficSpawner_scr.unusedCarsPosition = new Vector3(-200f, 0f, -200f);
         ui.radar = radar;
         ui.image_icon_weapon = new GameObject[8];
         ui.clip_hit = new AudioClip[3];
@@ -112,6 +113,8 @@ public static partial class Scenes
         wasted.SetActive(false);
         select.button_control_Vehicle.SetActive(false);
         ui.Paused_panel.SetActive(false);
+        ui.text_resume.transform.SetParent(ui.Paused_panel.transform, false);
+        ui.text_menu.transform.SetParent(ui.Paused_panel.transform, false);
         ui.Bank_Panel.SetActive(false);
         AddBank(ui.Bank_Panel);
         // Shown by the player's controller once a car is near.
@@ -125,7 +128,11 @@ public static partial class Scenes
         GameObject car = Inactive(name);
         car.transform.position = position;
         car.AddComponent<Rigidbody>().mass = 100f;
-        var box = car.AddComponent<BoxCollider>();
+        // The body's box on a child tagged as the game's rays read a car; it hands damage to the car.
+        GameObject body = Child(car, "Body", typeof(MeshRenderer));
+        body.tag = "TrafficCar";
+        body.AddComponent<ReMessager>().recipient = car;
+        var box = body.AddComponent<BoxCollider>();
         box.center = new Vector3(0f, 0.75f, 0f);
         box.size = new Vector3(2f, 1.5f, 4f);
         GameObject door = Child(car, "Door");
@@ -149,7 +156,7 @@ public static partial class Scenes
         var hp = car.AddComponent<HP_obj>();
         hp.HP = 100;
         hp.car_color = new[] { Color.white, Color.red };
-        hp.body_car = Child(car, "Body", typeof(MeshRenderer));
+        hp.body_car = body;
         car.AddComponent<AudioSource>();
         return car;
     }

@@ -17,7 +17,9 @@ public static partial class Scenes
             bone = Child(bone.gameObject, name).transform;
 
         // The player's buttons sit on the player's control panel, which the missions hide and show.
-        MainCamera.GetComponent<UI_element>().button_control_player.transform.SetParent(MainCamera.GetComponent<select_control>().button_control_player.transform, false);
+        Transform panel = MainCamera.GetComponent<select_control>().button_control_player.transform;
+        MainCamera.GetComponent<UI_element>().button_control_player.transform.SetParent(panel, false);
+        MainCamera.GetComponent<UI_element>().button_kick.transform.SetParent(panel, false);
 
         GameObject zone = Inactive("Mission_manager", typeof(RadarTarget));
         zone.transform.position = new Vector3(10f, 0f, 0f);
@@ -170,6 +172,10 @@ public static partial class Scenes
         m3.pos_finish = Point(m, "Pos_finish", 100f, -64f);
         m3.point_dealer_after_3 = Point(m, "Dealer_after_3", 86f, -32f);
         m3.camera_manager.cameras = Shots(m, 5, 64f, -40f);
+        // The third shot lasts through the talk that step 5 waits out: slowly away, then back.
+        Cameras talk = m3.camera_manager.cameras[2];
+        talk.speed_camera = 1f;
+        talk.transforms = new[] { Point(m, "Camera_2_away", 68f, -74f), talk.transforms[0] };
         Done(m, m3.messager);
         m3.button_fire_mission.gameObject.AddComponent<OnPointer>().scr_Mission_3 = m3;
         foreach (GameObject go in m3.poiners.Concat(m3.enemys.Select(e => e.gameObject)).Concat(new[] { m3.car_1.gameObject, m3.car_2.gameObject,

@@ -51,7 +51,10 @@ public static class Program
                 Host.Step();
                 break;
             case "get": case "set": Field(words); break;
-            case "click": Click(GameObject.Find(words[1])); break;
+            case "click":
+                if (GameObject.Find(words[1]) is GameObject button) Click(button);
+                else Console.WriteLine(words[1] + " not found");
+                break;
             // A tap on the screen where the object shows, as the game reads a tap on the world.
             case "tap":
                 Input.mousePosition = Camera.main.WorldToScreenPoint(GameObject.Find(words[1]).transform.position);

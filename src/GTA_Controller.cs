@@ -21,8 +21,23 @@ public class GTA_Controller : MonoBehaviour {
 
 	public float h;
 	public float v;
-	public bool isCanInput = true;
-	public bool isCanMove = true;
+	// Taking input from a player whose body is free pauses him whole, and giving input back then
+	// frees the body too; a body held on its own stays held until a caller frees it.
+	public bool isCanInput {
+		get { return can_input; }
+		set {
+			if (!value && can_move)
+				paused = true;
+			if (paused)
+				can_move = value;
+			paused &= !value;
+			can_input = value;
+		}
+	}
+	public bool isCanMove {
+		get { return can_move; }
+		set { can_move = value; paused &= !value; }
+	}
 	public bool IS_AIMING;
 	public bool JUMP;
 	public bool RUN_WALK;
@@ -40,7 +55,7 @@ public class GTA_Controller : MonoBehaviour {
 	float[] damage = {0, 20, 15, 40, 50, 35, 35, 100};
 
 	bool crouch;
-	bool had_input = true;
+	bool can_input = true, can_move = true, paused;
 	float jump_t;
 	GameObject near_car;
 	Transform cam;
@@ -77,10 +92,6 @@ public class GTA_Controller : MonoBehaviour {
 	}
 
 	void Update () {
-		// Input given back after a pause (a fly-through's end, a mission's step) frees the body too.
-		if (isCanInput && !had_input)
-			isCanMove = true;
-		had_input = isCanInput;
 		if (isCanInput) {
 			h = Input.GetAxis("Horizontal");
 			v = Input.GetAxis("Vertical");

@@ -369,7 +369,7 @@ public class LevelTests : LevelTest
         Assert.True(ui.Paused_panel.activeSelf);
         ui.Paused_button(0);
         Assert.Equal(1f, Time.timeScale);
-        Assert.False(ui.Paused_panel.activeSelf);
+        Assert.False(ui.Paused_panel.activeSelf || ui.text_resume.gameObject.activeInHierarchy);
         ui.Paused_button(2);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(ui.Bank_Panel.activeSelf);

@@ -167,8 +167,6 @@ public class SmallPartsTests : LevelTest
         Load();
         TSTrafficSpawner spawner = ui.TSTrafficSpawner_scr;
         GameObject car = GameObject.Find("Car_traffic");
-        spawner.TrafficCars = new[] { car };
-        spawner.unusedCarsPosition = new Vector3(0f, -100f, 0f);
         Host.PressKey(KeyCode.L);
         Host.Step();
         Assert.Equal(0, spawner.amount);

@@ -70,6 +70,9 @@ public class StoryTests : GameTest
         Load(2);
         Walk(Scenes.Story.gameObject);
         var m = Find<Mission_3>();
+        // The talk hides the player's panel, and the kick button with it.
+        Assert.True(StepUntil(() => m.step_Mission == 5));
+        Assert.False(Scenes.MainCamera.GetComponent<UI_element>().button_kick.gameObject.activeInHierarchy);
         Assert.True(StepUntil(() => m.step_Mission == -3));
         Assert.Equal(0f, Time.timeScale);
         Scenes.MainCamera.GetComponent<UI_element>().button_kick.GetComponent<UI_Messager>().OnPointerDown(null);
@@ -148,6 +151,12 @@ public class StoryTests : GameTest
         Load(3);
         Walk(Scenes.Story.gameObject);
         var m = Find<Mission_Mike_breaking_steal>();
+        // While Mike talks (his fly-through gives input back), the player stays where he stands.
+        Vector3 at = Scenes.Player.transform.position;
+        Host.SetAxis("Vertical", 1f);
+        Host.Step(50);
+        Host.SetAxis("Vertical", 0f);
+        Assert.Equal(at, Scenes.Player.transform.position);
         for (int i = 0; i < 3; i++) { Find<Mission_Controller>().Button_Briefing_Stop(); Host.Step(2); }
         Assert.Equal(1, m.step_Mission);
         GameObject car = Scenes.Story.car_Mike.gameObject;

@@ -107,6 +107,10 @@ public class VehicleTests : GameTest
         Assert.True(StepUntil(() => UI_element.HP_player < 100));
         Assert.Null(police.Police_Human_Pref.parent);
         Assert.True(police.GetComponentsInChildren<flashers>(true)[0].flashers_White.All(f => !f.activeSelf));
+        // In the police car, the officer's shots hit its body, which hands them to the car.
+        GetIn(police.gameObject);
+        Assert.True(StepUntil(() => police.GetComponent<HP_obj>().HP < 100));
+        Assert.Empty(Debug.errors);
     }
 
     [Fact]
@@ -139,6 +143,9 @@ public class VehicleTests : GameTest
         Host.Step();
         Assert.False(hp.dest);
         Assert.False(hp.smoke.emit);
+        // Put back on its roof, half in the ground, it is pushed up onto it.
+        Host.Step(100);
+        Assert.InRange(car.transform.position.y, 0f, 2f);
     }
 
     [Fact]
@@ -163,11 +170,12 @@ public class VehicleTests : GameTest
         Host.Step(50);
         Assert.True(StepUntil(() => UI_element.police_obj != null));
         Assert.Equal(95, UI_element.HP_player);
-        Assert.Equal(100, hp.HP);
+        // The police car hits back at half its speed.
+        Assert.Equal(97, hp.HP);
         var wall = new GameObject("Wall").AddComponent<BoxCollider>();
         wall.transform.position = Scenes.Car.transform.position + Vector3.forward * 10f;
         Host.Step(30);
-        Assert.Equal(98, hp.HP);
+        Assert.Equal(95, hp.HP);
     }
 
     [Fact]
@@ -243,7 +251,9 @@ public class VehicleTests : GameTest
         GetIn(Scenes.Car);
         Host.Step(60);
         Wanted(4f);
-        Assert.True(StepUntil(() => Scenes.Car.GetComponent<HP_obj>().HP < 100));
+        // Its steep shots land on the car's body, which hands them to the car.
+        Host.Step(150);
+        Assert.True(Scenes.Car.GetComponent<HP_obj>().HP < 90);
         Host.Step(200);
         Assert.Empty(Debug.errors);
     }

@@ -153,9 +153,10 @@ namespace UnityEngine
         public Collider collider;
         public ContactPoint[] contacts;
 
-        public GameObject gameObject { get { return collider.gameObject; } }
+        // As in Unity, the object hit is the collider's rigidbody's, when it has one.
+        public GameObject gameObject { get { return transform.gameObject; } }
 
-        public Transform transform { get { return collider.transform; } }
+        public Transform transform { get { return collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform; } }
     }
 
     public static class Physics
@@ -256,23 +257,31 @@ namespace UnityEngine
         }
 
         // A falling body stops on the highest solid collider of another body, or none, whose top lay
-        // under the body's bottom as the step began (the boxes in solid). Landed on its side or roof,
-        // it slides and spins no more.
+        // under the body's bottom as the step began (the boxes in solid); a body that began the step
+        // sunk into a collider of none from above, less deep than it is wide there, is pushed up onto
+        // it, as in Unity. Landed on its side or roof, it slides and spins no more.
         private static void Rest(Rigidbody body, (Collider collider, Rigidbody body, Vector3 min, Vector3 max)[] solid)
         {
             var own = solid.Where(s => s.body == body).ToArray();
             if (own.Length == 0) return;
-            float bottom = own.Min(s => s.min.y) + 0.01f, floor = float.NegativeInfinity;
-            Vector3 min = Vector3.one * float.MaxValue, max = -min;
+            float floor = float.NegativeInfinity;
+            Vector3 min = Vector3.one * float.MaxValue, max = -min, from = min, to = max;
             foreach (var s in own)
             {
                 s.collider.WorldBox(out Vector3 omin, out Vector3 omax);
                 min = Vector3.Min(min, omin);
                 max = Vector3.Max(max, omax);
+                from = Vector3.Min(from, s.min);
+                to = Vector3.Max(to, s.max);
             }
             foreach (var s in solid)
-                if (s.body != body && s.max.y <= bottom && s.max.y > floor && s.min.x < max.x && min.x < s.max.x && s.min.z < max.z && min.z < s.max.z)
-                    floor = s.max.y;
+            {
+                if (s.body == body || s.max.y <= floor || s.min.x >= max.x || min.x >= s.max.x || s.min.z >= max.z || min.z >= s.max.z) continue;
+                float depth = s.max.y - from.y;
+                bool sunk = s.body == null && s.min.y < to.y
+                    && depth < Mathf.Min(Mathf.Min(s.max.x, to.x) - Mathf.Max(s.min.x, from.x), Mathf.Min(s.max.z, to.z) - Mathf.Max(s.min.z, from.z));
+                if (depth <= 0.01f || sunk) floor = s.max.y;
+            }
             if (min.y > floor) return;
             body.transform.position += Vector3.up * (floor - min.y);
             if (body.velocity.y < 0f) body.velocity = new Vector3(body.velocity.x, 0f, body.velocity.z);
