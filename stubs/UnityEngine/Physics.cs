@@ -68,6 +68,16 @@ namespace UnityEngine
             }
         }
 
+        // What a ray's hit or a collision on it names, as in Unity: its rigidbody's object when it has one.
+        internal Transform hitTransform
+        {
+            get
+            {
+                Rigidbody r = attachedRigidbody;
+                return r != null ? r.transform : transform;
+            }
+        }
+
         // Local box that the collider fills, in its object's space.
         internal virtual void LocalBox(out Vector3 center, out Vector3 size)
         {
@@ -138,7 +148,7 @@ namespace UnityEngine
 
         public Transform transform
         {
-            get { return collider == null ? null : rigidbody != null ? rigidbody.transform : collider.transform; }
+            get { return collider == null ? null : collider.hitTransform; }
         }
     }
 
@@ -153,10 +163,9 @@ namespace UnityEngine
         public Collider collider;
         public ContactPoint[] contacts;
 
-        // As in Unity, the object hit is the collider's rigidbody's, when it has one.
         public GameObject gameObject { get { return transform.gameObject; } }
 
-        public Transform transform { get { return collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform; } }
+        public Transform transform { get { return collider.hitTransform; } }
     }
 
     public static class Physics
