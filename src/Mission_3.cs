@@ -1205,7 +1205,7 @@ public class Mission_3 : MonoBehaviour {
         Time.timeScale = 0.5f;
         yield return new WaitForSeconds(1.5f);
         Time.timeScale = 1;
-        target_camera = null;
+        target_camera = target_pursuit;
 
     }
     #endregion

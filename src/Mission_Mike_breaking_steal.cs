@@ -159,7 +159,7 @@ public class Mission_Mike_breaking_steal : MonoBehaviour
             }
         }
 
-        if (scr_HP_obj)
+        if (scr_HP_obj && !isFinish)
         {
             if (scr_HP_obj.HP <= 0)
             {

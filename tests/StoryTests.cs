@@ -104,6 +104,20 @@ public class StoryTests : GameTest
         m.button_fire_mission.GetComponent<OnPointer>().OnPointerDown(null);
         Assert.True(m.falsh_player.shooting.isShooting);
         Assert.True(StepUntil(() => m.car_Enemys[0].HP <= 0));
+        // Another car picked in the tap tutorial before the camera's return stays the camera's target.
+        GameObject other = Scenes.BuildCar("Car_enemy_1", m.car_Enemys[0].transform.position + new Vector3(8f, 0f, 0f));
+        Placeholders.Fill(other);
+        other.SetActive(true);
+        Host.Step();
+        m.SendMessage("Take_message", "active_hand");
+        Input.mousePosition = Camera.main.WorldToScreenPoint(other.transform.position);
+        Host.PressKey(KeyCode.Mouse0);
+        Host.Step();
+        m.button_fire_mission.GetComponent<OnPointer>().OnPointerDown(null);
+        Assert.Equal(21, m.step_Mission);
+        Debug.errors.Clear();
+        Seconds(2f);
+        Assert.Empty(Debug.errors);
         Assert.True(StepUntil(() => m.step_Mission == 26, 20));
         Assert.True(StepUntil(() => !m));
         Assert.Equal(700, PlayerPrefs.GetInt("pl_m"));
@@ -418,6 +432,11 @@ public class StoryTests : GameTest
         Scenes.Story.car_Mike.GetComponent<HP_obj>().HP = 0;
         Host.Step(150);
         Assert.Equal("Mission fail", WastedText);
+        // The fail runs once: its panel, once hidden by its clip, stays hidden.
+        GameObject panel = Scenes.MainCamera.GetComponent<UI_element>().Wasted_Panel;
+        Assert.True(StepUntil(() => !panel.activeSelf));
+        Host.Step(5);
+        Assert.False(panel.activeSelf);
         Assert.Equal(3, PlayerPrefs.GetInt("new_Mission"));
         Assert.Equal(0, PlayerPrefs.GetInt("pl_m"));
         Assert.True(Scenes.Story.GetComponent<Collider>().enabled);
