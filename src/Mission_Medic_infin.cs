@@ -73,6 +73,7 @@ public class Mission_Medic_infin : MonoBehaviour
 			if (_HP_obj.HP<=0)
 			{
 				End_Mission();
+				return;
 			}
 
 			//Проигрыш, если время истекло
@@ -80,6 +81,7 @@ public class Mission_Medic_infin : MonoBehaviour
 			{
 				scr_Mission_Controller.add_Message(0,2,0);
 				End_Mission ();
+				return;
 			}
 
 			if (Add_Timer>0f)

@@ -24,6 +24,7 @@ public class Mission_Message{
 	[HideInInspector]public Text text_message;
 	[HideInInspector]public Text text_talking;
 	[HideInInspector]public Mission_Controller scr_Mission_Controller;
+	IEnumerator fade_text, fade_talking;
 	public void SendMessage_text(bool isFinish, MonoBehaviour t_MonoBehaviour, int t_money, bool isTalk){
 		if (!text_talking) {
 			text_talking = Camera.main.GetComponent<UI_element> ().text_briefing;
@@ -49,12 +50,12 @@ public class Mission_Message{
 					}
 				}
 				if(isTalk){
-					t_MonoBehaviour.StopCoroutine("CrossFadeAlpha_talking_text");
-					t_MonoBehaviour.StartCoroutine(CrossFadeAlpha_talking_text());
+					if(fade_talking != null) t_MonoBehaviour.StopCoroutine(fade_talking);
+					t_MonoBehaviour.StartCoroutine(fade_talking = CrossFadeAlpha_talking_text());
 				}
 				else{
-					t_MonoBehaviour.StopCoroutine("CrossFadeAlpha_text");
-					t_MonoBehaviour.StartCoroutine(CrossFadeAlpha_text());
+					if(fade_text != null) t_MonoBehaviour.StopCoroutine(fade_text);
+					t_MonoBehaviour.StartCoroutine(fade_text = CrossFadeAlpha_text());
 				}
 			}
 			else{
@@ -68,12 +69,12 @@ public class Mission_Message{
 					}
 				}
 				if(isTalk){
-					t_MonoBehaviour.StopCoroutine("CrossFadeAlpha_talking_text");
-					t_MonoBehaviour.StartCoroutine(CrossFadeAlpha_talking_text());
+					if(fade_talking != null) t_MonoBehaviour.StopCoroutine(fade_talking);
+					t_MonoBehaviour.StartCoroutine(fade_talking = CrossFadeAlpha_talking_text());
 				}
 				else{
-					t_MonoBehaviour.StopCoroutine("CrossFadeAlpha_text");
-					t_MonoBehaviour.StartCoroutine(CrossFadeAlpha_text());
+					if(fade_text != null) t_MonoBehaviour.StopCoroutine(fade_text);
+					t_MonoBehaviour.StartCoroutine(fade_text = CrossFadeAlpha_text());
 				}
 			}
 		}

@@ -114,8 +114,8 @@ public class Mission_Taxi_infin : MonoBehaviour
     {
         temp_timer = Vector3.Distance(First_point.transform.position,Last_point.transform.position);
         if(Fares <= 2){ time_multipler = 8; }
-        if(2 < Fares & Fares >= 3){ time_multipler = 9.3f; }
-        if(3 < Fares & Fares >= 5){ time_multipler = 9.8f; }
+        if(2 < Fares & Fares <= 3){ time_multipler = 9.3f; }
+        if(3 < Fares & Fares <= 5){ time_multipler = 9.8f; }
         if(5 < Fares){time_multipler = 11 + (Fares/25); }
 
         temp_timer /= time_multipler;
@@ -266,6 +266,7 @@ public class Mission_Taxi_infin : MonoBehaviour
                     RandomValue = Random.Range(0,RadarTarget_1.Length);
                     while (RandomValue == old_RandomValue){ RandomValue = Random.Range(0,RadarTarget_1.Length); }
                 }
+                RandomValue = Random.Range(0,RadarTarget_1.Length);
                 Last_point=RadarTarget_1[RandomValue].gameObject;
                 Last_point.SetActive(true);
                 RadarTarget_1[RandomValue].enabled = true;

@@ -133,6 +133,18 @@ public class MissionTests : GameTest
         Assert.Equal(money + (int)(t * 0.2f * 2), Money);
         Assert.Equal(Localization.mission_task[3], ui.text_message.text);
         Assert.Equal(Localization.mission_task[2] + 2, mc.Text_Taxi_Fares.text);
+        // Sector 1's drop-off is drawn from its own points, not tied to the pickup's index there.
+        RadarTarget[][] sectors = { taxi.RadarTarget_1, taxi.RadarTarget_2, taxi.RadarTarget_3, taxi.RadarTarget_4, taxi.RadarTarget_5, taxi.RadarTarget_6 };
+        bool free = false;
+        for (int k = 0; k < 40 && !free; k++)
+        {
+            int at = sectors.Max(a => Array.IndexOf(a, taxi.First_point.GetComponent<RadarTarget>()));
+            Put(Scenes.CarTaxi, taxi.First_point.transform.position);
+            int to = Array.IndexOf(taxi.RadarTarget_1, taxi.Last_point.GetComponent<RadarTarget>());
+            free = to >= 0 && to != at;
+            Put(Scenes.CarTaxi, taxi.Last_point.transform.position);
+        }
+        Assert.True(free);
     }
 
     private Mission_Pizza_infin StartPizza(bool skip = true)
@@ -200,6 +212,13 @@ public class MissionTests : GameTest
         Assert.False(medic.isMission || mc.isAnyMission);
         Assert.Equal(Localization.mission_task[5], ui.text_message.text);
         Assert.DoesNotContain(medic.Waypoints, w => w.gameObject.activeSelf);
+        // Out and in again, the next ambulance job shows its patient and runs its timer.
+        ui.button_USE.onClick.Invoke();
+        GetIn(Scenes.CarMedic);
+        mc.Button_Briefing_Stop();
+        Host.Step(2);
+        Assert.Single(medic.Waypoints, w => w.gameObject.activeSelf);
+        Assert.True(mc.UI_info_infinity_missions.activeSelf);
     }
 
     [Fact]
@@ -326,6 +345,14 @@ public class MissionTests : GameTest
         var localized = new Mission_Message { isLocalize_complete = true, id_message_text = new[] { 7 }, test_message_text = new string[0] };
         localized.SendMessage_text(false, mc, 0, false);
         Assert.Equal(Localization.mission_text[7], ui.text_message.text);
+        // A line sent again 3 s later shows its own 5.1 s: the earlier fade no longer cuts it short.
+        lines.SendMessage_text(false, mc, 0, true);
+        Seconds(3f);
+        lines.SendMessage_text(false, mc, 0, true);
+        localized.SendMessage_text(false, mc, 0, false);
+        Seconds(2.7f);
+        Assert.Equal(1f, ui.text_message.canvasAlpha);
+        Assert.True(ui.text_briefing.gameObject.activeSelf);
         localized.SendMessage_text(true, mc, 100, false);
         Assert.Equal(Localization.mission_if[1], ui.text_message.text);
     }
