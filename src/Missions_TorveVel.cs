@@ -369,14 +369,18 @@ public class Missions_TorveVel : MonoBehaviour {
 					Message();
 					break;
 				// Step 2, reached by entering the car, moves the marker from the car to the box
-				// site's enter point. Level 8 turns the stored 3 into 8 and follows waypoints
-				// instead.
+				// site's enter point. Level 8 loads no box site, turns the stored 3 into 8 and
+				// follows waypoints instead.
 				case 2:
-					temp_EnterPoint.SetActive(true);
+					if (temp_EnterPoint)
+						temp_EnterPoint.SetActive(true);
                     temp_CarArrow.SetActive(false);                   
                     RadarTarget_car.enabled = false;                   
-                    RadarTarget_enterPoint.enabled = true;
-					temp_EnterPoint.SetActive(true);
+					if (temp_EnterPoint)
+					{
+						RadarTarget_enterPoint.enabled = true;
+						temp_EnterPoint.SetActive(true);
+					}
 					Mission_Steal_State = 3;
 					ChangeMissions();
 					Message();
@@ -812,8 +816,8 @@ public class Missions_TorveVel : MonoBehaviour {
                 }
                 break;
             case 8:
-                // Level 8 runs its setup whenever the state is 0, whether or not a mission is
-                // running, and moves 0 to 1 in the same call.
+                // Level 8 runs its setup whenever the state is 0, and moves 0 to 1 only once a
+                // mission is running, so that Start_Mission loads its prefabs in state 0 first.
                 if (Mission_Steal_State == 0)
                 {
                     Load_Car_obj = true;
@@ -822,7 +826,7 @@ public class Missions_TorveVel : MonoBehaviour {
                     temp_Car_Name = "Car_1";
                     temp_Name_Waypoints = "Car_Waypoint";
                 }
-                if (Mission_Steal_State == 0)
+                if (Mission_Steal_State == 0 && isMission)
                 {
                     Mission_Steal_State = 1;
                 }
