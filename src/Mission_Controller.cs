@@ -132,7 +132,7 @@ public class Mission_Controller : MonoBehaviour {
 		scr_Mission_Taxi_infin = GetComponent<Mission_Taxi_infin>();
 		scr_Missions_TorveVel = GetComponent<Missions_TorveVel>();
 
-		if (!Text_Message.gameObject.activeSelf)
+		if (Text_Message.gameObject.activeSelf)
 			Text_Message.gameObject.SetActive(false);
 
 		if (Text_Briefing.gameObject.activeSelf)
@@ -402,7 +402,7 @@ public class Mission_Controller : MonoBehaviour {
 			if (briefing_Length > 0) {
 				Text_Briefing.text = text_Briefing [text_Briefing.Length - briefing_Length];
 				briefing_Length--;
-				StartCoroutine (Briefing_SwitchText (15.0f));
+				StartCoroutine ("Briefing_SwitchText", 15.0f);
 				Text_Briefing.gameObject.SetActive (true);
 			} else {
 				isBriefing = false;
@@ -783,8 +783,8 @@ public class Mission_Controller : MonoBehaviour {
 		UI_info_Taxi_missions.SetActive (isEnable);
 
 		if (isEnable) {
-			if(Text_Taxi_Time.gameObject.activeSelf)
-				Text_Infin_addTime.gameObject.SetActive(false);
+			if(!Text_Taxi_Time.gameObject.activeSelf)
+				Text_Taxi_Time.gameObject.SetActive(true);
 			Text_Taxi_Money.CrossFadeAlpha (0, 0, false);
 		}
 	}	// Информационная панель в миссии на такси
