@@ -96,7 +96,10 @@ public class Bandit : MonoBehaviour
         my_transform = transform;
 
         capsuleCollider = GetComponent<CapsuleCollider>();
-        pos_Start = my_transform;
+        pos_Start = new GameObject(name + "_start").transform;// a fixed point where the bot began
+        pos_Start.parent = my_transform.parent;
+        pos_Start.position = my_transform.position;
+        pos_Start.rotation = my_transform.rotation;
         Load_weapon();
 
         StartCoroutine("find_Player");// таймер на поиск игрока, чтоб скрипт игрока успел создаться
@@ -129,14 +132,15 @@ public class Bandit : MonoBehaviour
             }
         }
 
+        // The one-handed guns (id_weapon 1) are held as the Glock, the others (2) as the AK.
         string select_weapon = string.Empty;
 
-        if (cur_weapon == WeaponSystemSetup.Weapon_Slots.HANDGUN)
+        if (id_weapon == 1)
         {
             select_weapon = "Prefabs/Weapons/Glock18";
         }
 
-        if (cur_weapon == WeaponSystemSetup.Weapon_Slots.RIFLE)
+        if (id_weapon == 2)
         {
             select_weapon = "Prefabs/Weapons/AK47";
         }
@@ -597,6 +601,10 @@ public class Bandit : MonoBehaviour
 
     void ApplyDamage(float damage)
     {
+        if (dead)// the dead body takes no more hits
+        {
+            return;
+        }
         isAgressive = true;
         action = Action_States.Attack;
 

@@ -11,11 +11,12 @@ public class RoomTests : GameTest
     private UI_element ui;
     private Bandit bandit;
 
-    private void Load(WeaponSystemSetup.Weapon_Slots weapon = WeaponSystemSetup.Weapon_Slots.HANDGUN)
+    private void Load(WeaponSystemSetup.Weapon_Slots weapon = WeaponSystemSetup.Weapon_Slots.HANDGUN, bool patrol = true)
     {
         Host.LoadLevel("testlevel");
         bandit = GameObject.Find("Bandit").GetComponent<Bandit>();
         bandit.cur_weapon = weapon;
+        if (!patrol) bandit.patrol.patrol_points = new Patrol.Patrol_point[0];
         Host.Step(30);
         player = GameObject.Find("Local_Player");
         ui = Find<UI_element>();
@@ -102,6 +103,9 @@ public class RoomTests : GameTest
 
         bandit.SendMessage("ApplyDamage", 100f);
         Assert.Equal("dead", bandit.animator.state);
+        bandit.SendMessage("ApplyDamage", 99f);
+        Assert.Equal("dead", bandit.animator.state);
+        Assert.Single(Host.Objects, g => g.name == "Loot_Money(Clone)");
         GameObject loot = GameObject.Find("Loot_Money(Clone)");
         player.transform.position = loot.transform.position;
         Host.Step(2);
@@ -111,6 +115,31 @@ public class RoomTests : GameTest
         Assert.Equal(80, UI_element.HP_player);
         Seconds(8f);
         Assert.False(bandit.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void L18_ABanditWithoutPatrolGoesBackToWhereItBegan()
+    {
+        Load(WeaponSystemSetup.Weapon_Slots.UNARMED, false);
+        Vector3 start = bandit.transform.position;
+        FaceBandit(4f);
+        bandit.SendMessage("ApplyDamage", 10f);
+        Assert.True(StepUntil(() => UI_element.HP_player < 100));
+        player.transform.position = start + Vector3.right * 20f;
+        Assert.True(StepUntil(() => bandit.action == Bandit.Action_States.Idle));
+        Assert.True(Vector3.Distance(bandit.transform.position, start) < 0.6f);
+    }
+
+    [Theory]
+    [InlineData(WeaponSystemSetup.Weapon_Slots.SUBMACHINEGUN, "Glock18(Clone)")]
+    [InlineData(WeaponSystemSetup.Weapon_Slots.SHOTGUN, "AK47(Clone)")]
+    public void L18_ABanditWithAnotherGunHoldsOneOfItsKindAndShoots(WeaponSystemSetup.Weapon_Slots weapon, string gun)
+    {
+        Load(weapon);
+        Assert.NotNull(bandit.shooting.weapon_bone.Find(gun));
+        FaceBandit(3f);
+        bandit.SendMessage("ApplyDamage", 10f);
+        Assert.True(StepUntil(() => UI_element.HP_player < 100));
     }
 
     [Fact]
