@@ -1,6 +1,7 @@
 /*
  * Runs a five-step daily reward streak and keeps its state in PlayerPrefs: "rewardsLvl" holds the
- * next step and "prevTime" holds the in-year second count from when the last reward was taken.
+ * next step and "prevTime" holds the in-year second count from when the last reward was taken
+ * (counted back from the year's start once a new year has begun).
  * Start fills the prize table and starts a web request. When the request finishes, UpdateDate
  * reads the device clock and compares the time since the last claim with the configured interval.
  * It then shows the take button, resets the streak, or starts a countdown. While the countdown
@@ -241,6 +242,13 @@ public class DailyRewards : MonoBehaviour
             else
             {
                 prevTime = PlayerPrefs.GetInt("prevTime");
+                // A claim later in the year than now was made last year: count it back from this
+                // year's start, so the elapsed time goes on across the new year.
+                if (prevTime > curTime)
+                {
+                    prevTime -= (DateTime.IsLeapYear(years - 1) ? 366 : 365) * 24 * 60 * 60;
+                    PlayerPrefs.SetInt("prevTime", prevTime);
+                }
                 test = curTime - prevTime;
                 // With timeDif 86400, an elapsed time of 90000 falls in the claim window and keeps
                 // the saved step. More than 172800 resets the streak to 0. Anything below 86400

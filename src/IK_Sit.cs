@@ -1,6 +1,7 @@
 /*
  * While use_IK_Sit is set, pins a seated character's hands and feet to fixed points in this
- * object's local space, converting them to world positions on every physics step.
+ * object's local space, converting them to world positions in each IK pass of the Animator (the
+ * engine takes IK goals only from OnAnimatorIK).
  */
 using UnityEngine;
 
@@ -23,7 +24,7 @@ public class IK_Sit : MonoBehaviour
 		Pos_LF = new Vector3(-0.14f, 0.7f, 0.6f);
 	}
 	
-	public void  FixedUpdate()
+	public void OnAnimatorIK()
 	{
 		if(use_IK_Sit) {
 		

@@ -189,6 +189,8 @@ public class Radar : MonoBehaviour {
             // change only the alpha.
             Color color;
             RadarTarget Cops_find = enemyTargets[i].GetComponent<RadarTarget>();
+            // A target without a RadarTarget keeps the colours its pair was given in createEnemieArows.
+            if (Cops_find == null) continue;
             color = borders[i].GetComponent<SpriteRenderer>().material.color;
             // A disabled RadarTarget keeps its pair but makes both fully transparent.
             if (!Cops_find.enabled) {

@@ -50,6 +50,7 @@ public class select_control : MonoBehaviour {
 			{
 				UI_element.HP_player = 0;
 				GetOut ();
+				state_USE = 0;
 				return;
 			}
 

@@ -451,6 +451,10 @@ public class LevelTests : LevelTest
         Assert.Equal(0, UI_element.HP_player);
         Assert.True(ui.Wasted_Panel.activeSelf);
         Assert.Empty(Debug.errors);
+        // USE by another car later gets in, not out.
+        select.control_object = GameObject.Find("Car_taxi");
+        select.button_USE();
+        Assert.Equal(select.control_object.transform, player.transform.parent);
     }
 
     [Fact]
@@ -497,5 +501,22 @@ public class LevelTests : LevelTest
         Assert.DoesNotContain(marker, radar.enemyTargets);
         Assert.Equal(radar.enemyTargets.Count, radar.target.Count);
         Assert.Equal(radar.enemyTargets.Count, radar.borders.Count);
+    }
+
+    [Fact]
+    public void L19_ATargetWithoutRadarTargetIsShownAndTheRadarFollows()
+    {
+        Host.LoadLevel("testlevel");
+        var plain = new GameObject("Plain");
+        plain.transform.position = new Vector3(10f, 0f, 0f);
+        Radar radar = Find<UI_element>().radar;
+        radar.enemyTargets.Add(plain);
+        Host.Step(30);
+        player = Find<GTA_Controller>();
+        player.transform.position = new Vector3(3f, 0f, 5f);
+        Host.Step(2);
+        Near(new Vector3(10f, 1f, 0f), radar.target[0].transform.position);
+        Assert.Equal(Color.red, radar.target[0].GetComponent<SpriteRenderer>().material.color);
+        Assert.Equal(3f, radar.transform.position.x, 3);
     }
 }

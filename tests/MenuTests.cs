@@ -170,6 +170,11 @@ public class MenuTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("rewardsLvl"));
         Assert.False(rewards.Button_Take.activeSelf);
         Assert.Matches(@"^2[34]:\d\d:\d\d$", rewards.CloseText.text);
+        // Claimed 30 hours ago, in the year before: the next reward is due.
+        int lastYear = System.DateTime.IsLeapYear(System.DateTime.Now.Year - 1) ? 366 : 365;
+        PlayerPrefs.SetInt("prevTime", rewards.curTime + lastYear * 86400 - 30 * 3600);
+        rewards.UpdateDate();
+        Assert.True(rewards.Button_Take.activeSelf);
     }
 
     [Fact]
