@@ -179,6 +179,7 @@ public class UI_element : MonoBehaviour {
 			intrnetAn = true;
 			button_free_money.gameObject.SetActive(true);
 		}
+		www.Dispose();
 	}
 	
 	void Update () {

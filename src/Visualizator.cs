@@ -31,6 +31,7 @@ public class Visualizer : MonoBehaviour
 	{
 		foreach (VisualElement visualElement in this.visualElements)
 		{
+			if (visualElement.segment == null) continue;
 			Gizmos.color = visualElement.color;
 			Gizmos.DrawSphere(visualElement.segment.position, visualElement.size);
 		}

@@ -87,6 +87,7 @@ public class Warp_Room : MonoBehaviour
 			if(other.gameObject.tag == "Player")
 			{               
 				player = other.gameObject;
+				StopCoroutine("Warp_in_time");
 				StartCoroutine("Warp_in_time",0.3f);
 				warp_Animator.Play ("Locate");
 			}

@@ -250,5 +250,7 @@ namespace UnityEngine
         public int bytesDownloaded { get { return task.IsCompletedSuccessfully ? task.Result.Length : 0; } }
 
         public string text { get { return task.IsCompletedSuccessfully ? System.Text.Encoding.UTF8.GetString(task.Result) : ""; } }
+
+        public void Dispose() { }
     }
 }
