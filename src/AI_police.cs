@@ -80,7 +80,7 @@ public class AI_police : MonoBehaviour {
 	}
 	//===============================================================
 	void UpdateSpeed(out float carSpeed){		
-		carSpeed=!attak ? body.velocity.z : 0;
+		carSpeed=!attak ? body.velocity.magnitude : 0;
 	}
 	void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown) {
 		speed = Mathf.Clamp01(throttle - brake);
@@ -279,6 +279,7 @@ public class AI_police : MonoBehaviour {
 		myTransform.rotation=Quaternion.Euler(0,0,0);		
 		anim.applyRootMotion=false;
 		HP_enemy=100;
+		temp_hp=HP_enemy;
 	}
 	
 	

@@ -178,7 +178,10 @@ public class CarControl: MonoBehaviour {
 							}
 						}
 					}
-					else if(search_target) {
+					// Once unwanted, a car whose AI the chase took (chasing, or parked by its officer or
+					// after the player ran off) gets it back; a car the player just left waits for
+					// the upSideAI branch below.
+					else if(!trafficAI.enabled && !upSideAI) {
 						rigidbody.centerOfMass = new Vector3(COM.localPosition.x, COM.localPosition.y, COM.localPosition.z);
 						trafficAI.enabled = true;
 						trafficAI.OnUpdateAI += OnAIUpdate;
@@ -314,6 +317,7 @@ public class CarControl: MonoBehaviour {
 				Wheel_coll[1].motorTorque = 0f;
 				myTransform.position = resp.position;
 				crit_dist = false;
+				upSideAI = false;
 				crashed = false;
 			}
 		}
@@ -374,7 +378,7 @@ public class CarControl: MonoBehaviour {
 	/// steering zone resets steering to 0.
 	/// </summary>
 	void Multitach_control() {
-		if(Application.platform == RuntimePlatform.IPhonePlayer) {
+		if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android) {
 			motorInput = 0;
 			if(Input.touchCount > 0) {
 				for (int i = 0; i < Input.touchCount; ++i) {

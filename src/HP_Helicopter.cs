@@ -75,8 +75,8 @@ public class HP_Helicopter : MonoBehaviour {
 
     void ApplyDamage(float damage)
     {
-        // The first hit at indicator level 0 sets the level to 1.1; later hits add 0.05 each. A
-        // kill adds a further 1.1.
+        // The first hit at indicator level 0 sets the level to 1.1; later hits add 0.05 each. The
+        // hit that takes HP to 0 adds a further 1.1; hits on the falling wreck add no more.
         if (UI_element.indicator_cop_level == 0)
         {
             UI_element.cop_level = 1.1f;
@@ -91,7 +91,7 @@ public class HP_Helicopter : MonoBehaviour {
 
         HP -= (int)damage;
         Debug.Log("Hit");
-        if (HP <= 0)
+        if (HP <= 0 && HP + (int)damage > 0)
         {
             _Helicopter_Controll.Helicopter_Falling();
             UI_element.cop_level += 1.1f;

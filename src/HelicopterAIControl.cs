@@ -152,8 +152,9 @@ public class HelicopterAIControl : MonoBehaviour
     void OnDisable()
     {
         // Stopping by name works because Attack always starts the coroutine by name. This ends the
-        // fire loop while the component is disabled.
+        // fire loop while the component is disabled; Ax re-arms it for when it is enabled again.
         StopCoroutine("Attack_");
+        Ax = true;
     }
 
     private void Update()
@@ -180,9 +181,11 @@ public class HelicopterAIControl : MonoBehaviour
                 if (distTarget <= attack_dist)
                 {
                     // Starts the attack on the first frame in range. Az is false, so this first
-                    // call only schedules the first shot.
+                    // call only schedules the first shot; a wait left from the last time in range
+                    // is stopped, so only one fire loop runs.
                     if (Ax)
                     {
+                        StopCoroutine("Attack_");
                         Ax = false;
                         Ay = true;
                         Az = false;
@@ -201,8 +204,13 @@ public class HelicopterAIControl : MonoBehaviour
 
 
             }
-
-
+            else
+            {
+                // With no target the loop stops as out of range.
+                Ax = true;
+                Ay = false;
+                Az = false;
+            }
 
 
 

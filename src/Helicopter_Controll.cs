@@ -155,7 +155,8 @@ public class Helicopter_Controll : MonoBehaviour {
 
 		yield return new WaitForSeconds(time);
 
-		// This only spawns again if the wanted level is still 4 or more.
+		// It spawns again once the wanted level is 4 or more; Update stops this wait at level 0.
+		while (UI_element.indicator_cop_level < 4) yield return null;
 		CopLevel ();
 	}
 

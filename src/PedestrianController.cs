@@ -70,7 +70,7 @@ public class PedestrianController : MonoBehaviour
         else
         {
             // A kinematic body with a trigger collider lies still and stops blocking other bodies.
-            // drop_false restores all three settings.
+            // drop_false restores all three settings (the physics only if it is still alive).
             this.body.useGravity = false;
             this.body.isKinematic = true;
             ((Collider)base.transform.GetComponent<CapsuleCollider>()).isTrigger = true;
@@ -123,8 +123,12 @@ public class PedestrianController : MonoBehaviour
     private IEnumerator drop_false()
     {
         yield return new WaitForSeconds(3.5f);
-        this.body.useGravity = true;
-        this.body.isKinematic = false;
+        // A body that died meanwhile stays still until dead_enmy moves it.
+        if (this.HP_enemy > 0f)
+        {
+            this.body.useGravity = true;
+            this.body.isKinematic = false;
+        }
         ((Collider)base.transform.GetComponent<CapsuleCollider>()).isTrigger = false;
         this.drop = false;
     }
@@ -200,7 +204,6 @@ public class PedestrianController : MonoBehaviour
 
     private void UpdateSpeed(out float carSpeed)
     {
-        // Reports the world-space velocity along z, not the speed along the pedestrian's facing.
-        carSpeed = this.body.velocity.z;
+        carSpeed = this.body.velocity.magnitude;
     }
 }

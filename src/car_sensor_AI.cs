@@ -118,6 +118,8 @@ public class car_sensor_AI : MonoBehaviour {
 	void Sensors ()
 	{
 		float avoidSensitive = 0f;
+		// The distance of the nearest hit that flags a sensor.
+		float nearest = sensorLength;
 		Vector3 sensorStarPos;
 		// Two forward rays fanned frontSensorsAngle degrees to either side about the car's up
 		// axis: the first leans right and is used by the right sensor, the second leans left.
@@ -162,6 +164,7 @@ public class car_sensor_AI : MonoBehaviour {
 				// 1.25 and an angled one 0.75.
 				avoidSensitive -= 1.25f;
 				inSector = true;
+				nearest = Mathf.Min(nearest, hit.distance);
 				Debug.DrawLine(sensorStarPos, hit.point, Color.white);
 			}
 		}
@@ -171,6 +174,7 @@ public class car_sensor_AI : MonoBehaviour {
 			{
 				avoidSensitive -= 0.75f;
 				inSector = true;
+				nearest = Mathf.Min(nearest, hit.distance);
 				Debug.DrawLine(sensorStarPos, hit.point, Color.white);
 			}
 		}
@@ -186,6 +190,7 @@ public class car_sensor_AI : MonoBehaviour {
 			{
 				avoidSensitive += 1.25f;
 				inSector = true;
+				nearest = Mathf.Min(nearest, hit.distance);
 				Debug.DrawLine(sensorStarPos, hit.point, Color.white);
 			}
 		}
@@ -195,6 +200,7 @@ public class car_sensor_AI : MonoBehaviour {
 			{
 				avoidSensitive += 0.75f;
 				inSector = true;
+				nearest = Mathf.Min(nearest, hit.distance);
 				Debug.DrawLine(sensorStarPos, hit.point, Color.white);
 			}
 		}
@@ -206,6 +212,7 @@ public class car_sensor_AI : MonoBehaviour {
 			{
 				avoidSensitive -= 0.75f;
 				inSector = true;
+				nearest = Mathf.Min(nearest, hit.distance);
 				Debug.DrawLine(transform.position, hit.point, Color.white);
 			}
 		}
@@ -215,6 +222,7 @@ public class car_sensor_AI : MonoBehaviour {
 			{
 				avoidSensitive += 0.75f;
 				inSector = true;
+				nearest = Mathf.Min(nearest, hit.distance);
 				Debug.DrawLine(transform.position, hit.point, Color.white);
 			}
 		}
@@ -238,15 +246,15 @@ public class car_sensor_AI : MonoBehaviour {
 						avoidSensitive = -1.25f;
 						inSector = true;
 					}
+					nearest = Mathf.Min(nearest, hit.distance);
 					Debug.DrawLine(sensorStarPos, hit.point, Color.white);
 				}
 			}
 		}
 
 
-		// hit.distance comes from the last raycast made above. A contact under 2 units, at a speed
-		// under 2, with a flagged sensor starts the 2-second reverse.
-		if(hit.distance < 2 & CarControl_scr.Speed < 2 & inSector)
+		// A flagged obstacle under 2 units away, at a speed under 2, starts the 2-second reverse.
+		if(nearest < 2 & CarControl_scr.Speed < 2 & inSector)
 		{
 			reverse = true;
 		}

@@ -77,16 +77,16 @@ public class flashers : MonoBehaviour {
                 sound_Siren.Stop();
             }
 
-			// The timer differs from 0.3 only after flashing has counted it down, so the lights
-			// are switched off once and then left alone.
-			if(timer_select != 0.3f)
+			// Flashing keeps the timer above 0, so the lights are switched off once and then
+			// left alone with the timer at 0 (the next pursuit shows its first light at once).
+			if(timer_select != 0f)
 			{
 				for (int i = 0; i < flashers_White.Length; i++) 
 				{
 					flashers_White[i].SetActive(false);
 					flashers_red[i].SetActive(false);
 				}
-				timer_select = 0.3f;
+				timer_select = 0f;
 			}
 		}
 	}

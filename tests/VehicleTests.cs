@@ -1,5 +1,6 @@
 // The level's vehicle and street jobs, L11 to L17: driving, traffic, police, car damage, police on
 // foot, the helicopter and pedestrians, through the scripts as the "testlevel" scene joins them.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -92,6 +93,25 @@ public class VehicleTests : GameTest
         Host.Step(200);
         Assert.True(police.Speed > 80f);
         Assert.True(Vector3.Distance(police.transform.position, Scenes.Car.transform.position) < 40f);
+        // Wrecked on the frame after a swap, it puts its lights out.
+        Assert.True(StepUntil(() => lights.flashers_White[0].activeSelf));
+        Assert.True(StepUntil(() => lights.flashers_red[0].activeSelf));
+        police.SendMessage("ApplyDamage", 100f);
+        Host.Step(2);
+        Assert.False(lights.flashers_red[0].activeSelf);
+    }
+
+    [Fact]
+    public void PoliceCarSetsOffPastAnObstacleTenMetresAhead()
+    {
+        Load();
+        CarControl police = Car("Car_police");
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        wall.transform.position = police.transform.position + new Vector3(1.5f, 0.5f, 12f);
+        Scenes.Player.transform.position = new Vector3(0f, 0f, 75f);
+        Wanted(2f);
+        Host.Step(30);
+        Assert.True(police.search_target && police.Speed > 10f);
     }
 
     [Fact]
@@ -107,6 +127,10 @@ public class VehicleTests : GameTest
         Assert.True(StepUntil(() => UI_element.HP_player < 100));
         Assert.Null(police.Police_Human_Pref.parent);
         Assert.True(police.GetComponentsInChildren<flashers>(true)[0].flashers_White.All(f => !f.activeSelf));
+        // Unwanted again, it takes its AI back.
+        Wanted(0f);
+        Host.Step();
+        Assert.True(police.GetComponent<TSTrafficAI>().enabled);
         // In the police car, the officer's shots hit its body, which hands them to the car.
         GetIn(police.gameObject);
         Assert.True(StepUntil(() => police.GetComponent<HP_obj>().HP < 100));
@@ -237,11 +261,44 @@ public class VehicleTests : GameTest
         Assert.False(heli.GetComponent<HelicopterController>().enabled);
         Assert.False(heli.GetComponent<HP_Helicopter>().Rotor_Main.activeSelf);
         Assert.InRange(UI_element.cop_level, 5.1f, 5.3f);
+        heli.SendMessage("ApplyDamage", 10f);
+        Assert.InRange(UI_element.cop_level, 5.1f, 5.3f);
         Host.Step(200);
         Assert.False(heli.activeSelf);
         Assert.True(StepUntil(() => heli.activeSelf, 30));
         Assert.Equal(100, heli.GetComponent<HP_Helicopter>().HP);
         Assert.True(heli.GetComponent<HelicopterAIControl>().enabled);
+        // Shot down again, with the level under 4 when its wait ends, it comes back at 4.
+        heli.SendMessage("ApplyDamage", 100f);
+        Wanted(2f);
+        Seconds(25f);
+        Wanted(4f);
+        Assert.True(heli.activeSelf);
+    }
+
+    [Fact]
+    public void HelicopterKeepsOneFireLoopAndStopsWithoutATarget()
+    {
+        Load();
+        Host.Step(60);
+        Wanted(4f);
+        Host.Step(100);
+        // Out of range and back within a wait between shots.
+        Scenes.Player.transform.position += Vector3.forward * 100f;
+        Host.Step();
+        Scenes.Player.transform.position -= Vector3.forward * 100f;
+        var shots = new List<float>();
+        var seen = new HashSet<GameObject>();
+        for (int i = 0; i < 150; i++)
+        {
+            Host.Step();
+            foreach (GameObject t in Host.Objects.Where(g => g.name == "Trail(Clone)" && g.transform.position.y > 10f).ToArray())
+                if (seen.Add(t)) shots.Add(Time.time);
+        }
+        Assert.All(shots.Zip(shots.Skip(1), (a, b) => b - a), gap => Assert.True(gap > 0.29f));
+        Obj("Helicopter(Clone)").GetComponent<HelicopterAIControl>().target = null;
+        Host.Step(300);
+        Assert.Empty(Debug.errors);
     }
 
     [Fact]
@@ -324,6 +381,11 @@ public class VehicleTests : GameTest
         man.SendMessage("ApplyDamage", 20f);
         Assert.False(man.GetComponent<CapsuleCollider>().isTrigger);
         Assert.Equal(65f, man.GetComponent<PedestrianController>().HP_enemy);
+        // Killed while down, the body keeps still past the knockdown's end.
+        man.SendMessage("ApplyDamage", 99f);
+        man.SendMessage("ApplyDamage", 50f);
+        Host.Step(200);
+        Assert.True(man.GetComponent<Rigidbody>().isKinematic);
     }
 
     [Fact]
