@@ -519,7 +519,7 @@ public class UI_element : MonoBehaviour {
 	void Bloods () {
 		//если игрока ударили - показываем кровь
 		if (HP_player_temp > HP_player) {
-			image_blood.CrossFadeAlpha((1 - Mathf.InverseLerp(0, 100, (float)HP_player)) * 2, 0, false);
+			image_blood.CrossFadeAlpha((1 - Mathf.InverseLerp(0, 100, HP_player)) * 2, 0, false);
 			image_blood.CrossFadeAlpha(0, 1, false);
 			Source_sound.clip = clip_hit[Random.Range(0, clip_hit.Length)];
 			Source_sound.Play();
