@@ -15,7 +15,7 @@ using UnityEngine.UI;
 
 public class UI_Menu : MonoBehaviour
 {
-    public UI_Menu.MenuState menuState;
+    public MenuState menuState;
 
     public NetworkController _nc;
 
@@ -144,82 +144,78 @@ public class UI_Menu : MonoBehaviour
 
     public AudioClip UI_Off;
 
-    public UI_Menu()
-    {
-    }
-
     private void Start()
     {
         AdmobAd.Instance().LoadBannerAd(AdmobAd.BannerAdType.SmartBanner, AdmobAd.AdLayout.BottomLeft);
         AdmobAd.Instance().LoadInterstitialAd(true);
-        this._nc = UnityEngine.Object.FindObjectOfType(typeof(NetworkController)) as NetworkController;
-        this.button_click = false;
+        _nc = FindObjectOfType(typeof(NetworkController)) as NetworkController;
+        button_click = false;
         // Id 0 copies the saved Sound flag into the toggle and the listener before any menu sound
         // plays.
-        this.Switch_Options(0);
-        this.pl_m = PlayerPrefs.GetInt("pl_m");
-        this.temp_pl_m = (float)this.pl_m;
-        this.slider_traffic_density_value = PlayerPrefs.GetInt("slider_traffic_density_value");
+        Switch_Options(0);
+        pl_m = PlayerPrefs.GetInt("pl_m");
+        temp_pl_m = pl_m;
+        slider_traffic_density_value = PlayerPrefs.GetInt("slider_traffic_density_value");
         // A stored 0 means the key was never written, so 30 is saved. The slider is still given
         // the 0 read above, which the 20 minimum set below clamps to 20.
-        if (this.slider_traffic_density_value == 0)
+        if (slider_traffic_density_value == 0)
         {
             PlayerPrefs.SetInt("slider_traffic_density_value", 30);
         }
         // The range is set before the value, so the value is clamped against 20–100 and not
         // against the slider's earlier limits.
-        this.slider_traffic_density.minValue = 20f;
-        this.slider_traffic_density.maxValue = 100f;
-        this.slider_traffic_density.value = (float)this.slider_traffic_density_value;
+        slider_traffic_density.minValue = 20f;
+        slider_traffic_density.maxValue = 100f;
+        slider_traffic_density.value = slider_traffic_density_value;
         // First_run stays 0 until Button_Click(2) has run once, so a fresh install or a reset
         // opens the language chooser first.
         if (PlayerPrefs.GetInt("First_run") == 0)
         {
-            this.Button_Click(6);
+            Button_Click(6);
         }
         else
         {
-            this.Choose_Lang.SetActive(false);
+            Choose_Lang.SetActive(false);
         }
     }
 
     private void Update()
     {
         AdmobAd.Instance().HideBannerAd();
-        this.pl_m = PlayerPrefs.GetInt("pl_m");
+        pl_m = PlayerPrefs.GetInt("pl_m");
         // Lerp closes 3×deltaTime of the gap each frame. From 100 to 1000 at 60 fps, the first
         // step lands near 145. When less than 5 remains it snaps to the target. A drop in money
         // makes the gap negative, which is always under 5, so decreases show at once.
-        if (this.temp_pl_m != (float)this.pl_m)
+        if (temp_pl_m != pl_m)
         {
-            this.temp_pl_m = Mathf.Lerp(this.temp_pl_m, (float)this.pl_m, Time.deltaTime * 3f);
-            if ((float)this.pl_m - this.temp_pl_m < 5f)
+            temp_pl_m = Mathf.Lerp(temp_pl_m, pl_m, Time.deltaTime * 3f);
+            if (pl_m - temp_pl_m < 5f)
             {
-                this.temp_pl_m = (float)this.pl_m;
+                temp_pl_m = pl_m;
             }
         }
-        this.Text_traffic_density.text = string.Concat(Localization.text_traffic_density, ":", this.slider_traffic_density.value, "%");
-        this.Text_money.text = string.Concat(Mathf.Round(this.temp_pl_m), "$");
-        this.Text_ammo_Glock.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_1"), ":", PlayerPrefs.GetInt("CLIP_GUN_1"));
-        this.Text_ammo_UZI.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_2"), ":", PlayerPrefs.GetInt("CLIP_GUN_2"));
-        this.Text_ammo_Pump.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_3"), ":", PlayerPrefs.GetInt("CLIP_GUN_3"));
-        this.Text_ammo_Dao.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_4"), ":", PlayerPrefs.GetInt("CLIP_GUN_4"));
-        this.Text_ammo_AK_47.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_5"), ":", PlayerPrefs.GetInt("CLIP_GUN_5"));
-        this.Text_ammo_M4.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_6"), ":", PlayerPrefs.GetInt("CLIP_GUN_6"));
-        this.Text_ammo_RPG.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_7"), ":", PlayerPrefs.GetInt("CLIP_GUN_7"));
-        this.im_Glock.color = (PlayerPrefs.GetInt("buy_gun_1") == 0 ? Color.black : Color.white);
-        this.im_UZI.color = (PlayerPrefs.GetInt("buy_gun_2") == 0 ? Color.black : Color.white);
-        this.im_Pump.color = (PlayerPrefs.GetInt("buy_gun_3") == 0 ? Color.black : Color.white);
-        this.im_Dao.color = (PlayerPrefs.GetInt("buy_gun_4") == 0 ? Color.black : Color.white);
-        this.im_AK_47.color = (PlayerPrefs.GetInt("buy_gun_5") == 0 ? Color.black : Color.white);
-        this.im_M4.color = (PlayerPrefs.GetInt("buy_gun_6") == 0 ? Color.black : Color.white);
-        this.im_RPG.color = (PlayerPrefs.GetInt("buy_gun_7") == 0 ? Color.black : Color.white);
+        Text_traffic_density.text = string.Concat(Localization.text_traffic_density, ":", slider_traffic_density.value, "%");
+        Text_money.text = string.Concat(Mathf.Round(temp_pl_m), "$");
+        Text_ammo_Glock.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_1"), ":", PlayerPrefs.GetInt("CLIP_GUN_1"));
+        Text_ammo_UZI.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_2"), ":", PlayerPrefs.GetInt("CLIP_GUN_2"));
+        Text_ammo_Pump.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_3"), ":", PlayerPrefs.GetInt("CLIP_GUN_3"));
+        Text_ammo_Dao.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_4"), ":", PlayerPrefs.GetInt("CLIP_GUN_4"));
+        Text_ammo_AK_47.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_5"), ":", PlayerPrefs.GetInt("CLIP_GUN_5"));
+        Text_ammo_M4.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_6"), ":", PlayerPrefs.GetInt("CLIP_GUN_6"));
+        Text_ammo_RPG.text = string.Concat(PlayerPrefs.GetInt("ammunition_GUN_7"), ":", PlayerPrefs.GetInt("CLIP_GUN_7"));
+        im_Glock.color = (PlayerPrefs.GetInt("buy_gun_1") == 0 ? Color.black : Color.white);
+        im_UZI.color = (PlayerPrefs.GetInt("buy_gun_2") == 0 ? Color.black : Color.white);
+        im_Pump.color = (PlayerPrefs.GetInt("buy_gun_3") == 0 ? Color.black : Color.white);
+        im_Dao.color = (PlayerPrefs.GetInt("buy_gun_4") == 0 ? Color.black : Color.white);
+        im_AK_47.color = (PlayerPrefs.GetInt("buy_gun_5") == 0 ? Color.black : Color.white);
+        im_M4.color = (PlayerPrefs.GetInt("buy_gun_6") == 0 ? Color.black : Color.white);
+        im_RPG.color = (PlayerPrefs.GetInt("buy_gun_7") == 0 ? Color.black : Color.white);
         // Labels are rewritten every frame, so a language switch shows without any event.
-        this.Replase_Text();
+        Replase_Text();
         // The back key only acts while the bank panel is open, and it returns to the main menu.
-        if (Input.GetKeyDown(KeyCode.Escape) && this.Panel_Bank.activeSelf)
+        if (Input.GetKeyDown(KeyCode.Escape) && Panel_Bank.activeSelf)
         {
-            this.Button_Click(2);
+            Button_Click(2);
         }
         // A Sound value of 1 means muted. Pausing the AudioListener silences every source in the
         // scene, not only the menu's.
@@ -235,10 +231,10 @@ public class UI_Menu : MonoBehaviour
 
     public void StartServer()
     {
-        if (!this.button_click)
+        if (!button_click)
         {
-            this._nc.StartServer();
-            this.button_click = true;
+            _nc.StartServer();
+            button_click = true;
         }
     }
 
@@ -250,37 +246,37 @@ public class UI_Menu : MonoBehaviour
     /// </summary>
     public void Button_Click(int id)
     {
-        this.ASourse.clip = this.UI_On;
-        this.Panel_MainMenu.SetActive(false);
-        this.Panel_Options.SetActive(false);
-        this.Panel_Bank.SetActive(false);
-        this.Panel_Reset.SetActive(false);
-        this.Panel_Gun.SetActive(false);
-        this.Panel_Buttons.SetActive(false);
+        ASourse.clip = UI_On;
+        Panel_MainMenu.SetActive(false);
+        Panel_Options.SetActive(false);
+        Panel_Bank.SetActive(false);
+        Panel_Reset.SetActive(false);
+        Panel_Gun.SetActive(false);
+        Panel_Buttons.SetActive(false);
         switch (id)
         {
             case 0:
             {
                 // Panel_Black covers the screen while LoadLevel replaces this scene with
                 // testlevel.
-                this.Panel_Black.SetActive(true);
-                this.Icon_Bank.SetActive(false);
-                this.Icon_MoreGames.SetActive(false);
+                Panel_Black.SetActive(true);
+                Icon_Bank.SetActive(false);
+                Icon_MoreGames.SetActive(false);
                 Application.LoadLevel("testlevel");
                 break;
             }
             case 1:
             {
-                this.Panel_Options.SetActive(true);
+                Panel_Options.SetActive(true);
                 break;
             }
             case 2:
             {
-                this.ASourse.clip = this.UI_Off;
-                this.Panel_MainMenu.SetActive(true);
-                this.Panel_Gun.SetActive(true);
-                this.Choose_Lang.SetActive(false);
-                this.Panel_Buttons.SetActive(true);
+                ASourse.clip = UI_Off;
+                Panel_MainMenu.SetActive(true);
+                Panel_Gun.SetActive(true);
+                Choose_Lang.SetActive(false);
+                Panel_Buttons.SetActive(true);
                 // Returning to the main menu marks the first run as done, so later starts skip the
                 // language chooser.
                 PlayerPrefs.SetInt("First_run", 1);
@@ -288,30 +284,30 @@ public class UI_Menu : MonoBehaviour
             }
             case 3:
             {
-                this.Panel_Bank.SetActive(true);
+                Panel_Bank.SetActive(true);
                 break;
             }
             case 4:
             {
-                this.Panel_MainMenu.SetActive(true);
+                Panel_MainMenu.SetActive(true);
                 // The nested call hides all panels again, shows the main menu and leaves UI_Off as
                 // the clip, so both this call and the nested one play UI_Off.
-                this.Button_Click(2);
+                Button_Click(2);
                 Application.OpenURL("market://search?q=pub:Example+Studio");
                 break;
             }
             case 5:
             {
-                this.Panel_Reset.SetActive(true);
+                Panel_Reset.SetActive(true);
                 break;
             }
             case 6:
             {
-                this.Choose_Lang.SetActive(true);
+                Choose_Lang.SetActive(true);
                 break;
             }
         }
-        this.ASourse.Play();
+        ASourse.Play();
     }
 
     /// <summary>
@@ -319,7 +315,7 @@ public class UI_Menu : MonoBehaviour
     /// </summary>
     public void OnSliderDensityChange()
     {
-        PlayerPrefs.SetInt("slider_traffic_density_value", (int)this.slider_traffic_density.value);
+        PlayerPrefs.SetInt("slider_traffic_density_value", (int)slider_traffic_density.value);
     }
 
     /// <summary>
@@ -328,7 +324,7 @@ public class UI_Menu : MonoBehaviour
     private IEnumerator Start_Game()
     {
         yield return new WaitForSeconds(0.15f);
-        this.StartServer();
+        StartServer();
     }
 
     public void Replase_Text()
@@ -336,27 +332,27 @@ public class UI_Menu : MonoBehaviour
         // Any nonzero Miss_State turns the first button's label into continue instead of start.
         if (PlayerPrefs.GetInt("Miss_State") != 0)
         {
-            this.Text_Start.text = Localization.menu_continue_game;
+            Text_Start.text = Localization.menu_continue_game;
         }
         else
         {
-            this.Text_Start.text = Localization.menu_start_game;
+            Text_Start.text = Localization.menu_start_game;
         }
-        this.Text_Options.text = Localization.menu_options;
-        this.Text_options_sound.text = Localization.menu_options_sound;
-        this.Text_options_language.text = Localization.menu_options_language;
-        this.Text_Checkmark.text = Localization.menu_language_name;
-        this.Text_options_reset_game.text = Localization.menu_options_reset_game;
-        this.Text_back.text = Localization.back;
-        this.Text_menu_options_info.text = Localization.menu_options_info;
-        this.Text_yes.text = Localization.yes;
-        this.Text_no.text = Localization.no;
-        this.Text_free_money.text = Localization.text_free_money_info;
-        this.Text_free_rate.text = Localization.rate_game;
-        this.Text_lang_choose.text = Localization.menu_language_choose;
-        this.Text_lang.text = Localization.menu_options_language;
-        this.Text_lang_name.text = Localization.menu_language_name;
-        this.Text_lang_back.text = Localization.back;
+        Text_Options.text = Localization.menu_options;
+        Text_options_sound.text = Localization.menu_options_sound;
+        Text_options_language.text = Localization.menu_options_language;
+        Text_Checkmark.text = Localization.menu_language_name;
+        Text_options_reset_game.text = Localization.menu_options_reset_game;
+        Text_back.text = Localization.back;
+        Text_menu_options_info.text = Localization.menu_options_info;
+        Text_yes.text = Localization.yes;
+        Text_no.text = Localization.no;
+        Text_free_money.text = Localization.text_free_money_info;
+        Text_free_rate.text = Localization.rate_game;
+        Text_lang_choose.text = Localization.menu_language_choose;
+        Text_lang.text = Localization.menu_options_language;
+        Text_lang_name.text = Localization.menu_language_name;
+        Text_lang_back.text = Localization.back;
     }
 
     /// <summary>
@@ -366,7 +362,7 @@ public class UI_Menu : MonoBehaviour
     public void Reset_Game()
     {
         PlayerPrefs.DeleteAll();
-        this.Button_Click(2);
+        Button_Click(2);
         Debug.Log("Game Reset completed");
     }
 
@@ -383,20 +379,20 @@ public class UI_Menu : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("Sound") == 1)
                 {
-                    this.Toggle_Sound.isOn = false;
+                    Toggle_Sound.isOn = false;
                     AudioListener.pause = true;
                     break;
                 }
                 else
                 {
-                    this.Toggle_Sound.isOn = true;
+                    Toggle_Sound.isOn = true;
                     AudioListener.pause = false;
                     break;
                 }
             }
             case 1:
             {
-                if (!this.Toggle_Sound.isOn)
+                if (!Toggle_Sound.isOn)
                 {
                     PlayerPrefs.SetInt("Sound", 1);
                     AudioListener.pause = true;
