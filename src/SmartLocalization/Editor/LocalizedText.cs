@@ -14,13 +14,9 @@ namespace SmartLocalization.Editor
 
 		public string localizedKey = "INSERT_KEY_HERE";
 
-		public LocalizedText()
-		{
-		}
-
 		private void OnChangeLanguage(LanguageManager languageManager)
 		{
-			this.textObject.text = LanguageManager.Instance.GetTextValue(this.localizedKey);
+			textObject.text = LanguageManager.Instance.GetTextValue(localizedKey);
 		}
 
 		private void OnDestroy()
@@ -28,16 +24,16 @@ namespace SmartLocalization.Editor
 			// HasInstance is checked first, so unsubscribing is skipped when no manager exists.
 			if (LanguageManager.HasInstance)
 			{
-				LanguageManager.Instance.OnChangeLanguage -= new ChangeLanguageEventHandler(this.OnChangeLanguage);
+				LanguageManager.Instance.OnChangeLanguage -= OnChangeLanguage;
 			}
 		}
 
 		private void Start()
 		{
-			this.textObject = base.GetComponent<Text>();
+			textObject = GetComponent<Text>();
 			LanguageManager instance = LanguageManager.Instance;
-			instance.OnChangeLanguage += new ChangeLanguageEventHandler(this.OnChangeLanguage);
-			this.OnChangeLanguage(instance);
+			instance.OnChangeLanguage += OnChangeLanguage;
+			OnChangeLanguage(instance);
 		}
 	}
 }
