@@ -675,7 +675,7 @@ public class Bandit : MonoBehaviour
         }
 
         yield return new WaitForSeconds(destroy_time);
-        this.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     IEnumerator drop_false()

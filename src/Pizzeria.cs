@@ -127,7 +127,7 @@ camera_manager.Comparison();
 		 }
 		 else
 		 {
-		pizzeria_words.text_food.transform.parent.parent.SetParent(this.transform);		 
+		pizzeria_words.text_food.transform.parent.parent.SetParent(transform);		 
 		
 		 }
 			

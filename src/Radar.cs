@@ -221,8 +221,8 @@ public class Radar : MonoBehaviour {
             MainArrow.transform.localScale = new Vector3(arrowsScale, arrowsScale, arrowsScale);
             // The radar root follows the main target in x and z only, keeping its own height, and
             // turns with its yaw.
-            this.transform.position = new Vector3(mainTarget.transform.position.x, this.transform.position.y, mainTarget.transform.position.z);
-            this.transform.rotation = Quaternion.Euler(0, mainTarget.transform.eulerAngles.y, 0);
+            transform.position = new Vector3(mainTarget.transform.position.x, transform.position.y, mainTarget.transform.position.z);
+            transform.rotation = Quaternion.Euler(0, mainTarget.transform.eulerAngles.y, 0);
         }
         // An arrow farther than radarDistance from the radar centre hands over to its border
         // sprite, which is put radarDistance along the direction from helpTransform toward the
@@ -230,9 +230,9 @@ public class Radar : MonoBehaviour {
         // units ahead. Which sprite of the pair is shown is chosen by moving one to the Radar
         // layer and the other to the Invisible layer.
         for (int j = 0; j < target.Count; j++) {
-            if (Vector3.Distance(target[j].transform.position, this.transform.position) > radarDistance) {
+            if (Vector3.Distance(target[j].transform.position, transform.position) > radarDistance) {
                 helpTransform.LookAt(target[j].transform);
-                borders[j].transform.position = this.transform.position + radarDistance * helpTransform.forward;
+                borders[j].transform.position = transform.position + radarDistance * helpTransform.forward;
                 //Меняем слои на нужных обьектах
                 borders[j].layer = LayerMask.NameToLayer("Radar");
                 target[j].layer = LayerMask.NameToLayer("Invisible");
@@ -389,8 +389,8 @@ public class Radar : MonoBehaviour {
             //---------------------------------------
             //Указываем родителя каждой стрелочке.
             //---------------------------------------
-            target[i].transform.parent = this.transform;
-            borders[i].transform.parent = this.transform;
+            target[i].transform.parent = transform;
+            borders[i].transform.parent = transform;
         }
     }
     //Создание для радара пинтика основного обьекта.
@@ -398,14 +398,14 @@ public class Radar : MonoBehaviour {
         // RadarTarget calls this when it becomes the main target. Update uses MainArrow whenever
         // mainTarget is set, so mainTarget needs this call first. Each call creates a new arrow,
         // and an earlier one stays in the scene but is no longer moved.
-        MainArrow = Instantiate(arrowPrefab, this.transform.position, Quaternion.identity) as GameObject;
+        MainArrow = Instantiate(arrowPrefab, transform.position, Quaternion.identity) as GameObject;
         MainArrow.transform.localScale = new Vector3(arrowsScale, arrowsScale, arrowsScale);
         MainArrow.layer = LayerMask.NameToLayer("Radar");
         MainArrow.name = "MainArrow";
         MainArrow.GetComponent<SpriteRenderer>().material = arrowMat;
         mainArrowColor.a = ArrowsTransparency;
         MainArrow.GetComponent<SpriteRenderer>().material.color = mainArrowColor;
-        MainArrow.transform.parent = this.transform;
+        MainArrow.transform.parent = transform;
     }
     #endregion
 }

@@ -38,7 +38,7 @@ public class RadarTarget : MonoBehaviour {
             // second call adds another pair.
             is_added_To_Radar = true;
         } else if (MainTarget) {
-            radar.mainTarget = this.gameObject;
+            radar.mainTarget = gameObject;
             radar.createMainArrow();
         }
     }

@@ -51,7 +51,7 @@ public class ReTager : MonoBehaviour {
 				 }
 			if (isDeactive)
 			 {
-			this.gameObject.SetActive(false); 
+			gameObject.SetActive(false); 
 			 }
 		 }
 	}
