@@ -14,10 +14,6 @@ public class BodySegment_test
 	public Transform bone_original;
 
 	public float weight = 0.1f;
-
-	public BodySegment_test()
-	{
-	}
 }
 
 public class look : MonoBehaviour
@@ -30,30 +26,25 @@ public class look : MonoBehaviour
 
 	public bool use;
 
-	public look()
-	{
-	}
-
 	private void LateUpdate()
 	{
-		if (!this.use)
+		if (!use)
 		{
 			return;
 		}
-		BodySegment_test[] bodySegmentTestArray = this.bs;
-		for (int i = 0; i < (int)bodySegmentTestArray.Length; i++)
+		for (int i = 0; i < bs.Length; i++)
 		{
-			BodySegment_test bodySegmentTest = bodySegmentTestArray[i];
-			Quaternion quaternion = Quaternion.LookRotation(this.target.position - bodySegmentTest.bone_original.position);
+			BodySegment_test bodySegmentTest = bs[i];
+			Quaternion lookRotation = Quaternion.LookRotation(target.position - bodySegmentTest.bone_original.position);
 			// Weight is the share of the gap closed each frame, so 0.1 closes 10% per frame and
 			// the speed depends on frame rate. LateUpdate runs after the Animator, so this result
 			// overrides the animated pose.
-			bodySegmentTest.bone_target.rotation = Quaternion.Slerp(bodySegmentTest.bone_target.rotation, quaternion * bodySegmentTest.bone_original.rotation, bodySegmentTest.weight);
+			bodySegmentTest.bone_target.rotation = Quaternion.Slerp(bodySegmentTest.bone_target.rotation, lookRotation * bodySegmentTest.bone_original.rotation, bodySegmentTest.weight);
 		}
 	}
 
 	private void Start()
 	{
-		this.a.SetBool("aiming", true);
+		a.SetBool("aiming", true);
 	}
 }
