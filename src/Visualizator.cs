@@ -13,23 +13,15 @@ public class VisualElement
 	public Color color = Color.green;
 
 	public float size = 0.3f;
-
-	public VisualElement()
-	{
-	}
 }
 
 public class Visualizer : MonoBehaviour
 {
 	public VisualElement[] visualElements;
 
-	public Visualizer()
-	{
-	}
-
 	private void OnDrawGizmos()
 	{
-		foreach (VisualElement visualElement in this.visualElements)
+		foreach (VisualElement visualElement in visualElements)
 		{
 			if (visualElement.segment == null) continue;
 			Gizmos.color = visualElement.color;
