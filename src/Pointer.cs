@@ -64,7 +64,7 @@ public class Pointer : MonoBehaviour
 
     public void Compare_(int i,Collider other)
     {
-        if (other.gameObject.tag == string.Empty + reaction_tags[i])
+        if (other.gameObject.tag == reaction_tags[i])
         {
             if (mode == types_message.m_string)
             {
