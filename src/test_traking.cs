@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class test_traking : MonoBehaviour {
 public RectTransform obj;
 	void Update () {
-	Vector2 target = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+	Vector2 target = Camera.main.WorldToScreenPoint(transform.position);
 
 obj.transform.position = new Vector3(target.x,target.y,0);
 	 
