@@ -29,11 +29,11 @@ public class HP_Targets : MonoBehaviour {
         // target. This lets the break sound keep playing after the target deactivates itself.
         if (!_AudioSourse)
         {
-            GameObject _Object = new GameObject("Training_audio");
-            _Object.transform.SetParent(gameObject.transform.parent);
-            _Object.transform.position = gameObject.transform.position;
-            _Object.AddComponent<AudioSource>();
-            _AudioSourse = _Object.GetComponent<AudioSource>();
+            GameObject _AudioObject = new GameObject("Training_audio");
+            _AudioObject.transform.SetParent(gameObject.transform.parent);
+            _AudioObject.transform.position = gameObject.transform.position;
+            _AudioObject.AddComponent<AudioSource>();
+            _AudioSourse = _AudioObject.GetComponent<AudioSource>();
             _AudioSourse.playOnAwake = false;
             _AudioSourse.clip = _AudioClip;
         }
