@@ -48,7 +48,7 @@ public class AI_police : MonoBehaviour {
 		dis_tr=false;
 		myTransform=transform;	
 		IISoldie_scr=GetComponent<IISoldie>();				
-		body=(Rigidbody) GetComponent<Rigidbody>();			
+		body=GetComponent<Rigidbody>();			
 		HP_enemy=100;
 		temp_hp=HP_enemy;
 		IISoldie_scr.enabled=false;
