@@ -12,14 +12,10 @@ public class TSAntiRollBar : MonoBehaviour
 
 	public float coefficient = 6000f;
 
-	public TSAntiRollBar()
-	{
-	}
-
 	private void FixedUpdate()
 	{
-		float single = (this.wheel1.compression - this.wheel2.compression) * this.coefficient;
-		this.wheel1.AntiRollBarForce = single;
-		this.wheel2.AntiRollBarForce = -single;
+		float antiRollForce = (wheel1.compression - wheel2.compression) * coefficient;
+		wheel1.AntiRollBarForce = antiRollForce;
+		wheel2.AntiRollBarForce = -antiRollForce;
 	}
 }
