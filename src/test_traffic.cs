@@ -5,7 +5,7 @@ public class test_traffic : MonoBehaviour {
 	void Update () {
 	if (Input.GetKeyDown(KeyCode.L))
 	 {
-	scr_TSTrafficSpawner = this.GetComponent<TSTrafficSpawner>();
+	scr_TSTrafficSpawner = GetComponent<TSTrafficSpawner>();
 	scr_TSTrafficSpawner.amount = 0;
 	 for (int a = 0; a<scr_TSTrafficSpawner.TrafficCars.Length; a++)
 	  {
@@ -14,7 +14,7 @@ public class test_traffic : MonoBehaviour {
 	 }
 	if (Input.GetKeyDown(KeyCode.O))
 	 {
-	scr_TSTrafficSpawner = this.GetComponent<TSTrafficSpawner>();
+	scr_TSTrafficSpawner = GetComponent<TSTrafficSpawner>();
 	scr_TSTrafficSpawner.amount = 40;
 	 }
 	}
