@@ -54,156 +54,152 @@ public class PedestrianController : MonoBehaviour
     [HideInInspector]
     public bool isCanMove = true;
 
-    public PedestrianController()
-    {
-    }
-
     private void ApplyDamage(float damage)
     {
         if (damage != 99f)
         {
-            this.timer_add_damage = 5f;
-            this.add_damage = true;
+            timer_add_damage = 5f;
+            add_damage = true;
             // Damage is truncated before it is subtracted, so a hit of 12.7 removes 12.
-            this.HP_enemy -= (float)((int)damage);
+            HP_enemy -= (int)damage;
         }
         else
         {
             // A kinematic body with a trigger collider lies still and stops blocking other bodies.
             // drop_false restores all three settings (the physics only if it is still alive).
-            this.body.useGravity = false;
-            this.body.isKinematic = true;
-            ((Collider)base.transform.GetComponent<CapsuleCollider>()).isTrigger = true;
-            this.drop = true;
-            this.animator.Play("Drop");
-            this.HP_enemy -= 15f;
-            base.StartCoroutine(this.drop_false());
+            body.useGravity = false;
+            body.isKinematic = true;
+            transform.GetComponent<CapsuleCollider>().isTrigger = true;
+            drop = true;
+            animator.Play("Drop");
+            HP_enemy -= 15f;
+            StartCoroutine(drop_false());
         }
-        if (this.HP_enemy <= 0f)
+        if (HP_enemy <= 0f)
         {
             // The clip depends on the hit type. Both paths freeze the physics and let root motion
             // move the body during the death clip.
             if (damage != 99f)
             {
-                this.animator.Play("dead");
+                animator.Play("dead");
             }
             else
             {
-                this.animator.Play("drop_dead");
+                animator.Play("drop_dead");
             }
-            this.body.isKinematic = true;
-            this.body.useGravity = false;
-            this.animator.applyRootMotion = true;
-            base.StartCoroutine(this.dead_enmy());
+            body.isKinematic = true;
+            body.useGravity = false;
+            animator.applyRootMotion = true;
+            StartCoroutine(dead_enmy());
         }
     }
 
     private IEnumerator dead_enmy()
     {
-        this.damage_sound.clip = this.clip_dead;
-        this.damage_sound.Play();
-        ((Collider)base.transform.GetComponent<CapsuleCollider>()).enabled = false;
-        this.body.isKinematic = true;
+        damage_sound.clip = clip_dead;
+        damage_sound.Play();
+        transform.GetComponent<CapsuleCollider>().enabled = false;
+        body.isKinematic = true;
         yield return new WaitForSeconds(10f);
         // Loot appears where the body lay, before the pedestrian is moved to the respawn point.
-        GameObject temp_loot = UnityEngine.Object.Instantiate(this.loot, this.my_transform.position, this.my_transform.rotation) as GameObject;
-        ((Collider)base.transform.GetComponent<CapsuleCollider>()).enabled = true;
-        this.my_transform.position = this.resp.position;
-        this.my_transform.rotation = Quaternion.Euler(0f, 0f, 0f);
-        this.add_damage = false;
-        this.body.isKinematic = false;
-        this.body.useGravity = true;
-        this.animator.applyRootMotion = false;
-        this.dead = false;
+        GameObject temp_loot = UnityEngine.Object.Instantiate(loot, my_transform.position, my_transform.rotation) as GameObject;
+        transform.GetComponent<CapsuleCollider>().enabled = true;
+        my_transform.position = resp.position;
+        my_transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+        add_damage = false;
+        body.isKinematic = false;
+        body.useGravity = true;
+        animator.applyRootMotion = false;
+        dead = false;
         // Restoring 100 HP is what brings it back. Update then derives dead as false from this
         // value.
-        this.HP_enemy = 100f;
+        HP_enemy = 100f;
     }
 
     private IEnumerator drop_false()
     {
         yield return new WaitForSeconds(3.5f);
         // A body that died meanwhile stays still until dead_enmy moves it.
-        if (this.HP_enemy > 0f)
+        if (HP_enemy > 0f)
         {
-            this.body.useGravity = true;
-            this.body.isKinematic = false;
+            body.useGravity = true;
+            body.isKinematic = false;
         }
-        ((Collider)base.transform.GetComponent<CapsuleCollider>()).isTrigger = false;
-        this.drop = false;
+        transform.GetComponent<CapsuleCollider>().isTrigger = false;
+        drop = false;
     }
 
     private void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown)
     {
         // For example, throttle 0.8 and brake 0.2 give 0.6, which becomes a force of 6 normally
         // and 14.4 while hurt.
-        this.speed = Mathf.Clamp01(throttle - brake);
-        this.direction = steering;
+        speed = Mathf.Clamp01(throttle - brake);
+        direction = steering;
     }
 
     private void Start()
     {
-        this.animator = base.GetComponent<Animator>();
-        this.body = base.GetComponent<Rigidbody>();
-        this.my_transform = base.transform;
+        animator = GetComponent<Animator>();
+        body = GetComponent<Rigidbody>();
+        my_transform = transform;
         // The scene needs an object named RESPAWN. Find returns null without one, and reading
         // .transform then throws.
-        this.resp = GameObject.Find("RESPAWN").transform;
+        resp = GameObject.Find("RESPAWN").transform;
         // It subscribes only when a TSTrafficAI sits on the same object. Without one, speed and
         // direction stay 0 and no turn or force is applied.
-        if (base.GetComponent<TSTrafficAI>())
+        if (GetComponent<TSTrafficAI>())
         {
-            TSTrafficAI component = base.GetComponent<TSTrafficAI>();
-            component.OnUpdateAI += new TSTrafficAI.OnUpdateAIDelegate(this.OnAIUpdate);
-            component.UpdateCarSpeed += new TSTrafficAI.GetCarSpeedDelegate(this.UpdateSpeed);
+            TSTrafficAI trafficAI = GetComponent<TSTrafficAI>();
+            trafficAI.OnUpdateAI += OnAIUpdate;
+            trafficAI.UpdateCarSpeed += UpdateSpeed;
         }
-        this.timer_add_damage = 5f;
-        this.HP_enemy = 100f;
-        this.drop = false;
-        this.dead = false;
-        this.add_damage = false;
-        this.my_transform.rotation = Quaternion.Euler(0f, 0f, 0f);
-        this.isCanMove = true;
+        timer_add_damage = 5f;
+        HP_enemy = 100f;
+        drop = false;
+        dead = false;
+        add_damage = false;
+        my_transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+        isCanMove = true;
     }
 
     private void Update()
     {
-        this.dead = (this.HP_enemy <= 0f ? true : false);
-        if (!this.drop && !this.dead)
+        dead = (HP_enemy <= 0f ? true : false);
+        if (!drop && !dead)
         {
-            if (this.isCanMove)
+            if (isCanMove)
             {
-                if (!this.add_damage)
+                if (!add_damage)
                 {
-                    this.my_transform.Rotate(Vector3.up * this.direction);
-                    this.body.AddRelativeForce(Vector3.forward * (this.speed * 10f));
-                    this.animator.SetFloat("bSpeed", 0.5f);
+                    my_transform.Rotate(Vector3.up * direction);
+                    body.AddRelativeForce(Vector3.forward * (speed * 10f));
+                    animator.SetFloat("bSpeed", 0.5f);
                 }
                 else
                 {
-                    this.animator.SetFloat("bSpeed", 1f);
-                    this.timer_add_damage -= Time.deltaTime;
-                    if (this.timer_add_damage <= 0f)
+                    animator.SetFloat("bSpeed", 1f);
+                    timer_add_damage -= Time.deltaTime;
+                    if (timer_add_damage <= 0f)
                     {
-                        this.add_damage = false;
-                        this.animator.SetFloat("bSpeed", 0.5f);
+                        add_damage = false;
+                        animator.SetFloat("bSpeed", 0.5f);
                     }
-                    this.my_transform.Rotate(Vector3.up * (this.direction * 4f));
-                    this.body.AddRelativeForce(Vector3.forward * (this.speed * 24f));
+                    my_transform.Rotate(Vector3.up * (direction * 4f));
+                    body.AddRelativeForce(Vector3.forward * (speed * 24f));
                 }
             }
             // Rotation starts unfrozen, so on the first moving frame the rotation is reset to
             // identity and then frozen, which keeps the pedestrian upright.
-            if (this.body.constraints != RigidbodyConstraints.FreezeRotation)
+            if (body.constraints != RigidbodyConstraints.FreezeRotation)
             {
-                this.my_transform.rotation = Quaternion.Euler(0f, 0f, 0f);
-                this.body.constraints = RigidbodyConstraints.FreezeRotation;
+                my_transform.rotation = Quaternion.Euler(0f, 0f, 0f);
+                body.constraints = RigidbodyConstraints.FreezeRotation;
             }
         }
     }
 
     private void UpdateSpeed(out float carSpeed)
     {
-        carSpeed = this.body.velocity.magnitude;
+        carSpeed = body.velocity.magnitude;
     }
 }
