@@ -98,7 +98,7 @@ public class HelicopterAIControl : MonoBehaviour
 
     RaycastHit _hit;
 
-    bool b_CT;
+    bool obstacleAhead;
     /// <summary>
     /// The controller's starting EffectiveHeight, used as the base for the raised heights in
     /// AI_Helicopter.
@@ -107,7 +107,7 @@ public class HelicopterAIControl : MonoBehaviour
     /// <summary>
     /// Shots fired in the current burst; Attack resets it when the burst ends.
     /// </summary>
-    float speed_rate_fire;
+    float shotsInBurst;
 
     /// <summary>
     /// Compared with a squared distance, so 1500 means about 38.7 m.
@@ -118,7 +118,7 @@ public class HelicopterAIControl : MonoBehaviour
     /// <summary>
     /// Re-arms the attack start, so Attack is called once each time the target enters range.
     /// </summary>
-    bool Ax = true;
+    bool canStartAttack = true;
 
     [Header("----------Attack----------")]
     public AudioSource ShootSource;
@@ -129,8 +129,8 @@ public class HelicopterAIControl : MonoBehaviour
     /// </summary>
     public float attack_dist;
 
-    bool Ay; // Attack_On
-    bool Az;// Shoot
+    bool attackOn; // Attack_On
+    bool shoot;// Shoot
 
 
     private void Awake()
@@ -152,9 +152,9 @@ public class HelicopterAIControl : MonoBehaviour
     void OnDisable()
     {
         // Stopping by name works because Attack always starts the coroutine by name. This ends the
-        // fire loop while the component is disabled; Ax re-arms it for when it is enabled again.
+        // fire loop while the component is disabled; canStartAttack re-arms it for when it is enabled again.
         StopCoroutine("Attack_");
-        Ax = true;
+        canStartAttack = true;
     }
 
     private void Update()
@@ -180,25 +180,25 @@ public class HelicopterAIControl : MonoBehaviour
 
                 if (distTarget <= attack_dist)
                 {
-                    // Starts the attack on the first frame in range. Az is false, so this first
+                    // Starts the attack on the first frame in range. shoot is false, so this first
                     // call only schedules the first shot; a wait left from the last time in range
                     // is stopped, so only one fire loop runs.
-                    if (Ax)
+                    if (canStartAttack)
                     {
                         StopCoroutine("Attack_");
-                        Ax = false;
-                        Ay = true;
-                        Az = false;
+                        canStartAttack = false;
+                        attackOn = true;
+                        shoot = false;
                         Attack();
                     }
                 }
                 else
                 {
-                    // Leaving range clears Ay, so a pending Attack_ wait ends without firing and
+                    // Leaving range clears attackOn, so a pending Attack_ wait ends without firing and
                     // the loop stops.
-                    Ax = true;
-                    Ay = false;
-                    Az = false;
+                    canStartAttack = true;
+                    attackOn = false;
+                    shoot = false;
                 }
 
 
@@ -207,9 +207,9 @@ public class HelicopterAIControl : MonoBehaviour
             else
             {
                 // With no target the loop stops as out of range.
-                Ax = true;
-                Ay = false;
-                Az = false;
+                canStartAttack = true;
+                attackOn = false;
+                shoot = false;
             }
 
 
@@ -231,12 +231,12 @@ public class HelicopterAIControl : MonoBehaviour
         {
             Vector3 ray_rotate = Quaternion.AngleAxis(45, transform.right) * transform.up;
 
-            // An obstacle within 40 m ahead doubles the target height. b_CT remembers this so the
+            // An obstacle within 40 m ahead doubles the target height. obstacleAhead remembers this so the
             // height can be lowered once the way is clear.
             if (Physics.Raycast(transform.position, transform.forward, out _hit, 40))
             {
                 helicopterController.EffectiveHeight = Effective_Heigh * 2;
-                b_CT = true;
+                obstacleAhead = true;
                 Debug.DrawLine(transform.position, _hit.point, Color.red);
                 // Within about 4.5 m (squared 20), it also sets a small reverse input and adds
                 // lift.
@@ -249,12 +249,12 @@ public class HelicopterAIControl : MonoBehaviour
                 }
 
             }
-            else if (b_CT)
+            else if (obstacleAhead)
             {
                 // After an obstacle, it keeps 1.4 times the base height rather than returning to
                 // the base height.
                 helicopterController.EffectiveHeight = Effective_Heigh * 1.4f;
-                b_CT = false;
+                obstacleAhead = false;
             }
 
 
@@ -450,8 +450,8 @@ public class HelicopterAIControl : MonoBehaviour
 
     public void Attack()
     {
-        // Az is true only when called from Attack_, so a shot fires only after a scheduled delay.
-        if (Az)
+        // shoot is true only when called from Attack_, so a shot fires only after a scheduled delay.
+        if (shoot)
         {
 
 
@@ -484,17 +484,17 @@ public class HelicopterAIControl : MonoBehaviour
             ShootSource.Play();
 
 
-            speed_rate_fire += 1;
+            shotsInBurst += 1;
 
         }
 
-        if (Ay)
+        if (attackOn)
         {
             // After a burst of 5 to 7 shots, with a new threshold drawn each call, it pauses 4.5
             // s; between shots it waits 0.3 s.
-            if (speed_rate_fire >= Random.Range(5, 8))
+            if (shotsInBurst >= Random.Range(5, 8))
             {
-                speed_rate_fire = 0;
+                shotsInBurst = 0;
 
                 StartCoroutine("Attack_", 4.5f);
             }
@@ -510,10 +510,10 @@ public class HelicopterAIControl : MonoBehaviour
     {
         yield return new WaitForSeconds(time);
         // Fires only if the target is still in range after the wait; otherwise the loop ends here.
-        if (Ay)
+        if (attackOn)
         {
-            Ay = true;
-            Az = true;
+            attackOn = true;
+            shoot = true;
             Attack();
         }
     }
