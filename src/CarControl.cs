@@ -107,8 +107,8 @@ public class CarControl: MonoBehaviour {
 			trafficAI.OnUpdateAI += OnAIUpdate;
 			trafficAI.UpdateCarSpeed += UpdateCarSpeed;
 		} else {
-			this.Wheel_coll[0].brakeTorque = 100f;
-			this.Wheel_coll[1].brakeTorque = 100f;
+			Wheel_coll[0].brakeTorque = 100f;
+			Wheel_coll[1].brakeTorque = 100f;
 		}
 		// Point_resp_Police and RESPAWN must exist in the scene, or the lines that follow fail.
 		Point_resp_Police = GameObject.Find ("Point_resp_Police");
@@ -205,12 +205,12 @@ public class CarControl: MonoBehaviour {
 			}
 			//-----check movement----
 			if(Speed > maxSpeed) {
-				this.Wheel_coll[0].motorTorque = 0f;
-				this.Wheel_coll[1].motorTorque = 0f;
+				Wheel_coll[0].motorTorque = 0f;
+				Wheel_coll[1].motorTorque = 0f;
 			}
 			else {
-				this.Wheel_coll[0].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
-				this.Wheel_coll[1].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
+				Wheel_coll[0].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
+				Wheel_coll[1].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
 			}
 			//---------control------
 			if(controlsEnabled && !search_target) {
@@ -352,7 +352,7 @@ public class CarControl: MonoBehaviour {
 		Wheel_coll[1].brakeTorque = braking;
 		if(Speed < 30f) {
 			for(int i = 0; i < Wheel_coll.Length; i++) {
-				this.Wheel_coll[i].motorTorque = 220f / GearRatio[CurrentGear] * throttle;
+				Wheel_coll[i].motorTorque = 220f / GearRatio[CurrentGear] * throttle;
 			}
 		}
 		else {
