@@ -80,7 +80,7 @@ public class CarControl: MonoBehaviour {
 	public int CurrentGear;
 	public Transform COM;
 	private AudioSource engine_audio;
-	private Vector2 Acc;
+	private Vector2 touchPosition;
 	private Transform resp;
 	private Transform myTransform;
 	private Rigidbody bodies;
@@ -383,18 +383,18 @@ public class CarControl: MonoBehaviour {
 			if(Input.touchCount > 0) {
 				for (int i = 0; i < Input.touchCount; ++i) {
 					Touch touch = Input.touches[i];
-					Acc = Input.GetTouch (i).position;
-					if(Acc.x > Screen.width / 1.18f && Acc.y < Screen.height / 3.5f) {
+					touchPosition = Input.GetTouch (i).position;
+					if(touchPosition.x > Screen.width / 1.18f && touchPosition.y < Screen.height / 3.5f) {
 						motorInput = 1f;
 					}
-					if(Acc.x > Screen.width / 1.5f && Acc.x < Screen.width / 1.18f && Acc.y < Screen.height / 3.5f) {
+					if(touchPosition.x > Screen.width / 1.5f && touchPosition.x < Screen.width / 1.18f && touchPosition.y < Screen.height / 3.5f) {
 						motorInput = -1f;
 					}
-					if(Acc.x < Screen.width / 7 && Acc.y < Screen.height / 3.5f) {
+					if(touchPosition.x < Screen.width / 7 && touchPosition.y < Screen.height / 3.5f) {
 						inputSteer = Mathf.Lerp (inputSteer, -1, Time.deltaTime * 2);
 						if (Input.GetTouch (i).phase == TouchPhase.Ended) inputSteer = 0;
 					}
-					if(Acc.x > Screen.width / 7 && Acc.x < Screen.width / 3 && Acc.y < Screen.height / 3.5f) {
+					if(touchPosition.x > Screen.width / 7 && touchPosition.x < Screen.width / 3 && touchPosition.y < Screen.height / 3.5f) {
 						inputSteer = Mathf.Lerp (inputSteer, 1, Time.deltaTime * 2);
 						if (Input.GetTouch (i).phase == TouchPhase.Ended) inputSteer = 0;
 					}
