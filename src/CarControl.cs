@@ -80,7 +80,7 @@ public class CarControl: MonoBehaviour {
 	public int CurrentGear;
 	public Transform COM;
 	private AudioSource engine_audio;
-	private Vector2 Acc;
+	private Vector2 touchPosition;
 	private Transform resp;
 	private Transform myTransform;
 	private Rigidbody bodies;
@@ -107,8 +107,8 @@ public class CarControl: MonoBehaviour {
 			trafficAI.OnUpdateAI += OnAIUpdate;
 			trafficAI.UpdateCarSpeed += UpdateCarSpeed;
 		} else {
-			this.Wheel_coll[0].brakeTorque = 100f;
-			this.Wheel_coll[1].brakeTorque = 100f;
+			Wheel_coll[0].brakeTorque = 100f;
+			Wheel_coll[1].brakeTorque = 100f;
 		}
 		// Point_resp_Police and RESPAWN must exist in the scene, or the lines that follow fail.
 		Point_resp_Police = GameObject.Find ("Point_resp_Police");
@@ -205,12 +205,12 @@ public class CarControl: MonoBehaviour {
 			}
 			//-----check movement----
 			if(Speed > maxSpeed) {
-				this.Wheel_coll[0].motorTorque = 0f;
-				this.Wheel_coll[1].motorTorque = 0f;
+				Wheel_coll[0].motorTorque = 0f;
+				Wheel_coll[1].motorTorque = 0f;
 			}
 			else {
-				this.Wheel_coll[0].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
-				this.Wheel_coll[1].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
+				Wheel_coll[0].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
+				Wheel_coll[1].motorTorque = EngineTorque / GearRatio [CurrentGear] * motorInput;
 			}
 			//---------control------
 			if(controlsEnabled && !search_target) {
@@ -352,7 +352,7 @@ public class CarControl: MonoBehaviour {
 		Wheel_coll[1].brakeTorque = braking;
 		if(Speed < 30f) {
 			for(int i = 0; i < Wheel_coll.Length; i++) {
-				this.Wheel_coll[i].motorTorque = 220f / GearRatio[CurrentGear] * throttle;
+				Wheel_coll[i].motorTorque = 220f / GearRatio[CurrentGear] * throttle;
 			}
 		}
 		else {
@@ -383,18 +383,18 @@ public class CarControl: MonoBehaviour {
 			if(Input.touchCount > 0) {
 				for (int i = 0; i < Input.touchCount; ++i) {
 					Touch touch = Input.touches[i];
-					Acc = Input.GetTouch (i).position;
-					if(Acc.x > Screen.width / 1.18f && Acc.y < Screen.height / 3.5f) {
+					touchPosition = Input.GetTouch (i).position;
+					if(touchPosition.x > Screen.width / 1.18f && touchPosition.y < Screen.height / 3.5f) {
 						motorInput = 1f;
 					}
-					if(Acc.x > Screen.width / 1.5f && Acc.x < Screen.width / 1.18f && Acc.y < Screen.height / 3.5f) {
+					if(touchPosition.x > Screen.width / 1.5f && touchPosition.x < Screen.width / 1.18f && touchPosition.y < Screen.height / 3.5f) {
 						motorInput = -1f;
 					}
-					if(Acc.x < Screen.width / 7 && Acc.y < Screen.height / 3.5f) {
+					if(touchPosition.x < Screen.width / 7 && touchPosition.y < Screen.height / 3.5f) {
 						inputSteer = Mathf.Lerp (inputSteer, -1, Time.deltaTime * 2);
 						if (Input.GetTouch (i).phase == TouchPhase.Ended) inputSteer = 0;
 					}
-					if(Acc.x > Screen.width / 7 && Acc.x < Screen.width / 3 && Acc.y < Screen.height / 3.5f) {
+					if(touchPosition.x > Screen.width / 7 && touchPosition.x < Screen.width / 3 && touchPosition.y < Screen.height / 3.5f) {
 						inputSteer = Mathf.Lerp (inputSteer, 1, Time.deltaTime * 2);
 						if (Input.GetTouch (i).phase == TouchPhase.Ended) inputSteer = 0;
 					}
