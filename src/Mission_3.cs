@@ -92,10 +92,10 @@ public class Mission_3 : MonoBehaviour {
 
         aim_cursor = scr_UI_element.aim_cursor;
 
-        UI_Messager uI_Messager = scr_UI_element.button_kick.gameObject.AddComponent<UI_Messager>();
-        uI_Messager.Taker = base.gameObject;
-        uI_Messager.name_taker = "Take_message";
-        uI_Messager.message = "kick_tutorial";
+        UI_Messager kick_messager = scr_UI_element.button_kick.gameObject.AddComponent<UI_Messager>();
+        kick_messager.Taker = gameObject;
+        kick_messager.name_taker = "Take_message";
+        kick_messager.message = "kick_tutorial";
         
         radar_dealer.enabled = false;
 
@@ -433,7 +433,7 @@ public class Mission_3 : MonoBehaviour {
                 {
                     falsh_player.transform.rotation = Quaternion.Lerp(falsh_player.transform.rotation, Quaternion.Euler(falsh_player.transform.rotation.eulerAngles.x, Quaternion.LookRotation(target_pursuit.position - falsh_player.transform.position).eulerAngles.y, falsh_player.transform.rotation.eulerAngles.z), Time.deltaTime * 8.5f);
 
-                    Vector2 screen_point = (Vector2)Camera.main.WorldToScreenPoint(target_pursuit.position);
+                    Vector2 screen_point = Camera.main.WorldToScreenPoint(target_pursuit.position);
                     aim_cursor.transform.position = new Vector3(screen_point.x, screen_point.y, 0);
 
                     #region////////////////КУРСОР
@@ -805,7 +805,7 @@ public class Mission_3 : MonoBehaviour {
         {
             Time.timeScale = 0;
             hand_tutorial.gameObject.SetActive(true);
-            Vector2 screen_point = (Vector2)Camera.main.WorldToScreenPoint(target_camera.position);
+            Vector2 screen_point = Camera.main.WorldToScreenPoint(target_camera.position);
             hand_tutorial.transform.position = new Vector3(screen_point.x, screen_point.y, 0);
         }
 
