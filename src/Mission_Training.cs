@@ -292,7 +292,7 @@ public class Mission_Training : MonoBehaviour {
                 End_Mission();
                 break;
         }
-        UnityEngine.Debug.Log("Mission State = " + State_mission);
+        Debug.Log("Mission State = " + State_mission);
     }
 
     //
@@ -407,6 +407,6 @@ public class Mission_Training : MonoBehaviour {
     // For Start
     private IEnumerator Start_Find(float timer){
         yield return new WaitForSeconds(timer);
-        _UI_element = UnityEngine.Camera.main.GetComponent<UI_element>();
+        _UI_element = Camera.main.GetComponent<UI_element>();
     }
 }
