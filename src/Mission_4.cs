@@ -138,7 +138,7 @@ public class Mission_4 : MonoBehaviour
             LookAt_Rotation.Rotation(scr_GTA_Controller.transform, dealer.transform, 0);
             LookAt_Rotation.Rotation(dealer.transform, scr_GTA_Controller.transform, 0);
 
-            scr_GTA_CameraOrbit.x = Mathf.LerpAngle(scr_GTA_CameraOrbit.x, this.transform.eulerAngles.y, Time.deltaTime * 10);
+            scr_GTA_CameraOrbit.x = Mathf.LerpAngle(scr_GTA_CameraOrbit.x, transform.eulerAngles.y, Time.deltaTime * 10);
             scr_GTA_CameraOrbit.y = 0;
         }
 
@@ -197,7 +197,7 @@ public class Mission_4 : MonoBehaviour
             dealer.transform.rotation = dealer_waypoints[4].rotation;
             dealer.pos_Start = dealer.transform;
             dealer.animator.Play("Non_talking");
-            scr_GTA_CameraOrbit.x = Mathf.Abs(this.transform.eulerAngles.y);
+            scr_GTA_CameraOrbit.x = Mathf.Abs(transform.eulerAngles.y);
             scr_GTA_CameraOrbit.y = 0;
 
             scr_Mission_manager.scr_Mission_Controller.radar_targets[0].gameObject.SetActive(true);

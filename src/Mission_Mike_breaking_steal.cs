@@ -257,12 +257,12 @@ public class Mission_Mike_breaking_steal : MonoBehaviour
             scr_select_control.button_USE();
             dealer.transform.position = points[3].position;
             dealer.transform.rotation = points[3].rotation;
-            dealer.transform.SetParent(this.transform);
+            dealer.transform.SetParent(transform);
             dealer.rigidbody.isKinematic = false;
             dealer.capsuleCollider.enabled = true;
             dealer.isCrouching = false;
             dealer.action = Bandit.Action_States.ComeBack;
-            dealer.target = this.transform;
+            dealer.target = transform;
             dealer.isAgressive = true;
             dealer.pos_Start = points[4];
 
@@ -436,7 +436,7 @@ public class Mission_Mike_breaking_steal : MonoBehaviour
         if (isWin)
         {
             Destroy(dealer.gameObject);
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         }
 
         Destroy(hand_tutorial.gameObject);
@@ -505,7 +505,7 @@ public class Mission_Mike_breaking_steal : MonoBehaviour
     {
         yield return new WaitForSeconds(8);
         Destroy(dealer.gameObject);
-        Destroy(this.gameObject);
+        Destroy(gameObject);
     }
 
     IEnumerator Fail_Misssion()

@@ -152,7 +152,7 @@ public class Mission_Reward : MonoBehaviour
 
         if (isWin)
         {
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -205,7 +205,7 @@ public class Mission_Reward : MonoBehaviour
     IEnumerator Destroy_mission()
     {
         yield return new WaitForSeconds(8);
-        Destroy(this.gameObject);
+        Destroy(gameObject);
     }
 
     IEnumerator Fail_Misssion()
