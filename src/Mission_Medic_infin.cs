@@ -119,7 +119,7 @@ public class Mission_Medic_infin : MonoBehaviour
 				}
 				if (Steal_Count>0)
 				{
-					float temp_monets = (float)Steal_Count*(10+LVL_Mission*1.4f);
+					float temp_monets = Steal_Count*(10+LVL_Mission*1.4f);
 					scr_Mission_Controller.Message_AddTime(0,(int)temp_monets);
 					scr_Mission_Controller.SaveLoadMoney((int)temp_monets);
 				}
