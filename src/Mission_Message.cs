@@ -43,10 +43,10 @@ public class Mission_Message{
 				if(cur_id_text < test_message_text.Length - 1){
 					cur_id_text++;
 					if(!isTalk){
-						text_message.text = string.Empty + test_message_text[cur_id_text];
+						text_message.text = test_message_text[cur_id_text];
 					}
 					else{
-						text_talking.text = string.Empty + test_message_text[cur_id_text];
+						text_talking.text = test_message_text[cur_id_text];
 					}
 				}
 				if(isTalk){
