@@ -255,8 +255,8 @@ public class Mission_2 : MonoBehaviour {
 	public void Take_Mission_manager(Mission_manager t_Mission_manager){
 		scr_Mission_manager = t_Mission_manager;
 	}
-	void Take_GTA_Controller(GTA_Controller temp){
-		scr_GTA_Controller = temp;
+	void Take_GTA_Controller(GTA_Controller t_GTA_Controller){
+		scr_GTA_Controller = t_GTA_Controller;
 	}
 
 	IEnumerator witness_enable(){

@@ -102,9 +102,9 @@ public class Mission_5 : MonoBehaviour
     }
 
     //вызываеться из GTA_Controller
-    void Take_GTA_Controller(GTA_Controller temp)
+    void Take_GTA_Controller(GTA_Controller t_GTA_Controller)
     {
-        scr_GTA_Controller = temp;
+        scr_GTA_Controller = t_GTA_Controller;
 
 
     }

@@ -465,9 +465,9 @@ public class Mission_Mike_breaking_steal : MonoBehaviour
         }
     }
 
-    void Take_GTA_Controller(GTA_Controller temp)
+    void Take_GTA_Controller(GTA_Controller t_GTA_Controller)
     {
-        scr_GTA_Controller = temp;
+        scr_GTA_Controller = t_GTA_Controller;
     }
 
     IEnumerator Dialog()

@@ -167,9 +167,9 @@ public class Mission_Reward : MonoBehaviour
         scr_Mission_manager = t_Mission_manager;
     }
 
-    void Take_GTA_Controller(GTA_Controller temp)
+    void Take_GTA_Controller(GTA_Controller t_GTA_Controller)
     {
-        scr_GTA_Controller = temp;
+        scr_GTA_Controller = t_GTA_Controller;
     }
 
     IEnumerator End_Briefing_(float t)
