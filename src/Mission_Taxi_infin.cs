@@ -11,7 +11,7 @@ public class Mission_Taxi_infin : MonoBehaviour
     private int State = 0, PosPlace, RandomValue, old_RandomValue, RandomSector, addMoney, pl_m = 0;
     private int Fares = 0;
 
-    private float timer_ = 0, temp_timer = 0, mm, ss, time_multipler;
+    private float timer_ = 0, trip_time = 0, mm, ss, time_multipler;
     private float DistanceTo;
 
     public bool isMission = false, isTimer = false;
@@ -72,7 +72,7 @@ public class Mission_Taxi_infin : MonoBehaviour
                         scr_Mission_Controller.Anim_Warp.Play("Locate_Disable");
                         scr_LookAtTargetController.Target = Last_point.transform;
                         Calculate();
-                        timer_ = temp_timer;
+                        timer_ = trip_time;
                         State = 1;
                     }
                     break;
@@ -85,22 +85,22 @@ public class Mission_Taxi_infin : MonoBehaviour
                         ChangeSectorCome();
                         isTimer = false;
                         State = 0;
-                        if(timer_ > temp_timer*0.2f)
+                        if(timer_ > trip_time*0.2f)
                         { 
                             scr_Mission_Controller.add_Message(0,0,0);
                             Fares += 1;
-                            addMoney = (int)(temp_timer*0.9f*1.2f);
+                            addMoney = (int)(trip_time*0.9f*1.2f);
                         }
-                        if(timer_ < temp_timer*0.2f & timer_ > 0)
+                        if(timer_ < trip_time*0.2f & timer_ > 0)
                         { 
                             scr_Mission_Controller.add_Message(0,1,0);
                             Fares += 1;
-                            addMoney = (int)(temp_timer*0.6f*1.3f);
+                            addMoney = (int)(trip_time*0.6f*1.3f);
                         }
                         if(timer_ <= 0)
                         { 
                             scr_Mission_Controller.add_Message(0,3,0);
-                            addMoney = (int)(temp_timer*0.2f*2);
+                            addMoney = (int)(trip_time*0.2f*2);
                         }
                         scr_Mission_Controller.SaveLoadMoney(addMoney);
                         scr_Mission_Controller.Taxi_Time_Animator(timer_, mm, ss, Fares, addMoney, false);
@@ -112,13 +112,13 @@ public class Mission_Taxi_infin : MonoBehaviour
 
     private void Calculate()
     {
-        temp_timer = Vector3.Distance(First_point.transform.position,Last_point.transform.position);
+        trip_time = Vector3.Distance(First_point.transform.position,Last_point.transform.position);
         if(Fares <= 2){ time_multipler = 8; }
         if(2 < Fares & Fares <= 3){ time_multipler = 9.3f; }
         if(3 < Fares & Fares <= 5){ time_multipler = 9.8f; }
         if(5 < Fares){time_multipler = 11 + (Fares/25); }
 
-        temp_timer /= time_multipler;
+        trip_time /= time_multipler;
     }
 
     public void Start_Mission()
