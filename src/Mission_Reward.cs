@@ -152,7 +152,7 @@ public class Mission_Reward : MonoBehaviour
 
         if (isWin)
         {
-            Destroy(this.gameObject);
+            Destroy(gameObject);
         }
     }
 
@@ -167,9 +167,9 @@ public class Mission_Reward : MonoBehaviour
         scr_Mission_manager = t_Mission_manager;
     }
 
-    void Take_GTA_Controller(GTA_Controller temp)
+    void Take_GTA_Controller(GTA_Controller t_GTA_Controller)
     {
-        scr_GTA_Controller = temp;
+        scr_GTA_Controller = t_GTA_Controller;
     }
 
     IEnumerator End_Briefing_(float t)
@@ -205,7 +205,7 @@ public class Mission_Reward : MonoBehaviour
     IEnumerator Destroy_mission()
     {
         yield return new WaitForSeconds(8);
-        Destroy(this.gameObject);
+        Destroy(gameObject);
     }
 
     IEnumerator Fail_Misssion()
