@@ -122,7 +122,6 @@ public class Mission_manager : MonoBehaviour
                     scr_Mission_Controller.Text_Message.text = scr_Mission_Controller.text_MissionComplete;
                 }
 
-                scr_Mission_Controller.ASource_Mission.clip = scr_Mission_Controller.AClip_Mission;
                 scr_Mission_Controller.ASource_Mission.clip = scr_Mission_Controller.AClip_Miss_Complete;
                 scr_Mission_Controller.ASource_Mission.Play();
 
